@@ -1,0 +1,95 @@
+using UnityEngine;
+
+public class EnemyHealth : MonoBehaviour {
+	
+	public float maxHealth;
+	public GameObject death;
+	public float timeToDestruction;
+		
+	private GameObject player;
+	private float health;
+	private AudioClip hitSound;
+	private bool isBoss;
+	
+	void Start() {
+		health = maxHealth;
+		// The death effect scales with this enemy's x scale, capped at 3.
+		float poof = Mathf.Min(this.transform.localScale.x, 3.0f);
+		if(death == null)
+		{
+			Debug.LogError("Select object for enemy death");
+		}
+		death.transform.localScale = new Vector3(poof, poof, poof);
+	}
+	
+	void Update () {			
+		player = GameObject.FindGameObjectWithTag("Player");
+		
+		if (health <= 0)
+		{
+			Destroy(this.gameObject, 0.3f);
+			if(player)
+			{
+				// Score is looked up by exact name, including the "(Clone)" suffix Unity adds to
+				// instantiated copies. Other names award nothing.
+				if (this.gameObject.name == "Basic Enemy" || this.gameObject.name == "Basic Enemy(Clone)")
+				{
+					player.SendMessage("AddScore", 100);
+				}
+				else if (this.gameObject.name == "Enemy Homing Missile" || this.gameObject.name == "Enemy Homing Missile(Clone)")
+				{
+					player.SendMessage("AddScore", 200);
+				}
+				else if (this.gameObject.name == "Suicide_Bomber" || this.gameObject.name == "Suicide_Bomber(Clone)")
+				{
+					player.SendMessage("AddScore", 150);
+				}
+				else if (this.gameObject.name == "Tank" || this.gameObject.name == "Tank(Clone)")
+				{
+					player.SendMessage("AddScore", 300);
+				}
+			}
+		}
+	}
+	
+	
+	void Hit (int damage)
+	{
+		HitWithoutFlash(damage);
+		// General architecture problem. Only called if hit enemy, not boss!!
+		this.gameObject.SendMessage("StartFlashing", SendMessageOptions.DontRequireReceiver);
+		if (isBoss)
+		{
+			Debug.LogError("This will be deprecated after Beta. Don't use this.");
+			gameObject.SendMessage("OnChangeHealthBarSize", new Vector2(health, maxHealth));
+		}
+	}
+	
+	/**
+	 * Apply hit without flashing the object
+	 */
+	void HitWithoutFlash (int damage)
+	{
+		health -= damage;
+		
+	}
+	
+	public float GetHP()
+	{
+		return health;
+	}
+	
+	void Explode()
+	{
+		Vector3 temp;
+		temp = new Vector3();
+		// The integer overload of Random.Range excludes the maximum, so the offset is -3 to 2.
+		temp.x = transform.position.x + Random.Range(-3,3);
+		temp.y = transform.position.y + 1.0f;
+		temp.z = transform.position.z + Random.Range(-3,3);
+		// Needs a Boss component on the same object.
+		GameObject a = Instantiate(GetComponent<Boss>().bossDeathParticle, temp, Quaternion.identity) as GameObject;
+		AudioSource.PlayClipAtPoint(GetComponent<Boss>().hitSound, temp, 0.8f);
+		Destroy(a, 0.5f);
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class Target : Weapon {
+
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+		// Follows the cursor's point on the world plane y = 0.
+		Vector3 mp = MousePos();
+		transform.position = mp;
+	}
+}
