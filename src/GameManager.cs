@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using CompoundControls;
+using static CompoundControls;
 
 /// <summary>
 /// This manages the entire game flow. Every level should have this GameManager running to manage input. One

@@ -1,8 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using CompoundControls;
-using My;
+using static CompoundControls;
 
 /// <summary>
 /// Pause overlay drawn with immediate-mode GUI, shown only while GameManager reports the game
@@ -334,7 +333,7 @@ public class PauseMenu : MonoBehaviour
 
         style = new GUIStyle(mySkin.GetStyle("label"));
         style.alignment = TextAnchor.UpperCenter;
-        CompoundControls.CompoundControls.DoWindowTitleSimple(labelBG, "Paused");
+        CompoundControls.DoWindowTitleSimple(labelBG, "Paused");
 
         //revert matrix
         GUI.matrix = myTempMatrix;
@@ -609,7 +608,7 @@ public class PauseMenu : MonoBehaviour
         GUIStyle popStyle = mySkin.box;
 
         GUI.Box(new Rect(0, 0, width, height), string.Empty, popStyle);
-        CompoundControls.CompoundControls.DoWindowTitleSimple(new Rect(0, 0, width, height), "Confirmation");
+        CompoundControls.DoWindowTitleSimple(new Rect(0, 0, width, height), "Confirmation");
 
         //Text
         GUI.BeginGroup(new Rect(0, 0, width, height));
@@ -748,7 +747,7 @@ public class PauseMenu : MonoBehaviour
             centerY - (height * 0.5f + 50),
             width, height);
         GUI.Box(r, string.Empty, style);
-        CompoundControls.CompoundControls.DoWindowTitleSimple(r, "Options");
+        CompoundControls.DoWindowTitleSimple(r, "Options");
 
         //start y for the labels
         float deltaY = height;
@@ -769,32 +768,32 @@ public class PauseMenu : MonoBehaviour
         float o = 33;
 
         //RESOLUTION
-        CompoundControls.CompoundControls.DoLabelSimple(
+        CompoundControls.DoLabelSimple(
             new Rect(0, 50, 100, 100), "Resolution:", TextAnchor.MiddleLeft);
         style = mySkin.label;
         style.alignment = TextAnchor.LowerRight;
-        CompoundControls.CompoundControls.DoLabel( new Rect(150, 35+o, 100, 500), resolution);
+        CompoundControls.DoLabel( new Rect(150, 35+o, 100, 500), resolution);
 
         //FULL SCREEN
-        CompoundControls.CompoundControls.DoLabelSimple(
+        CompoundControls.DoLabelSimple(
             new Rect(0, 100, 100, 100), "Fullscreen:", TextAnchor.MiddleLeft);
         string fullScreenstr = "Fullscreen Off";
         if (isFullScreen == true) fullScreenstr = "Fullscreen On";
-        isFullScreen = CompoundControls.CompoundControls.DoToggle( 
+        isFullScreen = CompoundControls.DoToggle( 
             new Vector2(100,100+o), isFullScreen, fullScreenstr);
 		
         //Audio
-        CompoundControls.CompoundControls.DoLabelSimple(
+        CompoundControls.DoLabelSimple(
             new Rect(0, 150, 100, 100), "Audio:", TextAnchor.MiddleLeft);
         string audioStr = "Sounds Off";
         if (isAudioOn == true) audioStr = "Sounds On";
-        isAudioOn = CompoundControls.CompoundControls.DoToggle(
+        isAudioOn = CompoundControls.DoToggle(
             new Vector2(100, 150+o), isAudioOn, audioStr);
 
         //Volume
-        volume = CompoundControls.CompoundControls.SimpleLabelSlider(
+        volume = CompoundControls.SimpleLabelSlider(
             new Rect(0, 200+o, 100, 26), "Volume:", TextAnchor.LowerLeft,
-            100, 200, volume);
+            100, 200, volume, 1f);
 
         GUI.EndGroup();
 
@@ -922,7 +921,7 @@ public class PauseMenu : MonoBehaviour
         GUIStyle style = mySkin.box;
         
         GUI.Box(new Rect(0, 0, width, height), string.Empty, style);
-        CompoundControls.CompoundControls.DoWindowTitleSimple(new Rect(0, 0, width, height), "Credits");
+        CompoundControls.DoWindowTitleSimple(new Rect(0, 0, width, height), "Credits");
 
 
         GUIStyle s = mySkin.FindStyle("labelplain");
@@ -1001,7 +1000,7 @@ public class PauseMenu : MonoBehaviour
         GUIStyle style = mySkin.box;
 
         GUI.Box(new Rect(0, 0, width, height), string.Empty, style);
-        CompoundControls.CompoundControls.DoWindowTitleSimple(new Rect(0, 0, width, height), "How to Play");
+        CompoundControls.DoWindowTitleSimple(new Rect(0, 0, width, height), "How to Play");
 
 
         GUIStyle s = mySkin.FindStyle("labelplain");
@@ -1016,7 +1015,7 @@ public class PauseMenu : MonoBehaviour
 
         float deltaY = 150;
         
-        CompoundControls.CompoundControls.DoLabelPlain(new Rect(0, deltaY, width, height), str0, TextAnchor.UpperCenter);
+        CompoundControls.DoLabelPlain(new Rect(0, deltaY, width, height), str0, TextAnchor.UpperCenter);
         
         string str2 = "Movement:" +
                      "\nInstant Gun:" +
@@ -1027,7 +1026,7 @@ public class PauseMenu : MonoBehaviour
         // The first column row starts one line under the "Controls" heading. The right-aligned
         // names and left-aligned keys sit 25 units either side of the centre.
         deltaY += MEASURE_NO - 3;
-        CompoundControls.CompoundControls.DoLabelPlain(new Rect(-25, deltaY, width*0.5f, height), str2, TextAnchor.UpperRight);
+        CompoundControls.DoLabelPlain(new Rect(-25, deltaY, width*0.5f, height), str2, TextAnchor.UpperRight);
 
         string str3 = "W, A, S, D" +
                      "\nLeft Mouse Button" +
@@ -1035,7 +1034,7 @@ public class PauseMenu : MonoBehaviour
                       "\nE" +
                       "\nQ" ;
 
-        CompoundControls.CompoundControls.DoLabelPlain(new Rect(width*0.5f + 25, deltaY, width, height), str3, TextAnchor.UpperLeft);
+        CompoundControls.DoLabelPlain(new Rect(width*0.5f + 25, deltaY, width, height), str3, TextAnchor.UpperLeft);
 
 
         GUI.EndGroup();

@@ -1,6 +1,5 @@
 using UnityEngine;
-using My;
-using CompoundControls;
+using static CompoundControls;
 
 public class ProfileMenuController : MonoBehaviour {
 	

@@ -1,0 +1,76 @@
+// The scenes, built in code as the engine would load them from the scene files, with the
+// inspector values the scripts need; and the host's `screen` and `objects` listings.
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Hosting;
+
+namespace Host
+{
+    public static class Scenes
+    {
+        /// <summary>The build's scene list: the menus, then the levels.</summary>
+        public static List<string> Names => new[] { "Menus" }.Concat(ProfileManager.levelNames).ToList();
+
+        public static void Build(string name)
+        {
+            switch (name)
+            {
+                case "Menus":
+                    Menus();
+                    break;
+                default:
+                    MainCamera(new Vector3(0, 20, -10));
+                    break;
+            }
+        }
+
+        static GameObject MainCamera(Vector3 position)
+        {
+            var go = new GameObject("Main Camera") { tag = "MainCamera" };
+            go.transform.position = position;
+            go.transform.LookAt(Vector3.zero);
+            go.AddComponent<Camera>();
+            return go;
+        }
+
+        static void Menus()
+        {
+            MainCamera(new Vector3(0, 1, -10));
+
+            var menus = new GameObject("MainMenus");
+            menus.AddComponent<AudioSource>().playOnAwake = false;
+            MainMenus main = menus.AddComponent<MainMenus>();
+            main.spaceDSkin = Resources.Load("customSpaceDSkin") as GUISkin;
+            main.buttonHover = Resources.Load("Audio/SFXs/hover") as AudioClip;
+            main.buttonTrigger = Resources.Load("Audio/clicked") as AudioClip;
+
+            var music = new GameObject("BackgroundMusic");
+            music.AddComponent<AudioSource>().clip = Resources.Load("Audio/SFXs/hover") as AudioClip;
+            music.AddComponent<MenuMusic>();
+        }
+
+        public static string Plain(string text) => Regex.Replace(text, "</?(b|i|color|size)[^>]*>", string.Empty);
+
+        /// <summary>Prints what the last GUI pass drew; a text drawn again within a few pixels (the shadow copies) is shown once.</summary>
+        public static void PrintScreen()
+        {
+            var shown = new List<GUI.Drawn>();
+            foreach (GUI.Drawn d in GUI.LastDrawn)
+            {
+                bool isText = d.Kind == "label" || d.Kind == "box";
+                if (isText && d.Text.Length == 0) continue;
+                if (shown.Any(s => s.Kind == d.Kind && s.Text == d.Text && Mathf.Abs(s.Rect.x - d.Rect.x) <= 6 && Mathf.Abs(s.Rect.y - d.Rect.y) <= 6)) continue;
+                shown.Add(d);
+                System.Console.WriteLine("  " + d);
+            }
+        }
+
+        public static void PrintObjects()
+        {
+            foreach (GameObject go in Engine.ActiveObjects)
+                System.Console.WriteLine("  " + go.name + " [" + go.tag + "] " + go.transform.position);
+        }
+    }
+}
