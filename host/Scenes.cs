@@ -11,7 +11,7 @@ namespace Host
     public static class Scenes
     {
         /// <summary>The build's scene list: the menus, then the levels.</summary>
-        public static List<string> Names => new[] { "Menus" }.Concat(ProfileManager.levelNames).ToList();
+        public static List<string> Names => new[] { "Menus" }.Concat(ProfileManager.levelNames).Concat(new[] { "DisplayScores", "CreditsMenu" }).ToList();
 
         public static void Build(string name)
         {
@@ -19,6 +19,14 @@ namespace Host
             {
                 case "Menus":
                     Menus();
+                    break;
+                case "DisplayScores":
+                    MainCamera(new Vector3(0, 1, -10));
+                    new GameObject("DisplayScores").AddComponent<DisplayScores>().guiSkin = Resources.Load("customSpaceDSkin") as GUISkin;
+                    break;
+                case "CreditsMenu":
+                    MainCamera(new Vector3(0, 1, -10));
+                    new GameObject("CreditsMenu").AddComponent<CreditsMenu>().guiSkin = Resources.Load("customSpaceDSkin") as GUISkin;
                     break;
                 default:
                     MainCamera(new Vector3(0, 20, -10));
@@ -49,9 +57,15 @@ namespace Host
             var music = new GameObject("BackgroundMusic");
             music.AddComponent<AudioSource>().clip = Resources.Load("Audio/SFXs/hover") as AudioClip;
             music.AddComponent<MenuMusic>();
+
+            new GameObject("Game").AddComponent<Game>();
+            var greeting = new GameObject("MainMenuProfileButton");
+            greeting.transform.position = new Vector3(3, 2, 0);
+            greeting.AddComponent<TextMesh>();
+            greeting.AddComponent<MainMenuProfileButton>();
         }
 
-        public static string Plain(string text) => Regex.Replace(text, "</?(b|i|color|size)[^>]*>", string.Empty);
+        public static string Plain(string text) => Regex.Replace(text, "</?(b|i|color|size)[^>]*>", string.Empty).Replace('\n', ' ');
 
         /// <summary>Prints what the last GUI pass drew; a text drawn again within a few pixels (the shadow copies) is shown once.</summary>
         public static void PrintScreen()
@@ -59,7 +73,7 @@ namespace Host
             var shown = new List<GUI.Drawn>();
             foreach (GUI.Drawn d in GUI.LastDrawn)
             {
-                bool isText = d.Kind == "label" || d.Kind == "box";
+                bool isText = d.Kind.StartsWith("label") || d.Kind.StartsWith("box");
                 if (isText && d.Text.Length == 0) continue;
                 if (shown.Any(s => s.Kind == d.Kind && s.Text == d.Text && Mathf.Abs(s.Rect.x - d.Rect.x) <= 6 && Mathf.Abs(s.Rect.y - d.Rect.y) <= 6)) continue;
                 shown.Add(d);
@@ -70,7 +84,8 @@ namespace Host
         public static void PrintObjects()
         {
             foreach (GameObject go in Engine.ActiveObjects)
-                System.Console.WriteLine("  " + go.name + " [" + go.tag + "] " + go.transform.position);
+                System.Console.WriteLine("  " + go.name + " [" + go.tag + "] " + go.transform.position
+                    + (go.GetComponent<TextMesh>() is TextMesh text ? " text \"" + text.text + "\"" : string.Empty));
         }
     }
 }

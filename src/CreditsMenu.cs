@@ -80,7 +80,7 @@ public class CreditsMenu : MonoBehaviour
 		
         if(triggerTime || GUI.Button (new Rect (_centerX - (menubutton_width * 0.5f), (768.0f * 0.8f), menubutton_width, menubutton_height), new GUIContent("BACK", "Go back to Main Menu")))
 		{
-			Application.LoadLevel("MainMenu");           
+			Application.LoadLevel("Menus");           
 		}
 		
 		// apply gui attributes

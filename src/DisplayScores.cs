@@ -297,7 +297,7 @@ public class DisplayScores : MonoBehaviour {
 		
 		if (guiBack || GUI.Button(new Rect(centerX - butWidth * 0.5f, Screen.height * 0.8f, butWidth, butHeight), new GUIContent("BACK", "Go back to Main Menu"))) {
 			// loads mainmenu
-			Application.LoadLevel("MainMenu");
+			Application.LoadLevel("Menus");
 		}
 		
 		GUI.skin = prev;

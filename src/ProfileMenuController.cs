@@ -31,7 +31,7 @@ public class ProfileMenuController : MonoBehaviour {
     /* MY PUBLIC MEMBER FUNCTIONS *********************************************/
     public void ReadProfilesFromXML()
 	{
-		// Only logs the message. No profiles are read.
-		Debug.Log("Attempting to read profiles from My Documents/MireRel/SolneDor/profiles.xml. Function not implemented");
+		// ProfileManager reads and keeps My Documents/MireRel/SolneDor/profiles.xml; this logs the handles it holds.
+		Debug.Log("Profiles read from My Documents/MireRel/SolneDor/profiles.xml: " + string.Join(", ", ProfileManager.instance.GetAllUserNames().ToArray()));
 	}
 }

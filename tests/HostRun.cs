@@ -4,10 +4,22 @@ using System.IO;
 
 namespace Tests
 {
-    /// <summary>Runs the start command (the host) on a scene with a player's input commands, in its own process, with its profiles kept in a fresh folder.</summary>
+    /// <summary>Runs the start command (the host) on a scene with a player's input commands, in its own process, with its profiles kept in a folder of its own.</summary>
     public static class HostRun
     {
-        public static string NewDocuments() => Directory.CreateTempSubdirectory("documents").FullName;
+        public static string NewDocuments(string profilesXml = null)
+        {
+            string documents = Directory.CreateTempSubdirectory("documents").FullName;
+            if (profilesXml != null)
+            {
+                Directory.CreateDirectory(Path.Combine(documents, "MireRel", "SolneDor"));
+                File.WriteAllText(Path.Combine(documents, "MireRel", "SolneDor", "profiles.xml"), profilesXml);
+            }
+            return documents;
+        }
+
+        /// <summary>The output, cut at each "screen" command: element 0 is what came before the first.</summary>
+        public static string[] Screens(string scene, string documents, params string[] commands) => Run(scene, documents, commands).Split("> screen");
 
         public static string Run(string scene, string documents, params string[] commands)
         {

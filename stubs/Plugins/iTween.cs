@@ -181,6 +181,7 @@ public class iTween : MonoBehaviour
         tw.ease = Ease(Arg(args, "easetype"));
         tw.realTime = Arg(args, "ignoretimescale") is bool b && b;
         tw.lastReal = Time.realtimeSinceStartup;
+        live.RemoveAll(t => t == null);
         live.Add(tw);
         return tw;
     }

@@ -240,7 +240,7 @@ namespace UnityEngine
 
         static void Record(string kind, string text, Rect r)
         {
-            if (Event.current.type == EventType.Repaint) drawing.Add(new Drawn { Kind = kind, Text = text ?? string.Empty, Rect = ToScreen(r) });
+            if (Event.current.type == EventType.Repaint) drawing.Add(new Drawn { Kind = enabled ? kind : kind + " (disabled)", Text = text ?? string.Empty, Rect = ToScreen(r) });
         }
 
         static int NextControl(out string controlName)
@@ -355,6 +355,9 @@ namespace UnityEngine
 
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
         {
+            // The scroll position stays within the content that does not fit in view.
+            scrollPosition = new Vector2(Mathf.Clamp(scrollPosition.x, 0, Mathf.Max(viewRect.width - position.width, 0)),
+                Mathf.Clamp(scrollPosition.y, 0, Mathf.Max(viewRect.height - position.height, 0)));
             origins.Push(Origin + new Vector2(position.x, position.y) - scrollPosition);
             return scrollPosition;
         }
