@@ -1340,8 +1340,8 @@ public class MainMenus : MonoBehaviour
 	
 	void RefreshScoreCache()
 	{
-		// The columns show empty, with a loading or no-connection notice, until DisplayScores sets
-		// this true.
+		// The columns show empty, with a loading or no-connection notice, until DisplayScores or
+		// the last of the global columns sets this true.
 		readyToDisplayText = false;
 		cachedNames = string.Empty;
 		cachedRanking = string.Empty;
@@ -1551,7 +1551,9 @@ public class MainMenus : MonoBehaviour
 			Debug.Log("before:\n"+cachedNames);
 			enableGlobalScores = true;
 			
-			DisplayScores();
+			// The three server columns are shown as they are; DisplayScores would refill them from
+			// the local profiles.
+			readyToDisplayText = true;
 			
 			Debug.Log("after:\n"+cachedNames);
 		}

@@ -3,14 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
-using System.Threading.Tasks;
 using System.Xml.Linq;
 
 /// <summary>
 /// Keeps the player profiles (handles) and their score on each level in
 /// My Documents/MireRel/SolneDor/profiles.xml, read in Init and written after every change. The
 /// "Guest" profile always exists and cannot be deleted. Also tells whether the score server
-/// answers, checked in the background.
+/// answers.
 /// </summary>
 public class ProfileManager : MonoSingleton<ProfileManager>
 {
@@ -31,8 +30,7 @@ public class ProfileManager : MonoSingleton<ProfileManager>
 	private Dictionary<string, Dictionary<string, int>> userScores = new Dictionary<string, Dictionary<string, int>>(StringComparer.OrdinalIgnoreCase);
 	private string currentUserName = GuestName;
 
-	private Task<bool> serverCheck;
-	private bool serverCheckDone;
+	private bool serverChecked;
 	private float lastServerCheckTime;
 	private bool isServerOk;
 
@@ -191,44 +189,30 @@ public class ProfileManager : MonoSingleton<ProfileManager>
 
 	/* SCORE SERVER ***********************************************************/
 
-	// Never blocks: it returns the last known answer (false until a check succeeds) and starts a
-	// new check when none is running and none finished in the last few seconds.
+	// Asks the server for the first level's ranks, as the score board does, at most once every
+	// few seconds; between checks the last answer stands.
 	public bool IsConnectionToServerOk()
 	{
 		float now = Time.realtimeSinceStartup;
-
-		if (serverCheck != null && serverCheck.IsCompleted)
+		if (!serverChecked || now - lastServerCheckTime >= ServerCheckInterval)
 		{
-			isServerOk = serverCheck.Status == TaskStatus.RanToCompletion && serverCheck.Result;
-			serverCheck = null;
-			serverCheckDone = true;
+			serverChecked = true;
 			lastServerCheckTime = now;
-		}
-
-		if (serverCheck == null && (!serverCheckDone || now - lastServerCheckTime >= ServerCheckInterval))
-		{
-			serverCheck = Task.Run(CheckServer);
-		}
-
-		return isServerOk;
-	}
-
-	// Asks the server for the first level's ranks, as the score board does.
-	private static async Task<bool> CheckServer()
-	{
-		string url = ScoreServerURL + "?level=" + Uri.EscapeDataString(levelNames[0]) + "&type=1";
-		try
-		{
-			using (HttpResponseMessage response = await httpClient.GetAsync(url, HttpCompletionOption.ResponseHeadersRead))
+			string url = ScoreServerURL + "?level=" + Uri.EscapeDataString(levelNames[0]) + "&type=1";
+			try
 			{
-				return response.IsSuccessStatusCode;
+				using (HttpResponseMessage response = httpClient.GetAsync(url, HttpCompletionOption.ResponseHeadersRead).Result)
+				{
+					isServerOk = response.IsSuccessStatusCode;
+				}
+			}
+			catch (Exception)
+			{
+				// Unreachable host, refused connection or the timeout.
+				isServerOk = false;
 			}
 		}
-		catch (Exception)
-		{
-			// Unreachable host, refused connection or the timeout.
-			return false;
-		}
+		return isServerOk;
 	}
 
 	/* HELPERS ****************************************************************/

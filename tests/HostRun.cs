@@ -21,7 +21,10 @@ namespace Tests
         /// <summary>The output, cut at each "screen" command: element 0 is what came before the first.</summary>
         public static string[] Screens(string scene, string documents, params string[] commands) => Run(scene, documents, commands).Split("> screen");
 
-        public static string Run(string scene, string documents, params string[] commands)
+        public static string Run(string scene, string documents, params string[] commands) => RunThroughProxy(null, scene, documents, commands);
+
+        /// <summary>As Run, with the game's HTTP requests sent through the proxy at that address.</summary>
+        public static string RunThroughProxy(string proxy, string scene, string documents, params string[] commands)
         {
             var info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\" " + scene)
             {
@@ -30,6 +33,7 @@ namespace Tests
                 UseShellExecute = false,
             };
             info.Environment["XDG_DOCUMENTS_DIR"] = documents;
+            if (proxy != null) info.Environment["http_proxy"] = proxy;
             using Process host = Process.Start(info);
             var output = host.StandardOutput.ReadToEndAsync();
             foreach (string command in commands) host.StandardInput.WriteLine(command);
