@@ -29,7 +29,7 @@ namespace Host
                     new GameObject("CreditsMenu").AddComponent<CreditsMenu>().guiSkin = Resources.Load("customSpaceDSkin") as GUISkin;
                     break;
                 default:
-                    MainCamera(new Vector3(0, 20, -10));
+                    Levels.Build(name);
                     break;
             }
         }

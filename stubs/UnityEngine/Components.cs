@@ -121,12 +121,6 @@ namespace UnityEngine
         public float intensity = 1f;
     }
 
-    /// <summary>A body moved by its velocity at each fixed step.</summary>
-    public class Rigidbody : Component
-    {
-        public Vector3 velocity { get; set; }
-    }
-
     public class TextMesh : Component
     {
         public string text { get; set; } = string.Empty;

@@ -198,8 +198,7 @@ namespace UnityEngine.Hosting
             if (Time.timeScale > 0)
             {
                 CallEnabled("FixedUpdate");
-                foreach (GameObject go in ActiveObjects.ToList())
-                    if (go.GetComponent<Rigidbody>() is Rigidbody body) go.transform.position += body.velocity * Time.deltaTime;
+                Physics.Step();
             }
             CallEnabled("Update");
             RunInvokesAndCoroutines();

@@ -244,6 +244,7 @@ namespace UnityEngine
         public Renderer renderer => GetComponent<Renderer>();
         public Light light => GetComponent<Light>();
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
+        public Collider collider => GetComponent<Collider>();
 
         public bool CompareTag(string value) => tag == value;
 
