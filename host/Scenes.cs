@@ -84,7 +84,7 @@ namespace Host
         public static void PrintObjects()
         {
             foreach (GameObject go in Engine.ActiveObjects)
-                System.Console.WriteLine("  " + go.name + " [" + go.tag + "] " + go.transform.position
+                System.Console.WriteLine("  " + go.name + " [" + go.tag + "] " + go.transform.position + " facing " + Mathf.Repeat(go.transform.eulerAngles.y, 360).ToString("0")
                     + (go.GetComponent<TextMesh>() is TextMesh text ? " text \"" + text.text + "\"" : string.Empty));
         }
     }

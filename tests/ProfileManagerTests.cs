@@ -6,6 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>ProfileManager's rules, in this process, each with a profiles file of its own.</summary>
+    [Collection("engine")]
     public class ProfileManagerTests
     {
         static ProfileManager Fresh(string documents = null)
