@@ -66,6 +66,12 @@ namespace UnityEngine
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
 
+    public class TrailRenderer : Renderer
+    {
+        public float time { get; set; } = 5f;
+        public float startWidth { get; set; } = 1f;
+    }
+
     public class Texture : Object
     {
         public int width { get; protected set; }
@@ -119,6 +125,40 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity = 1f;
+        public Color color = Color.white;
+    }
+
+    /// <summary>Keeps its playing state and settings; it emits nothing, as nothing is drawn.</summary>
+    public class ParticleSystem : Component
+    {
+        public struct Particle
+        {
+            public float rotation { get; set; }
+        }
+
+        internal Particle[] particles = new Particle[0];
+
+        public bool isPlaying { get; private set; }
+        public bool enableEmission { get; set; } = true;
+        public float startRotation { get; set; }
+        public float startSize { get; set; } = 1f;
+
+        public void Play() => isPlaying = true;
+        public void Stop() => isPlaying = false;
+        public void Pause() => isPlaying = false;
+
+        public int GetParticles(Particle[] buffer)
+        {
+            int n = System.Math.Min(buffer.Length, particles.Length);
+            System.Array.Copy(particles, buffer, n);
+            return n;
+        }
+
+        public void SetParticles(Particle[] buffer, int size)
+        {
+            particles = new Particle[size];
+            System.Array.Copy(buffer, particles, size);
+        }
     }
 
     public class TextMesh : Component

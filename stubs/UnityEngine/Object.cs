@@ -134,6 +134,7 @@ namespace UnityEngine
         public Renderer renderer => GetComponent<Renderer>();
         public Light light => GetComponent<Light>();
         public Rigidbody rigidbody => GetComponent<Rigidbody>();
+        public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
         public Component GetComponent(Type type) => gameObject.GetComponent(type);
