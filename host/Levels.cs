@@ -61,6 +61,11 @@ namespace Host
             levelEvent.AddComponent<ClearAll>();
 
             Box("Exit", "Untagged", new Vector3(0, 1, 40), new Vector3(6, 2, 2), trigger: true).AddComponent<ExitLevel>();
+
+            Weapons.Equip(player, camera);
+            Enemies.Populate(name, player);
+            LevelParts.Build(name, player);
+            if (name == "SS Barracks-Boss") BossArena.Build(player);
         }
     }
 }

@@ -53,6 +53,18 @@ namespace UnityEngine.Hosting
             Application.isLoadingLevel = true;
         }
 
+        /// <summary>A prefab object (or a child of one) for the host's templates: out of the scene, copied by Instantiate.</summary>
+        public static GameObject NewPrefab(string name, GameObject parent = null)
+        {
+            var go = new GameObject(name, register: false) { isAsset = parent == null };
+            if (parent != null)
+            {
+                go.transform.parentTransform = parent.transform;
+                parent.transform.children.Add(go.transform);
+            }
+            return go;
+        }
+
         public static IEnumerable<GameObject> ActiveObjects => Objects.Where(g => g.activeInHierarchy);
 
         internal static void Register(GameObject go) => Objects.Add(go);

@@ -208,6 +208,8 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool keepOnLoad;
+        /// <summary>A prefab: kept out of the scene, never woken, only copied by Instantiate.</summary>
+        internal bool isAsset;
         private bool selfActive = true;
 
         public GameObject() : this("New Game Object") { }
@@ -229,7 +231,7 @@ namespace UnityEngine
 
         public bool activeSelf { get => selfActive; internal set => selfActive = value; }
 
-        public bool activeInHierarchy => !destroyed && selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => !destroyed && !isAsset && selfActive && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
         {
