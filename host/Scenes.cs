@@ -81,11 +81,25 @@ namespace Host
             }
         }
 
+        /// <summary>" hp N" from a health script on the object (its GetHP, GetHp or GetCurrentHp, or its hp field).</summary>
+        static string Health(GameObject go)
+        {
+            foreach (MonoBehaviour script in go.GetComponentsInChildren<MonoBehaviour>())
+            {
+                if (script.gameObject != go) continue;
+                System.Type type = script.GetType();
+                System.Reflection.MethodInfo get = new[] { "GetHP", "GetHp", "GetCurrentHp" }.Select(n => type.GetMethod(n, System.Type.EmptyTypes)).FirstOrDefault(m => m != null);
+                object hp = get != null ? get.Invoke(script, null) : type.GetField("hp")?.GetValue(script);
+                if (hp != null) return " hp " + hp;
+            }
+            return string.Empty;
+        }
+
         public static void PrintObjects()
         {
             foreach (GameObject go in Engine.ActiveObjects)
                 System.Console.WriteLine("  " + go.name + " [" + go.tag + "] " + go.transform.position + " facing " + Mathf.Repeat(go.transform.eulerAngles.y, 360).ToString("0")
-                    + (go.GetComponent<TextMesh>() is TextMesh text ? " text \"" + text.text + "\"" : string.Empty));
+                    + (go.GetComponent<TextMesh>() is TextMesh text ? " text \"" + text.text + "\"" : string.Empty) + Health(go));
         }
     }
 }
