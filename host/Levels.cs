@@ -30,6 +30,7 @@ namespace Host
             PlayerHP hp = player.AddComponent<PlayerHP>();
             hp.maxHp = 100;
             hp.materials = new[] { Color.white, Color.red, Color.green };
+            player.AddComponent<Danger>().danger = new Texture2D(1024, 768) { name = "danger" };
 
             var camera = new GameObject("Main Camera") { tag = "MainCamera" };
             camera.transform.position = new Vector3(0, 16.7f, -13.2f);

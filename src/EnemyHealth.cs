@@ -49,6 +49,7 @@ public class EnemyHealth : MonoBehaviour {
 					player.SendMessage("AddScore", 300);
 				}
 			}
+			enabled = false;
 		}
 	}
 	

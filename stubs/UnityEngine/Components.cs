@@ -168,8 +168,8 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void DrawTexture(Rect screenRect, Texture texture) { }
-        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
+        public static void DrawTexture(Rect screenRect, Texture texture) => GUI.DrawTexture(screenRect, texture);
+        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) => GUI.DrawTexture(screenRect, texture);
         public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder) { }
         public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) { }
     }

@@ -345,8 +345,10 @@ namespace UnityEngine
             return text;
         }
 
-        public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
+        /// <summary>Recorded as "texture" with the image's name, and GUI.color's alpha when below 1.</summary>
+        public static void DrawTexture(Rect position, Texture image) =>
+            Record(color.a < 1 ? "texture (alpha " + color.a.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture) + ")" : "texture", image?.name, position);
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) => DrawTexture(position, image);
 
         public static void BeginGroup(Rect position) => origins.Push(Origin + new Vector2(position.x, position.y));
         public static void EndGroup() => origins.Pop();
