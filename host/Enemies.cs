@@ -88,7 +88,7 @@ namespace Host
             health.death = Effect("Enemy Death");
             enemy.AddComponent<AIMovement_Target>().m_moveSpeed = 4;
             Suicide_Bomb bomb = enemy.AddComponent<Suicide_Bomb>();
-            bomb.m_damage = 25;
+            bomb.m_damage = 40;
             bomb.m_hitSound = Sound;
             bomb.m_hitParticle = Effect("Explosion");
             enemy.AddComponent<Light>();
@@ -96,15 +96,16 @@ namespace Host
             return enemy;
         }
 
-        /// <summary>The homing missile enemy: it stands, faces the player in range and fires missiles; at death it leaves a health pack.</summary>
+        /// <summary>The homing missile enemy: it stands, faces the player in range and fires missiles; at death it lets out two suicide bombers.</summary>
         static GameObject MissileEnemy()
         {
             GameObject enemy = Body("Enemy Homing Missile", new Vector3(1.5f, 2, 1.5f));
             enemy.AddComponent<BasicHealth>().hp = 150;
             enemy.AddComponent<AIMovement_Stationary_Non_Turret>();
             SpawnOnDeath spawn = enemy.AddComponent<SpawnOnDeath>();
-            spawn.ThingToSpawn = HealthPack();
-            spawn.NumberToSpawn = 1;
+            spawn.ThingToSpawn = Bomber();
+            spawn.NumberToSpawn = 2;
+            spawn.offset = new Vector3(3, 0, 0);
             spawn.particle = Effect("Explosion");
             spawn.sound = Sound;
             spawn.volume = 1;

@@ -1,0 +1,220 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The enemies, their guns and health, and the player's health, through the host (a player's run).</summary>
+    public class EnemyTests
+    {
+        // The briefing clicked through, then the camera's opening move.
+        static readonly string[] Started = { "wait 1", "click 500 400", "click 500 400", "wait 2" };
+
+        static string[] Run(string scene, string split, params string[] commands) =>
+            HostRun.Run(scene, HostRun.NewDocuments(), Started.Concat(commands).ToArray()).Split(split);
+
+        /// <summary>x, z, facing and hit points ("" when none) of the last listed object of that name.</summary>
+        internal static (float X, float Z, float Facing, string Hp) Obj(string objects, string name)
+        {
+            Match m = Regex.Matches(objects, "  " + Regex.Escape(name) + " \\[[^\\]]*\\] \\((\\S+), \\S+, (\\S+)\\) facing (\\d+)( hp (\\S+))?").Last();
+            float F(int i) => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
+            return (F(1), F(2), F(3), m.Groups[5].Value);
+        }
+
+        static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
+
+        [Fact]
+        public void TheTankDrivesToItsWaypointAndStopsTheTurretAndTheMissileEnemyTurnToThePlayerInRange()
+        {
+            string[] o = Run("SS Barracks-2", "> objects", "objects", "wait 6", "objects", "wait 2", "objects",
+                "hold W", "wait 0.3", "release W", "wait 0.5", "objects");
+            Assert.InRange(Obj(o[1], "Tank").Z, 33f, 37.9f);
+            var (x, z, _, _) = Obj(o[2], "Tank");
+            Assert.True(Math.Abs(x - 12) < 1.2f && Math.Abs(z - 26) < 1.2f);
+            Assert.Equal(z, Obj(o[3], "Tank").Z);
+            Assert.Equal(0f, Obj(o[3], "Turret Gun").Facing);
+            Assert.Equal(0f, Obj(o[3], "Enemy Homing Missile").Facing);
+            Assert.InRange(Obj(o[4], "Turret Gun").Facing, 250f, 300f);
+            Assert.InRange(Obj(o[4], "Enemy Homing Missile").Facing, 100f, 140f);
+        }
+
+        [Fact]
+        public void TurretShellsAndAHomingMissileFlyAtThePlayerInRangeAndHurtIt()
+        {
+            string[] o = Run("SS Barracks-2", "> objects", "wait 6", "objects", "hold W", "wait 0.3", "release W",
+                "wait 0.5", "objects", "wait 3", "objects");
+            Assert.Equal(0, Count(o[1], "[EnemyBullet]"));
+            Assert.Equal(3, Count(o[2], "Turret Shell(Clone) [EnemyBullet]"));
+            Assert.Contains("Enemy Missile(Clone) [EnemyBullet]", o[2]);
+            Assert.InRange(int.Parse(Obj(o[3], "Player").Hp), 0, 80);
+        }
+
+        [Fact]
+        public void ASpawnerPutsItsEnemiesInWhenThePlayerComesNearAndTheDropFromTheSkyEnds()
+        {
+            string[] o = Run("SS Barracks-1", "> objects", "wait 6", "objects", "hold W", "wait 0.45", "release W",
+                "hold D", "wait 0.15", "release D", "wait 7", "objects");
+            Assert.Equal(0, Count(o[1], "Basic Enemy(Clone)"));
+            Assert.Equal(3, Count(o[2], "Basic Enemy(Clone)"));
+            string[] bonus = HostRun.Run("Bonus", HostRun.NewDocuments(), "wait 4", "objects", "wait 10", "objects").Split("> objects");
+            Assert.Contains("Enemy Drop", bonus[1]);
+            Assert.Equal(1, Count(bonus[1], "Basic Enemy(Clone)"));
+            Assert.DoesNotContain("Enemy Drop", bonus[2]);
+            Assert.InRange(Count(bonus[2], "Basic Enemy(Clone)"), 3, 4);
+        }
+
+        [Fact]
+        public void HitsShrinkTheHealthBarAHealthPackHealsAndTheBomberKillsThePlayerIntoTheLoseDialog()
+        {
+            string[] s = Run("SS Barracks-1", "> screen", "wait 6", "key F12", "wait 0.5", "screen",
+                "key F12", "frames 10", "screen", "frames 10", "screen",
+                "hold D", "wait 0.12", "release D", "hold W", "wait 0.09", "release W", "wait 0.5", "objects",
+                "hold W", "release W", "hold A", "wait 0.27", "release A", "wait 0.2", "objects", "wait 3", "screen");
+            Assert.Contains("texture \"healthbar\" (x:480.00, y:699.00, width:35.20", s[1]);
+            Assert.Contains("texture (alpha 0.50) \"healthglowblue\"", s[1]);
+            Assert.Contains("\"danger\"", s[2] + s[3]);
+            string[] o = s[3].Split("> objects");
+            Assert.Equal("35", Obj(o[1], "Player").Hp);
+            Assert.DoesNotContain("Health Pack", o[1]);
+            Assert.Equal("0", Obj(o[2], "Player").Hp);
+            Assert.DoesNotContain("Suicide_Bomber", o[2]);
+            Assert.Contains("Explosion(Clone)", o[2]);
+            Assert.Contains("Game over! You died.", s[4]);
+        }
+
+        [Fact]
+        public void AnArrowAtTheScreensEdgePointsToEnemiesOutOfView()
+        {
+            string[] s = Run("SS Barracks-1", "> screen", "wait 6", "screen", "hold W", "wait 0.45", "release W", "wait 0.2", "screen");
+            Assert.DoesNotContain("\"indicator\"", s[1]);
+            Assert.Equal(2, Count(s[2], "texture \"indicator\" (x:"));
+            Assert.Contains("y:744.00", s[2]);
+        }
+    }
+
+    /// <summary>The rules the enemies and the player's health rest on, in this process, on the host's level scenes.</summary>
+    [Collection("engine")]
+    public class EnemyRuleTests
+    {
+        static GameObject Level(string scene)
+        {
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", HostRun.NewDocuments());
+            Host.Program.Start(scene);
+            GameManager.instance.ResetLevelData();
+            GameManager.instance.SetIsLevelStarted(true);
+            GameManager.InputEnabled = true;
+            Wait(0.1f);
+            return GameObject.FindGameObjectWithTag("Player");
+        }
+
+        static void Wait(float seconds)
+        {
+            for (int i = 0; i < seconds * 60; i++) Engine.Frame();
+        }
+
+        static int Score(GameObject player) => player.GetComponent<Character_Controls>().GetRawScore();
+
+        /// <summary>Kills the enemy with one hit of its hit points; the score it brings.</summary>
+        static int Kill(GameObject player, string name, int hp)
+        {
+            int before = Score(player);
+            GameObject.Find(name).SendMessage("Hit", hp);
+            Wait(1);
+            return Score(player) - before;
+        }
+
+        [Fact]
+        public void AHitLowersHealthAndFlashesAndADeathScoresOnceByTheEnemysName()
+        {
+            GameObject player = Level("SS Barracks-1");
+            GameObject enemy = GameObject.Find("Basic Enemy");
+            enemy.SendMessage("Hit", 40);
+            Assert.Equal("Flash White", enemy.renderer.material.name);
+            Wait(0.2f);
+            Assert.Equal(60f, enemy.GetComponent<EnemyHealth>().GetHP());
+            Assert.NotEqual("Flash White", enemy.renderer.material.name);
+            Assert.Equal(100, Kill(player, "Basic Enemy", 60));
+            Assert.False(enemy);
+            Assert.Equal(150, Kill(player, "Suicide_Bomber", 50));
+
+            player = Level("SS Barracks-2");
+            GameObject tank = GameObject.Find("Tank");
+            Assert.Equal(200, Kill(player, "Enemy Homing Missile", 150));
+            Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemy").Count(g => g.name == "Suicide_Bomber(Clone)"));
+            // Through BasicHealth a tank is not destroyed and scores nothing: its turret stops.
+            Assert.Equal(0, Kill(player, "Tank", 300));
+            Assert.True(tank);
+            Assert.False(tank.GetComponentInChildren<Tank_Gun>().enabled);
+        }
+
+        [Fact]
+        public void GunsFireOnlyInRangeAndOnScreenAReflectedMissileHomesOnAnEnemyAndThePopUpTurretRises()
+        {
+            GameObject player = Level("SS Barracks-1");
+            Wait(7);
+            GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").First(e => e.GetComponent<Enemy_Gun>().enabled);
+            // The bullets fired over 2.6 s (a volley and its delay), once the camera has followed the player there.
+            int Shots(Vector3 offset)
+            {
+                player.transform.position = enemy.transform.position + offset;
+                Wait(1);
+                foreach (GameObject b in GameObject.FindGameObjectsWithTag("EnemyBullet")) UnityEngine.Object.DestroyImmediate(b);
+                Wait(2.6f);
+                return GameObject.FindGameObjectsWithTag("EnemyBullet").Length;
+            }
+            Assert.Equal(0, Shots(new Vector3(10.5f, 0, 0)));
+            // In range with the camera turned away (its follow off, moved 40 units aside), then back.
+            FollowPlayer follow = Camera.main.GetComponent<FollowPlayer>();
+            follow.enabled = false;
+            follow.transform.position += new Vector3(40, 0, 0);
+            Assert.Equal(0, Shots(new Vector3(9, 0, 0)));
+            follow.enabled = true;
+            Assert.True(Shots(new Vector3(9, 0, 0)) > 0);
+
+            player = Level("SS Barracks-2");
+            GameObject sentry = GameObject.Find("Basic Enemy");
+            var missile = (GameObject)UnityEngine.Object.Instantiate(GameObject.Find("Enemy Homing Missile").GetComponent<Enemy_Gun>().m_bullet, new Vector3(6, 1, 6), Quaternion.identity);
+            missile.tag = "PlayerBullet";
+            Wait(3);
+            Assert.False(missile);
+            Assert.Equal(80f, sentry.GetComponent<EnemyHealth>().GetHP());
+
+            GameObject turret = GameObject.Find("Pop-up Turret");
+            turret.SendMessage("SetPopUp", true);
+            Wait(1);
+            Assert.InRange(turret.transform.position.y, 0.9f, 1.01f);
+            turret.SendMessage("SetPopUp", false);
+            Wait(1);
+            Assert.InRange(turret.transform.position.y, -1.01f, -0.9f);
+        }
+
+        [Fact]
+        public void TheInvulnerablePlayerTakesNoDamageAHitFlashesRedAndTheLossComesOnce()
+        {
+            GameObject player = Level("SS Barracks-1");
+            PlayerHP hp = player.GetComponent<PlayerHP>();
+            int losses = 0;
+            Callback lost = () => losses++;
+            Messenger.AddListener("game state level lost", lost);
+            player.SendMessage("SetInvulnerable", true);
+            player.SendMessage("Hit", 30);
+            Wait(0.1f);
+            Assert.Equal(100, hp.GetCurrentHp());
+            Assert.Contains(GUI.LastDrawn, d => d.Text == "God Mode");
+            player.SendMessage("SetInvulnerable", false);
+            player.SendMessage("Hit", 30);
+            Assert.Equal(Color.red, player.renderer.material.color);
+            Wait(0.2f);
+            Assert.Equal(Color.white, player.renderer.material.color);
+            player.SendMessage("Hit", 70);
+            player.SendMessage("Hit", 10);
+            Messenger.RemoveListener("game state level lost", lost);
+            Assert.Equal(0, hp.GetCurrentHp());
+            Assert.Equal(1, losses);
+        }
+    }
+}
