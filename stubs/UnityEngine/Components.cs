@@ -1,6 +1,7 @@
 // Stand-in for the engine's built-in components and assets: Camera, Renderer, Material, Shader,
 // textures, audio and TextMesh. Part of the plain engine stand-in in stubs/UnityEngine: nothing is
-// drawn and no sound is played; each keeps the state the scripts set and read.
+// drawn (Graphics.DrawTexture only records the texture for the host's `screen`) and no sound is
+// played; each keeps the state the scripts set and read.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine.Hosting;
@@ -168,9 +169,10 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void DrawTexture(Rect screenRect, Texture texture) { }
-        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
-        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder) { }
-        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) { }
+        // Drawn with the default tint (grey, alpha 0.5) unless a color is given; recorded for `screen`.
+        public static void DrawTexture(Rect screenRect, Texture texture) => GUI.RecordTexture(texture, screenRect, 0.5f);
+        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) => GUI.RecordTexture(texture, screenRect, 0.5f);
+        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder) => GUI.RecordTexture(texture, screenRect, 0.5f);
+        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) => GUI.RecordTexture(texture, screenRect, color.a);
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the engine's immediate-mode GUI (IMGUI): GUI, GUILayout, GUIUtility, GUISkin,
 // GUIStyle, GUIContent and Event. Part of the plain engine stand-in in stubs/UnityEngine: nothing
 // is rendered; controls react to the host's mouse and key events at their rects, and every text
-// drawn in the last repaint pass is recorded for the host's `screen` command.
+// and texture drawn in the last repaint pass is recorded for the host's `screen` command.
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -238,7 +238,7 @@ namespace UnityEngine
             return new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
         }
 
-        static void Record(string kind, string text, Rect r)
+        internal static void Record(string kind, string text, Rect r)
         {
             if (Event.current.type == EventType.Repaint) drawing.Add(new Drawn { Kind = enabled ? kind : kind + " (disabled)", Text = text ?? string.Empty, Rect = ToScreen(r) });
         }
@@ -345,8 +345,12 @@ namespace UnityEngine
             return text;
         }
 
-        public static void DrawTexture(Rect position, Texture image) { }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) { }
+        public static void DrawTexture(Rect position, Texture image) => RecordTexture(image, position, color.a);
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) => RecordTexture(image, position, color.a);
+
+        /// <summary>A texture is recorded by its name and the alpha it is tinted with.</summary>
+        internal static void RecordTexture(Texture image, Rect r, float alpha) =>
+            Record("texture", (image != null ? image.name : "null") + " alpha " + alpha.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), r);
 
         public static void BeginGroup(Rect position) => origins.Push(Origin + new Vector2(position.x, position.y));
         public static void EndGroup() => origins.Pop();
