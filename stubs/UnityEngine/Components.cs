@@ -172,7 +172,7 @@ namespace UnityEngine
         // Drawn with the default tint (grey, alpha 0.5) unless a color is given; recorded for `screen`.
         public static void DrawTexture(Rect screenRect, Texture texture) => GUI.RecordTexture(texture, screenRect, 0.5f);
         public static void DrawTexture(Rect screenRect, Texture texture, Material mat) => GUI.RecordTexture(texture, screenRect, 0.5f);
-        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder) => GUI.RecordTexture(texture, screenRect, 0.5f);
-        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) => GUI.RecordTexture(texture, screenRect, color.a);
+        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder) => GUI.RecordTexture(texture, screenRect, 0.5f, sourceRect.width);
+        public static void DrawTexture(Rect screenRect, Texture texture, Rect sourceRect, int leftBorder, int rightBorder, int topBorder, int bottomBorder, Color color) => GUI.RecordTexture(texture, screenRect, color.a, sourceRect.width);
     }
 }

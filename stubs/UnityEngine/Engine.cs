@@ -32,8 +32,9 @@ namespace UnityEngine.Hosting
         public static void EndLoad()
         {
             if (--loading > 0) return;
+            // Each root wakes its children once.
             foreach (GameObject go in Objects.ToList())
-                if (go.activeInHierarchy) Activate(go);
+                if (go.activeInHierarchy && go.transform.parent == null) Activate(go);
         }
 
         public static void LoadScene(string name)

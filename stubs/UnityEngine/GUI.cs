@@ -348,9 +348,12 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image) => RecordTexture(image, position, color.a);
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) => RecordTexture(image, position, color.a);
 
-        /// <summary>A texture is recorded by its name and the alpha it is tinted with.</summary>
-        internal static void RecordTexture(Texture image, Rect r, float alpha) =>
-            Record("texture", (image != null ? image.name : "null") + " alpha " + alpha.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture), r);
+        /// <summary>A texture is recorded by its name, the part of its width drawn (when not all) and the alpha it is tinted with.</summary>
+        internal static void RecordTexture(Texture image, Rect r, float alpha, float part = 1f)
+        {
+            string F(float v) => v.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture);
+            Record("texture", (image != null ? image.name : "null") + (part < 1f ? " part " + F(part) : string.Empty) + " alpha " + F(alpha), r);
+        }
 
         public static void BeginGroup(Rect position) => origins.Push(Origin + new Vector2(position.x, position.y));
         public static void EndGroup() => origins.Pop();
