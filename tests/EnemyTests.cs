@@ -74,9 +74,9 @@ namespace Tests
                 "key F12", "frames 10", "screen", "frames 10", "screen",
                 "hold D", "wait 0.12", "release D", "hold W", "wait 0.09", "release W", "wait 0.5", "objects",
                 "hold W", "release W", "hold A", "wait 0.27", "release A", "wait 0.2", "objects", "wait 3", "screen");
-            Assert.Contains("texture \"healthbar\" (x:480.00, y:699.00, width:35.20", s[1]);
-            Assert.Contains("texture (alpha 0.50) \"healthglowblue\"", s[1]);
-            Assert.Contains("\"danger\"", s[2] + s[3]);
+            Assert.Contains("texture \"healthbar alpha 1.00\" (x:480.00, y:699.00, width:35.20", s[1]);
+            Assert.Contains("texture \"healthglowblue alpha 0.50\"", s[1]);
+            Assert.Contains("\"danger alpha", s[2] + s[3]);
             string[] o = s[3].Split("> objects");
             Assert.Equal("35", Obj(o[1], "Player").Hp);
             Assert.DoesNotContain("Health Pack", o[1]);
@@ -90,8 +90,8 @@ namespace Tests
         public void AnArrowAtTheScreensEdgePointsToEnemiesOutOfView()
         {
             string[] s = Run("SS Barracks-1", "> screen", "wait 6", "screen", "hold W", "wait 0.45", "release W", "wait 0.2", "screen");
-            Assert.DoesNotContain("\"indicator\"", s[1]);
-            Assert.Equal(2, Count(s[2], "texture \"indicator\" (x:"));
+            Assert.DoesNotContain("\"indicator", s[1]);
+            Assert.Equal(2, Count(s[2], "texture \"indicator alpha 0.50\" (x:"));
             Assert.Contains("y:744.00", s[2]);
         }
     }
@@ -154,9 +154,10 @@ namespace Tests
         [Fact]
         public void GunsFireOnlyInRangeAndOnScreenAReflectedMissileHomesOnAnEnemyAndThePopUpTurretRises()
         {
-            GameObject player = Level("SS Barracks-1");
+            GameObject player = Level("SS Barracks-2");
+            player.SendMessage("SetInvulnerable", true);
             Wait(7);
-            GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").First(e => e.GetComponent<Enemy_Gun>().enabled);
+            GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").First(e => e.name == "Basic Enemy" && e.GetComponent<Enemy_Gun>().enabled);
             // The bullets fired over 2.6 s (a volley and its delay), once the camera has followed the player there.
             int Shots(Vector3 offset)
             {
@@ -164,7 +165,7 @@ namespace Tests
                 Wait(1);
                 foreach (GameObject b in GameObject.FindGameObjectsWithTag("EnemyBullet")) UnityEngine.Object.DestroyImmediate(b);
                 Wait(2.6f);
-                return GameObject.FindGameObjectsWithTag("EnemyBullet").Length;
+                return GameObject.FindGameObjectsWithTag("EnemyBullet").Count(b => b.name == "Enemy Bullet(Clone)");
             }
             Assert.Equal(0, Shots(new Vector3(10.5f, 0, 0)));
             // In range with the camera turned away (its follow off, moved 40 units aside), then back.
