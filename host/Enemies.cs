@@ -212,7 +212,8 @@ namespace Host
                 case "SS Barracks-1":
                     Place(Bomber(), new Vector3(-12, 1, 6), new Vector3(-7, 1, 6));
                     Place(HealthPack(), new Vector3(7, 1, 5), Vector3.zero);
-                    Spawner(1, BasicEnemy(), new Vector3(14, 1, 30));
+                    // Its own spawner number: the doors and walls of the level parts watch theirs.
+                    Spawner(6, BasicEnemy(), new Vector3(14, 1, 30));
                     break;
                 case "SS Barracks-2":
                     Place(BasicEnemy(), new Vector3(-14, 1, 40), new Vector3(-12, 1, 32));
@@ -221,7 +222,6 @@ namespace Host
                     Place(Turret(), new Vector3(10, 0.5f, 14), new Vector3(0, 1, 14));
                     Place(PopUpTurret(), new Vector3(-12, -1, 12), Vector3.zero);
                     Place(HealthPack(), new Vector3(6, 1, 4), Vector3.zero);
-                    Spawner(2, BasicEnemy(), new Vector3(-16, 1, 46));
                     break;
                 case "Bonus":
                     // Basic enemies drop from 5 units up within 8 units of the centre, one every
