@@ -45,7 +45,9 @@ namespace Host
 
         static void Menus()
         {
-            MainCamera(new Vector3(0, 1, -10));
+            GameObject camera = MainCamera(new Vector3(0, 1, -10));
+            camera.AddComponent<CameraRotate>().bg = new Texture2D(1024, 768) { name = "bg" };
+            camera.AddComponent<RotateCamera>();
 
             var menus = new GameObject("MainMenus");
             menus.AddComponent<AudioSource>().playOnAwake = false;

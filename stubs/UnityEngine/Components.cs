@@ -61,6 +61,8 @@ namespace UnityEngine
     public class Renderer : Component
     {
         Material shared;
+        /// <summary>Seen by a camera at the last frame (the engine sends OnBecameInvisible when that ends).</summary>
+        internal bool visible;
 
         public Material material { get => shared ??= new Material(null); set => shared = value; }
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);

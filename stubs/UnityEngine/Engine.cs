@@ -1,5 +1,5 @@
 // Stand-in engine core: the list of live game objects, the frame loop (Awake, OnEnable, Start,
-// FixedUpdate, Update, coroutines and Invoke, LateUpdate, OnGUI, destroys, level loads) and
+// FixedUpdate, Update, coroutines and Invoke, LateUpdate, OnBecameInvisible, OnGUI, destroys, level loads) and
 // messages sent by name. Part of the plain engine stand-in in stubs/UnityEngine; the host
 // program builds the scenes and drives Frame().
 using System;
@@ -215,6 +215,7 @@ namespace UnityEngine.Hosting
             CallEnabled("Update");
             RunInvokesAndCoroutines();
             CallEnabled("LateUpdate");
+            SendVisibility();
             GUI.RunPasses(LiveBehaviours().Where(mb => mb.enabled && HasMethod(mb, "OnGUI")).ToList());
             Input.EndFrame();
             foreach (var pair in pendingDestroys.ToList())
@@ -229,6 +230,18 @@ namespace UnityEngine.Hosting
                 pendingLevel = null;
                 LoadScene(level is int i ? SceneNames[i] : (string)level);
                 Application.isLoadingLevel = false;
+            }
+        }
+
+        // A renderer whose centre no enabled camera sees any more tells its object OnBecameInvisible.
+        static void SendVisibility()
+        {
+            List<Camera> cameras = ActiveObjects.Select(g => g.GetComponent<Camera>()).Where(c => c != null && c.enabled).ToList();
+            foreach (Renderer r in ActiveObjects.SelectMany(g => g.components.OfType<Renderer>()).Where(r => !r.destroyed).ToList())
+            {
+                bool seen = cameras.Any(c => c.WorldToViewportPoint(r.bounds.center) is Vector3 v && v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1);
+                if (r.visible && !seen) Send(r.gameObject, "OnBecameInvisible", null);
+                r.visible = seen;
             }
         }
 
