@@ -193,7 +193,9 @@ namespace Host
             explode.explosionRadius = 8;
             explode.damageToOthers = 60;
             // A loose crate the blast throws, and one bolted down.
-            Levels.Box("Crate", "Untagged", new Vector3(-15, 0.5f, 12), new Vector3(1, 1, 1)).AddComponent<Rigidbody>();
+            GameObject crate = Levels.Box("Crate", "Untagged", new Vector3(-15, 0.5f, 12), new Vector3(1, 1, 1));
+            crate.AddComponent<Rigidbody>();
+            crate.AddComponent<BasicHealth>().hp = 50;
             GameObject bolted = Levels.Box("Bolted Crate", "Untagged", new Vector3(-21, 0.5f, 12), new Vector3(1, 1, 1));
             bolted.AddComponent<Rigidbody>();
             bolted.AddComponent<lockMovement>();

@@ -1,0 +1,194 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The levels' events and moving parts as a player meets them, through the host.</summary>
+    public class LevelPartsTests
+    {
+        static readonly string[] Briefing = { "wait 1", "click 500 400", "click 500 400", "wait 2", "wait 6" };
+
+        static string[] Level(string scene, params string[] commands) =>
+            HostRun.Screens(scene, HostRun.NewDocuments(), Briefing.Concat(commands).ToArray());
+
+        /// <summary>The position of the object of that name in the last `objects` listing of the output.</summary>
+        static float[] At(string output, string name)
+        {
+            GroupCollection g = Regex.Matches(output, "  " + Regex.Escape(name) + " \\[[^\\]]*\\] \\((\\S+), (\\S+), (\\S+)\\)").Last().Groups;
+            return new[] { 1, 2, 3 }.Select(i => float.Parse(g[i].Value, CultureInfo.InvariantCulture)).ToArray();
+        }
+
+        [Fact]
+        public void BonusBriefsItsSpawnersBringEnemiesAndSurvivingItsEventEndsTheGame()
+        {
+            string[] screens = HostRun.Screens("Bonus", HostRun.NewDocuments(), "wait 1", "screen", "click 500 400", "click 500 400", "wait 8",
+                "hold W", "wait 0.25", "release W", "wait 3", "screen", "objects", "wait 18", "screen");
+            Assert.Contains("Bonus Level.", screens[1]);
+            Assert.Contains("SURVIVE EVENT!", screens[2]);
+            Assert.Contains("Survive for 20 seconds", screens[2]);
+            Assert.Contains("Basic Enemy(Clone) [Enemy]", screens[2]);
+            // The starfield follows the camera while the event runs.
+            Assert.Equal(At(screens[2], "Main Camera")[0] - 16, At(screens[2], "Starfield")[0], 1);
+            Assert.Contains("\"View score board!\"", screens[3]);
+            Assert.Contains("\"View credits!\"", screens[3]);
+        }
+
+        [Fact]
+        public void ClearAllWinsOnlyOnceTheEnemiesInItAreGone()
+        {
+            string[] screens = Level("SS Barracks-2", "hold W", "wait 0.6", "release W", "wait 5", "screen", "key M", "frames 2", "screen");
+            Assert.DoesNotContain("Level Complete!", screens[1]);
+            Assert.Contains("\"Level Complete!\"", screens[2]);
+        }
+
+        [Fact]
+        public void TutorialShowsItsMessageAndMovesTheBridgeAwayUntilItsEnemiesAreCleared()
+        {
+            string[] screens = Level("SS Barracks-1", "hold W", "wait 0.2", "release W", "wait 1", "screen", "wait 3", "objects", "key M", "wait 2", "objects");
+            Assert.Contains("The bridge is out!", screens[1]);
+            string[] parts = screens[1].Split("> objects");
+            Assert.Equal(-8f, At(parts[1], "Bridge Block 1")[0]);
+            Assert.Equal(8f, At(parts[1], "Bridge Block 2")[0]);
+            Assert.Equal(-2f, At(parts[2], "Bridge Block 1")[0]);
+        }
+    }
+
+    /// <summary>The levels' parts and the events' rules, in this process, on the host's level scenes.</summary>
+    [Collection("engine")]
+    public class LevelPartsRulesTests
+    {
+        static GameObject player;
+
+        static void Load(string scene)
+        {
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", HostRun.NewDocuments());
+            Host.Program.Start(scene);
+            Frames(1);
+            player = GameObject.FindGameObjectWithTag("Player");
+            GameManager.instance.ResetLevelData();
+            GameManager.instance.SetIsLevelStarted(true);
+            GameManager.InputEnabled = true;
+        }
+
+        static void Frames(int n)
+        {
+            for (int i = 0; i < n; i++) Engine.Frame();
+        }
+
+        static Vector3 At(string name) => GameObject.Find(name).transform.position;
+
+        static void PressM()
+        {
+            Input.SetKey(KeyCode.M, true);
+            Frames(1);
+            Input.SetKey(KeyCode.M, false);
+        }
+
+        [Fact]
+        public void DoorOpensWithItsSpawnerAndTheBrokenGlassClosesItWallRisesThenFallsWhenNoEnemyIsNear()
+        {
+            Load("SS Barracks-2");
+            player.transform.position = new Vector3(-14, 1, 12);
+            Frames(150);
+            Assert.Equal(4.5f, At("Door").y, 2);
+            GameObject.Find("Glass").SendMessage("Hit", 30);
+            Frames(150);
+            Assert.Equal(1f, At("Door").y, 2);
+            Assert.False(GameObject.Find("Spawner 1").GetComponent<Spawner>().IsActive());
+            Assert.NotNull(GameObject.Find("Target(Clone)"));
+            Assert.Null(GameObject.Find("Glass"));
+
+            player.transform.position = new Vector3(16, 1, 12);
+            Frames(150);
+            Assert.Equal(1.5f, At("Wall").y, 2);
+            PressM();
+            Frames(60 * 12);
+            Assert.Equal(-2f, At("Wall").y, 2);
+        }
+
+        [Fact]
+        public void BarrelBurnsThenExplodesHurtingThePlayerAndPushingAndHurtingWhatIsNear()
+        {
+            Load("SS Barracks-2");
+            player.transform.position = new Vector3(-18, 1, 6);
+            Vector3 crate = At("Crate"), bolted = At("Bolted Crate");
+            GameObject barrel = GameObject.Find("Barrel");
+            int Explosions() => UnityEngine.Debug.History.Count(line => line == "barrel exploded");
+            int before = Explosions();
+            barrel.SendMessage("Hit", 10);
+            Frames(2);
+            Assert.True(barrel.GetComponent<ParticleSystem>().isPlaying);
+            Assert.Equal(before, Explosions());
+            Frames(200);
+            Assert.Equal(before + 1, Explosions());
+            Assert.Null(GameObject.Find("Barrel"));
+            Assert.NotNull(GameObject.Find("Barrel Explosion(Clone)"));
+            Assert.Equal(55, player.GetComponent<PlayerHP>().GetCurrentHp());
+            Assert.True(At("Crate").x > crate.x + 0.1f);
+            Assert.True(GameObject.Find("Crate").GetComponent<BasicHealth>().hp < 50);
+            Assert.Equal(bolted, At("Bolted Crate"));
+            Assert.False(GameObject.Find("Spawner 1").GetComponent<Spawner>().IsActive());
+        }
+
+        [Fact]
+        public void SurviveEventStartsStrictlyInsideItsRangeAndWinsOnceAfterItsTime()
+        {
+            Load("Bonus");
+            surviveEvent survive = GameObject.Find("Survive Event").GetComponent<surviveEvent>();
+            player.transform.position = new Vector3(3, 1, 11);
+            Frames(1);
+            Assert.Equal(0, survive.isTriggered());
+            player.transform.position = new Vector3(3, 1, 11.01f);
+            int wins = 0;
+            Callback won = () => wins++;
+            Messenger.AddListener("game state level won", won);
+            Frames(1194);
+            Assert.Equal((1, 0), (survive.isTriggered(), wins));
+            Assert.NotEmpty(GameObject.FindGameObjectsWithTag("Enemy"));
+            Frames(120);
+            Messenger.RemoveListener("game state level won", won);
+            Assert.Equal((2, 1), (survive.isTriggered(), wins));
+            Assert.Empty(GameObject.FindGameObjectsWithTag("Enemy"));
+        }
+
+        [Fact]
+        public void MovingPartsMoveAndTheLooksChange()
+        {
+            Load("SS Barracks-1");
+            Vector3 bridge = At("Moving Bridge"), block = At("Moving Block"), particle = At("Particle 1"), hover = At("Hover Drone"), dungeon = At("Drone Camera");
+            Color light = GameObject.Find("Exit Light").GetComponent<Light>().color;
+            Input.SetKey(KeyCode.W, true);
+            Frames(30);
+            Input.SetKey(KeyCode.W, false);
+            player.transform.position = new Vector3(3, 1, 5);
+            Input.SetMousePosition(512, 500);
+            Input.SetKey(KeyCode.Mouse0, true);
+            Frames(1);
+            Input.SetKey(KeyCode.Mouse0, false);
+
+            Assert.NotEqual(bridge, At("Moving Bridge"));
+            Assert.NotEqual(block, At("Moving Block"));
+            Assert.Equal(2f, At("Hover Crate").y);
+            Assert.NotEqual(particle, At("Particle 1"));
+            Assert.Equal(Vector3.Distance(particle, At("Exit")), Vector3.Distance(At("Particle 1"), At("Exit")), 3);
+            Assert.NotEqual(light, GameObject.Find("Exit Light").GetComponent<Light>().color);
+            Assert.Equal(Color.green, GameObject.Find("Ground").GetComponent<Renderer>().material.color);
+            Assert.Equal(Color.blue, GameObject.Find("Hover Drone").GetComponent<Renderer>().material.color);
+            Assert.Equal(108.4f, GameObject.Find("Sign").transform.eulerAngles.y, 1);
+            Assert.Equal(At("Player") - new Vector3(0, 0.99f, 0), At("Player Shadow"));
+            Assert.Equal(hover.z + 5, At("Hover Drone").z, 1);
+            Assert.True(At("Drone Camera").z > dungeon.z + 0.5f);
+            Assert.True(At("Walker Drone").z > -4f);
+            Assert.NotNull(GameObject.Find("Detonator(Clone)"));
+
+            Host.Program.Start("Menus");
+            Frames(60);
+            Assert.InRange(Camera.main.transform.eulerAngles.y, 10f, 40f);
+        }
+    }
+}
