@@ -86,8 +86,19 @@ namespace Host
             turn.AddComponent<TurningPoint>();
             turn.AddComponent<NewBehaviourScript>();
 
-            // The exit is the teleporter: three particles orbit it under a light of changing colour.
             GameObject exit = GameObject.Find("Exit");
+            if (exit != null) Teleporter(exit);
+
+            if (level == "SS Barracks-Boss") return;
+            Empty("Starfield", Vector3.zero).AddComponent<starfiled>();
+            if (level == "SS Barracks-1") Barracks1(player);
+            else if (level == "SS Barracks-2") Barracks2();
+            else if (level == "Bonus") Bonus();
+        }
+
+        /// <summary>The exit is the teleporter: three particles orbit it under a light of changing colour.</summary>
+        static void Teleporter(GameObject exit)
+        {
             Vector3[] orbits = { new Vector3(1.5f, 1.5f, 0), new Vector3(0, 2, 0), new Vector3(-1.5f, 1.5f, 0) };
             for (int i = 0; i < 3; i++)
             {
@@ -99,12 +110,6 @@ namespace Host
             GameObject light = Empty("Exit Light", exit.transform.position + new Vector3(0, 3, 0), exit);
             light.AddComponent<Light>();
             light.AddComponent<ChangeColor>();
-
-            if (level == "SS Barracks-Boss") return;
-            Empty("Starfield", Vector3.zero).AddComponent<starfiled>();
-            if (level == "SS Barracks-1") Barracks1(player);
-            else if (level == "SS Barracks-2") Barracks2();
-            else if (level == "Bonus") Bonus();
         }
 
         static void Barracks1(GameObject player)

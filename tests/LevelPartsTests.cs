@@ -161,6 +161,7 @@ namespace Tests
         {
             Load("SS Barracks-1");
             Vector3 bridge = At("Moving Bridge"), block = At("Moving Block"), particle = At("Particle 1"), hover = At("Hover Drone"), dungeon = At("Drone Camera");
+            float aim = Vector3.Distance(At("Aim Camera"), At("Walker Drone"));
             Color light = GameObject.Find("Exit Light").GetComponent<Light>().color;
             Input.SetKey(KeyCode.W, true);
             Frames(30);
@@ -184,6 +185,7 @@ namespace Tests
             Assert.Equal(hover.z + 5, At("Hover Drone").z, 1);
             Assert.True(At("Drone Camera").z > dungeon.z + 0.5f);
             Assert.True(At("Walker Drone").z > -4f);
+            Assert.Equal(aim, Vector3.Distance(At("Aim Camera"), At("Walker Drone")), 3);
             Assert.NotNull(GameObject.Find("Detonator(Clone)"));
 
             Host.Program.Start("Menus");
