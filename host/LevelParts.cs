@@ -64,7 +64,7 @@ namespace Host
             return go;
         }
 
-        /// <summary>A tile that goes from its place to `to` and back, between two markers.</summary>
+        /// <summary>A tile at `from`, with markers at `from` and `to` for the script that moves it between them.</summary>
         static GameObject Tile(string name, Vector3 from, Vector3 to, out Transform origin, out Transform destination)
         {
             GameObject tile = Empty(name, from);
