@@ -114,9 +114,10 @@ namespace Host
 
         static void Barracks1(GameObject player)
         {
-            // The tutorial: a message on the way in, then a zone whose bridge blocks move away
+            // The tutorial: a message on the way in (a trigger tagged Probe, which shots pass
+            // through), then a zone whose bridge blocks move away
             // while its enemies stand and come back once they are cleared.
-            MessagePopup popup = Levels.Box("Tutorial Message", "Untagged", new Vector3(0, 1, 4), new Vector3(30, 2, 1), trigger: true).AddComponent<MessagePopup>();
+            MessagePopup popup = Levels.Box("Tutorial Message", "Probe", new Vector3(0, 1, 4), new Vector3(30, 2, 1), trigger: true).AddComponent<MessagePopup>();
             popup.guiSkin = Resources.Load("customSpaceDSkin") as GUISkin;
             popup.messageText = "The bridge is out! Clear the enemies ahead to bring it back.";
             GameObject zone = Empty("Tutorial Event", new Vector3(0, 0.5f, 10));
