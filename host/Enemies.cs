@@ -67,7 +67,11 @@ namespace Host
             return gun;
         }
 
-        /// <summary>The basic enemy: it walks to its waypoint and fires volleys of bullets at the player within 10 units.</summary>
+        /// <summary>
+        /// The basic enemy: it walks to its waypoint; its gun (volleys of bullets at the player within
+        /// 10 units) is switched off in the prefab, so the spawners' enemies and the one ahead of the
+        /// player only walk, and switched on where the level places an armed one.
+        /// </summary>
         public static GameObject BasicEnemy()
         {
             GameObject enemy = Body("Basic Enemy", new Vector3(1.5f, 2, 1.5f));
@@ -75,7 +79,7 @@ namespace Host
             health.maxHealth = 100;
             health.death = Effect("Enemy Death");
             enemy.AddComponent<AIMovement_Target>().m_moveSpeed = 3;
-            Gun(enemy, Bullet("Enemy Bullet", 10, 12), 10, 2, 3);
+            Gun(enemy, Bullet("Enemy Bullet", 10, 12), 10, 2, 3).enabled = false;
             return enemy;
         }
 
@@ -203,10 +207,9 @@ namespace Host
 
         public static void Populate(string level, GameObject player)
         {
-            // A basic enemy stands ahead of the player at the start of each level, its gun off:
-            // the player walks straight at it.
+            // A basic enemy stands ahead of the player at the start of each level.
             Vector3 ahead = player.transform.position + new Vector3(0, 0, 12);
-            Place(BasicEnemy(), ahead, ahead).GetComponent<Enemy_Gun>().enabled = false;
+            Place(BasicEnemy(), ahead, ahead);
             switch (level)
             {
                 case "SS Barracks-1":
@@ -216,9 +219,9 @@ namespace Host
                     Spawner(6, BasicEnemy(), new Vector3(14, 1, 30));
                     break;
                 case "SS Barracks-2":
-                    Place(BasicEnemy(), new Vector3(-14, 1, 40), new Vector3(-12, 1, 32));
-                    Place(Tank(), new Vector3(14, 1, 38), new Vector3(12, 1, 26));
-                    Place(MissileEnemy(), new Vector3(-10, 1, 22), Vector3.zero);
+                    Place(BasicEnemy(), new Vector3(-14, 1, 40), new Vector3(-12, 1, 32)).GetComponent<Enemy_Gun>().enabled = true;
+                    Place(Tank(), new Vector3(14, 1, 38), new Vector3(16, 1, 30));
+                    Place(MissileEnemy(), new Vector3(-10, 1, 19), Vector3.zero);
                     Place(Turret(), new Vector3(10, 0.5f, 14), new Vector3(0, 1, 14));
                     Place(PopUpTurret(), new Vector3(-12, -1, 12), Vector3.zero);
                     Place(HealthPack(), new Vector3(6, 1, 4), Vector3.zero);

@@ -34,7 +34,7 @@ namespace Tests
                 "hold W", "wait 0.3", "release W", "wait 0.5", "objects");
             Assert.InRange(Obj(o[1], "Tank").Z, 33f, 37.9f);
             var (x, z, _, _) = Obj(o[2], "Tank");
-            Assert.True(Math.Abs(x - 12) < 1.2f && Math.Abs(z - 26) < 1.2f);
+            Assert.True(Math.Abs(x - 16) < 1.2f && Math.Abs(z - 30) < 1.2f);
             Assert.Equal(z, Obj(o[3], "Tank").Z);
             Assert.Equal(0f, Obj(o[3], "Turret Gun").Facing);
             Assert.Equal(0f, Obj(o[3], "Enemy Homing Missile").Facing);
@@ -167,14 +167,14 @@ namespace Tests
                 Wait(2.6f);
                 return GameObject.FindGameObjectsWithTag("EnemyBullet").Count(b => b.name == "Enemy Bullet(Clone)");
             }
-            Assert.Equal(0, Shots(new Vector3(10.5f, 0, 0)));
+            Assert.Equal(0, Shots(new Vector3(-10.5f, 0, 0)));
             // In range with the camera turned away (its follow off, moved 40 units aside), then back.
             FollowPlayer follow = Camera.main.GetComponent<FollowPlayer>();
             follow.enabled = false;
             follow.transform.position += new Vector3(40, 0, 0);
-            Assert.Equal(0, Shots(new Vector3(9, 0, 0)));
+            Assert.Equal(0, Shots(new Vector3(-9, 0, 0)));
             follow.enabled = true;
-            Assert.True(Shots(new Vector3(9, 0, 0)) > 0);
+            Assert.True(Shots(new Vector3(-9, 0, 0)) > 0);
 
             player = Level("SS Barracks-2");
             GameObject sentry = GameObject.Find("Basic Enemy");
