@@ -54,13 +54,17 @@ namespace Host
             new GameObject("HUDManager").AddComponent<HUDManager>().guiSkin = skin;
             new GameObject("Timer") { tag = "Timer" }.AddComponent<SCPT_Timer>();
 
-            var levelEvent = new GameObject("EventTrigger") { tag = "Event" };
-            levelEvent.transform.position = new Vector3(25, 0.5f, 20);
-            levelEvent.transform.localScale = new Vector3(4, 1, 4);
-            levelEvent.AddComponent<surviveEvent>().eventTriggerRange = 4f;
-            levelEvent.AddComponent<ClearAll>();
+            // The boss level has its own event (BossLevel) and ends with its escape ship, not an exit.
+            if (name != "SS Barracks-Boss")
+            {
+                var levelEvent = new GameObject("EventTrigger") { tag = "Event" };
+                levelEvent.transform.position = new Vector3(25, 0.5f, 20);
+                levelEvent.transform.localScale = new Vector3(4, 1, 4);
+                levelEvent.AddComponent<surviveEvent>().eventTriggerRange = 4f;
+                levelEvent.AddComponent<ClearAll>();
 
-            Box("Exit", "Untagged", new Vector3(0, 1, 40), new Vector3(6, 2, 2), trigger: true).AddComponent<ExitLevel>();
+                Box("Exit", "Untagged", new Vector3(0, 1, 40), new Vector3(6, 2, 2), trigger: true).AddComponent<ExitLevel>();
+            }
 
             Weapons.Equip(player, camera);
             Enemies.Populate(name, player);
