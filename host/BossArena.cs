@@ -103,7 +103,7 @@ namespace Host
                 gun.m_spreadsize = 2;
                 gun.m_spreadangle = 10f;
 
-                GameObject bombs = Child("Bomb Cannon " + (i + 1), boss, new Vector3(i == 0 ? -7 : 7, 1, -3));
+                GameObject bombs = Child("Bomb Cannon " + (i + 1), boss, new Vector3(i == 0 ? -10 : 10, 1, -35));
                 ChildMovement drop = bombs.AddComponent<ChildMovement>();
                 drop.m_Bomb = Engine.NewPrefab("Boss Bomb");
                 Collider fuse = drop.m_Bomb.AddComponent<Collider>();
@@ -138,8 +138,8 @@ namespace Host
             // The core: its four pylons must fall before it can be hurt; then it spins its
             // lasers. Beams run from each pylon's end to the core; each end shoots outward.
             var core = new GameObject("Boss Core") { tag = "Boss", layer = BossLayer };
-            core.transform.position = new Vector3(0, 0, 75);
-            Solid(core, new Vector3(4, 4, 4));
+            core.transform.position = new Vector3(0, 1, 75);
+            Solid(core, new Vector3(4, 4, 4), -1f);
             BossHealth health = core.AddComponent<BossHealth>();
             health.hp = 2000;
             health.m_boss = boss;
@@ -153,27 +153,26 @@ namespace Host
             coreGun.m_vollyInterval = 0.3f;
             coreGun.m_spreadsize = 3;
             coreGun.m_spreadangle = 12f;
-            coreGun.height = 1f;
             for (int i = 0; i < 2; i++)
-                Child("Core Laser " + (i + 1), core, new Vector3(0, 1, 0)).AddComponent<Laser_Damage>().transform.localRotation = Quaternion.Euler(0, i * 180 + 90, 0);
+                Child("Core Laser " + (i + 1), core, Vector3.zero).AddComponent<Laser_Damage>().transform.localRotation = Quaternion.Euler(0, i * 180 + 90, 0);
             GameObject shot = Bullet("Beam Shot", 5, 1f, hit);
             for (int i = 0; i < 4; i++)
             {
-                var corner = new Vector3(i % 2 == 0 ? -6 : 6, 1, i < 2 ? -6 : 6);
+                var corner = new Vector3(i % 2 == 0 ? -6 : 6, 0, i < 2 ? -6 : 6);
                 GameObject end = Child("Beam End " + (i + 1), core, corner, "Boss");
                 end.transform.localRotation = Quaternion.Euler(-90, 0, 0);
                 end.AddComponent<beamEnd>();
                 BossBeam beam = end.AddComponent<BossBeam>();
                 beam.m_beamDamage = shot;
                 beam.m_delayTime = 2f;
-                beam.m_dir = new Vector3(corner.x, 0, corner.z).normalized * 1.5f;
+                beam.m_dir = corner.normalized * 1.5f;
                 Solid(Child("Pylon " + (i + 1), end, Vector3.zero, "Boss"), new Vector3(1.5f, 2, 1.5f), -1f).AddComponent<BossChildHealth>().hp = 100;
                 Child("Beam " + (i + 1), end, Vector3.zero).AddComponent<Line_DamageBoss>();
             }
 
             // The orb boss, with the minions it circles and lets go.
             var orbBoss = new GameObject("Orb Boss") { tag = "Enemy" };
-            orbBoss.transform.position = new Vector3(-16, 1, 60);
+            orbBoss.transform.position = new Vector3(-12, 1, 48);
             Solid(orbBoss, new Vector3(2, 2, 2), -1f);
             EnemyHealth orbHealth = orbBoss.AddComponent<EnemyHealth>();
             orbHealth.maxHealth = 400;
@@ -204,11 +203,11 @@ namespace Host
 
             // A generator that smokes once badly hurt, and the bomb switch of the core's bomb.
             var generator = new GameObject("Generator") { tag = "Destructible Environment" };
-            generator.transform.position = new Vector3(18, 0, 62);
+            generator.transform.position = new Vector3(16, 0, 44);
             Solid(generator, new Vector3(3, 3, 3)).AddComponent<BasicHealth>().hp = 2000;
             Effect("Smoke", generator).AddComponent<EmitterSwitch>();
             var bombSwitch = new GameObject("Bomb Switch") { tag = "BombSwitch" };
-            bombSwitch.transform.position = new Vector3(-18, 0, 80);
+            bombSwitch.transform.position = new Vector3(-16, 0, 40);
             Solid(bombSwitch, new Vector3(1, 1, 1)).AddComponent<BH_BombSwitch>().m_hp = 100;
             health.m_Bomb = bombSwitch;
 

@@ -1,0 +1,203 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using UnityEngine.Hosting;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>The boss level: through the host as a player goes through it, and in this process with the game's own Hit and wake messages.</summary>
+    [Collection("engine")]
+    public class BossTests
+    {
+        static void Run(float seconds) { for (int i = 0; i < (int)Math.Round(seconds * 60); i++) Engine.Frame(); }
+        static GameObject Find(string name) => GameObject.Find(name);
+        static void Hit(string name, int damage) => Find(name).SendMessage("Hit", damage);
+        static int Hp(GameObject player) => player.GetComponent<PlayerHP>().GetCurrentHp();
+        static int Count(string name) => Engine.ActiveObjects.Count(g => g.name == name);
+
+        /// <summary>The boss level started, the player put where it stands in the arena (the alarm is then on).</summary>
+        static GameObject Arena(float x = 10, float z = 40)
+        {
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", HostRun.NewDocuments());
+            Host.Program.Start("SS Barracks-Boss");
+            GameManager.instance.ResetLevelData();
+            GameManager.instance.SetIsLevelStarted(true);
+            GameObject player = GameObject.FindGameObjectWithTag("Player");
+            player.transform.position = new Vector3(x, 1, z);
+            Run(1.2f);
+            return player;
+        }
+
+        static void DownParts()
+        {
+            for (int i = 1; i <= 4; i++) Hit("Pylon " + i, 100);
+            Run(0.5f);
+        }
+
+        static float Z(string listing, string name) => float.Parse(Regex.Match(listing, "  " + name + " \\[[^\\]]*\\] \\(\\S+, \\S+, (\\S+)\\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+
+        [Fact]
+        public void ReachingTheArenaSoundsTheAlarmAndTheWokenBossComesFiring()
+        {
+            string[] parts = HostRun.Run("SS Barracks-Boss", HostRun.NewDocuments(), "wait 1", "click 500 400", "click 500 400", "wait 8",
+                "objects", "hold W", "wait 0.9", "release W", "wait 4", "objects", "key Comma", "wait 4", "objects").Split("> objects");
+            Assert.DoesNotContain("CALLBEACONFLAG", parts[0]);
+            Assert.Matches("reflektor \\[Untagged\\] \\(-12.0, 3.0, 40.0\\) facing 0\\n", parts[1]);
+            Assert.Contains("CALLBEACONFLAG", parts[1]);
+            Assert.DoesNotMatch("reflektor \\[Untagged\\] \\(-12.0, 3.0, 40.0\\) facing 0\\n", parts[2]);
+            Assert.Equal(95f, Z(parts[2], "Boss"));
+            Assert.Contains("Player [Player] (0.0, 1.0, 45.8) facing 194 hp 100", parts[2]);
+            Assert.True(Z(parts[3], "Boss") < 85f);
+            Assert.Matches("Player \\[Player\\] \\(0.0, 1.0, 45.8\\) facing \\d+ hp [1-9]\\d\\n", parts[3]);
+        }
+
+        [Fact]
+        public void TheBossesShootDropBombsAndSendMinionsAndTheBeamsHurtThePlayerInTheirLine()
+        {
+            GameObject player = Arena(0, 50);
+            Run(3f);
+            Assert.Equal(4, Count("Boss Bomb(Clone)"));
+            Assert.True(Count("Beam Shot(Clone)") >= 8 && Count("Boss Bullet(Clone)") > 0 && Count("Orb(Clone)") >= 2);
+            GameObject orbBoss = Find("Orb Boss");
+            Hit("Orb Boss", 300);
+            Run(4f);
+            Assert.Equal(3, orbBoss.GetComponent<Enemy_Gun>().m_vollysize);
+            Assert.Equal("Berserk", orbBoss.GetComponent<Renderer>().material.name);
+            int hp = Hp(player);
+            player.transform.position = new Vector3(15, 1, 60);
+            Run(0.1f);
+            Assert.True(Hp(player) <= hp - 30);
+        }
+
+        [Fact]
+        public void ThePartsFallThenTheHurtCoreSpinsItsLasersAndItsDeathWakesTheBoss()
+        {
+            GameObject player = Arena();
+            DownParts();
+            Assert.Null(Find("Pylon 1"));
+            Assert.True(Find("Beam End 1").transform.position.y > 20);
+            BossHealth core = Find("Boss Core").GetComponent<BossHealth>();
+            Hit("Boss Core", 300);
+            Assert.Equal(1700, core.GetHp());
+            int hp = Hp(player);
+            Run(4f);
+            Assert.True(Hp(player) <= hp - 15);
+            Assert.NotEqual(0f, core.transform.eulerAngles.y);
+
+            Assert.False(Find("Smoke").GetComponent<ParticleSystem>().isPlaying);
+            Hit("Generator", 300);
+            Run(0.1f);
+            Assert.True(Find("Smoke").GetComponent<ParticleSystem>().isPlaying);
+            BH_BombSwitch bombSwitch = Find("Bomb Switch").GetComponent<BH_BombSwitch>();
+            Hit("Bomb Switch", 100);
+            Assert.Equal(100, bombSwitch.m_hp);
+            bombSwitch.SetEnabled(true);
+            Hit("Bomb Switch", 100);
+            Run(0.5f);
+            Assert.Null(Find("Bomb Switch"));
+
+            Assert.False(Find("Turret 1").GetComponent<Boss_Turret_Gun>().IsInRange());
+            Hit("Boss Core", 1700);
+            Run(0.5f);
+            Assert.Null(Find("Boss Core"));
+            Assert.True(Find("Turret 1").GetComponent<Boss_Turret_Gun>().IsInRange());
+        }
+
+        [Fact]
+        public void TheBossDiesInExplosionsLeavesWreckageAndTheShipTakesThePlayerToTheWinAndOnToBonus()
+        {
+            GameObject player = Arena();
+            DownParts();
+            Hit("Boss Core", 2000);
+            Run(0.5f);
+            Hit("Boss", 1000);
+            Run(0.2f);
+            Assert.True(Find("Explosion 1").activeSelf);
+            Assert.Null(Find("Explosion 4"));
+            Run(0.8f);
+            Assert.True(Find("Explosion 4").activeSelf);
+            Assert.Equal(3, Count("Boss Wreckage(Clone)"));
+            Run(2f);
+            Assert.Null(Find("Boss"));
+            Assert.Equal(2, Find("BossTrigger").GetComponent<BossLevel>().isTriggered());
+            Run(12f);
+            Assert.Equal(Find("Escape Ship").transform.position, player.transform.position);
+            Assert.Equal(GameManager.GAMELEVELSTATUS.LEVELNA, GameManager.instance.GetGameLevelStatus());
+            Run(6f);
+            Assert.Equal(GameManager.GAMELEVELSTATUS.LEVELWON, GameManager.instance.GetGameLevelStatus());
+            Host.Program.Execute("press Soldier on!");
+            Host.Program.Execute("wait 3");
+            Assert.Equal("Bonus", Application.loadedLevelName);
+        }
+
+        [Fact]
+        public void TheCoreIgnoresHitsUntilItsFourthPartIsDown()
+        {
+            Arena();
+            for (int i = 1; i <= 3; i++) Hit("Pylon " + i, 100);
+            Run(0.5f);
+            Hit("Boss Core", 500);
+            Assert.Equal(2100, Find("Boss Core").GetComponent<BossHealth>().GetHp());
+            Hit("Pylon 4", 100);
+            Run(0.5f);
+            Hit("Boss Core", 500);
+            Assert.Equal(1500, Find("Boss Core").GetComponent<BossHealth>().GetHp());
+        }
+
+        [Fact]
+        public void TheBossIsInvulnerableAsleepAndAtZeroItIsDyingUntilItsDetonationEnds()
+        {
+            Arena();
+            GameObject boss = Find("Boss");
+            Stage2_BossHealth health = boss.GetComponent<Stage2_BossHealth>();
+            Hit("Boss", 500);
+            Assert.Equal(1000, health.GetHp());
+            Host.Program.Execute("key Comma");
+            Hit("Boss", 1000);
+            Run(0.5f);
+            Assert.Equal(0, health.GetHp());
+            Assert.Equal(0f, boss.GetComponent<AIMovement_Boss>().GetMoveSpeed());
+            Assert.Equal(0, Count("Boss Wreckage(Clone)"));
+            Run(1f);
+            Assert.NotNull(Find("Boss"));
+            Assert.Equal(3, Count("Boss Wreckage(Clone)"));
+            Run(1.5f);
+            Assert.Null(Find("Boss"));
+        }
+
+        [Fact]
+        public void AwakeTheBossFiresTurret1ThenTurret2ThenChargesThenFiresTheCannonWhileSpeedingThenTurret1Again()
+        {
+            GameObject player = Arena();
+            GameObject boss = Find("Boss");
+            Boss_Turret_Gun left = Find("Turret 1").GetComponent<Boss_Turret_Gun>(), right = Find("Turret 2").GetComponent<Boss_Turret_Gun>();
+            Boss_Laser_Gun cannon = Find("Cannon").GetComponent<Boss_Laser_Gun>();
+            AIMovement_Boss movement = boss.GetComponent<AIMovement_Boss>();
+            AI_StateManager_Boss states = boss.GetComponent<AI_StateManager_Boss>();
+            boss.SendMessage("SetAwake", true);
+            Run(1f);
+            Assert.True(left.IsInRange() && !right.IsInRange());
+            Assert.Equal(5f, movement.GetMoveSpeed());
+            Run(3f);
+            Assert.True(!left.IsInRange() && right.IsInRange());
+            // What walks the boss from node to node is not in the game's scripts: the test gives the node counts.
+            states.SetCurrentNumNodesReached(2);
+            Run(0.7f);
+            Assert.True(!right.IsInRange() && !cannon.IsInRange());
+            Assert.Equal(0f, movement.GetMoveSpeed());
+            states.SetCurrentNumNodesReached(0);
+            Run(1.5f);
+            Assert.True(cannon.IsInRange());
+            Assert.Equal(15f, movement.GetMoveSpeed());
+            int hp = Hp(player);
+            player.transform.position = Find("Cannon").transform.position + new Vector3(0, 0, -10);
+            Run(0.1f);
+            Assert.True(Hp(player) <= hp - 30);
+            states.SetCurrentNumNodesReached(1);
+            Run(0.1f);
+            Assert.True(left.IsInRange() && !cannon.IsInRange());
+        }
+    }
+}
