@@ -141,7 +141,7 @@ namespace Host
             core.transform.position = new Vector3(0, 1, 75);
             Solid(core, new Vector3(4, 4, 4), -1f);
             BossHealth health = core.AddComponent<BossHealth>();
-            health.hp = 2000;
+            health.hp = 500;
             health.m_boss = boss;
             health.m_rSpeed = 45f;
             Boss_Gun coreGun = core.AddComponent<Boss_Gun>();

@@ -80,7 +80,7 @@ namespace Tests
             Assert.True(Find("Beam End 1").transform.position.y > 20);
             BossHealth core = Find("Boss Core").GetComponent<BossHealth>();
             Hit("Boss Core", 300);
-            Assert.Equal(1700, core.GetHp());
+            Assert.Equal(200, core.GetHp());
             int hp = Hp(player);
             Run(4f);
             Assert.True(Hp(player) <= hp - 15);
@@ -99,7 +99,7 @@ namespace Tests
             Assert.Null(Find("Bomb Switch"));
 
             Assert.False(Find("Turret 1").GetComponent<Boss_Turret_Gun>().IsInRange());
-            Hit("Boss Core", 1700);
+            Hit("Boss Core", 200);
             Run(0.5f);
             Assert.Null(Find("Boss Core"));
             Assert.True(Find("Turret 1").GetComponent<Boss_Turret_Gun>().IsInRange());
@@ -110,7 +110,7 @@ namespace Tests
         {
             GameObject player = Arena();
             DownParts();
-            Hit("Boss Core", 2000);
+            Hit("Boss Core", 500);
             Run(0.5f);
             Hit("Boss", 1000);
             Run(0.2f);
@@ -138,12 +138,12 @@ namespace Tests
             Arena();
             for (int i = 1; i <= 3; i++) Hit("Pylon " + i, 100);
             Run(0.5f);
-            Hit("Boss Core", 500);
-            Assert.Equal(2100, Find("Boss Core").GetComponent<BossHealth>().GetHp());
+            Hit("Boss Core", 100);
+            Assert.Equal(600, Find("Boss Core").GetComponent<BossHealth>().GetHp());
             Hit("Pylon 4", 100);
             Run(0.5f);
-            Hit("Boss Core", 500);
-            Assert.Equal(1500, Find("Boss Core").GetComponent<BossHealth>().GetHp());
+            Hit("Boss Core", 100);
+            Assert.Equal(400, Find("Boss Core").GetComponent<BossHealth>().GetHp());
         }
 
         [Fact]
