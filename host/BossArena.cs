@@ -90,6 +90,11 @@ namespace Host
             states.m_cannonNumNodesReached = 1;
             boss.AddComponent<AIMovement_Boss>();
             boss.AddComponent<Stage2_BossHealth>().hp = 1000;
+            GameObject bomb = Engine.NewPrefab("Boss Bomb");
+            bomb.AddComponent<Collider>().isTrigger = true;
+            Suicide_Bomb blast = bomb.AddComponent<Suicide_Bomb>();
+            blast.m_damage = 20;
+            blast.m_hitParticle = hit;
             for (int i = 0; i < 2; i++)
             {
                 // Each turret's muzzle is 7 (or 5) forward and 4.5 (or 3) up from its pivot.
@@ -105,15 +110,8 @@ namespace Host
 
                 GameObject bombs = Child("Bomb Cannon " + (i + 1), boss, new Vector3(i == 0 ? -10 : 10, 1, -35));
                 ChildMovement drop = bombs.AddComponent<ChildMovement>();
-                drop.m_Bomb = Engine.NewPrefab("Boss Bomb");
-                Collider fuse = drop.m_Bomb.AddComponent<Collider>();
-                fuse.isTrigger = true;
-                drop.m_Bomb.AddComponent<Rigidbody>().useGravity = false;
-                Suicide_Bomb blast = drop.m_Bomb.AddComponent<Suicide_Bomb>();
-                blast.m_damage = 20;
-                blast.m_hitParticle = hit;
+                drop.m_Bomb = bomb;
                 drop.m_delayTime1 = 1.5f;
-                drop.m_delayTime2 = 1f;
                 drop.m_dir2 = new Vector3(0, 0, -1);
             }
             GameObject cannon = Child("Cannon", boss, new Vector3(0, 1, -3));
