@@ -75,6 +75,10 @@ namespace Host
             var trigger = new GameObject("BossTrigger") { tag = "Event" };
             trigger.transform.position = new Vector3(0, 0.5f, 70);
             trigger.AddComponent<BossLevel>().isWinningEvent = true;
+            // GameManager and FollowPlayer read surviveEvent and ClearAll on every Event object:
+            // the trigger holds both, idle (a survive range of 0 is never reached).
+            trigger.AddComponent<surviveEvent>().eventTriggerRange = 0;
+            trigger.AddComponent<ClearAll>();
             Beacon("Beacon 1", new Vector3(-12, 0, 40));
             Beacon("Beacon 2", new Vector3(12, 0, 40));
 

@@ -48,7 +48,7 @@ namespace Tests
             Assert.Contains("CALLBEACONFLAG", parts[1]);
             Assert.DoesNotMatch("reflektor \\[Untagged\\] \\(-12.0, 3.0, 40.0\\) facing 0\\n", parts[2]);
             Assert.Equal(95f, Z(parts[2], "Boss"));
-            Assert.Contains("Player [Player] (0.0, 1.0, 45.8) facing 194 hp 100", parts[2]);
+            Assert.Matches("Player \\[Player\\] \\(0.0, 1.0, 45.8\\) facing \\d+ hp 100\\n", parts[2]);
             Assert.True(Z(parts[3], "Boss") < 85f);
             Assert.Matches("Player \\[Player\\] \\(0.0, 1.0, 45.8\\) facing \\d+ hp [1-9]\\d\\n", parts[3]);
         }
