@@ -672,11 +672,6 @@ namespace UnityEngine
     {
         private static System.Random rng = new System.Random();
 
-        public static void InitState(int seed)
-        {
-            rng = new System.Random(seed);
-        }
-
         public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 
         public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
@@ -725,70 +720,6 @@ namespace UnityEngine
         public Vector3 size => m_extents * 2f;
         public Vector3 min => m_center - m_extents;
         public Vector3 max => m_center + m_extents;
-
-        public bool Intersects(Bounds other)
-        {
-            Vector3 aMin = min, aMax = max, bMin = other.min, bMax = other.max;
-            return aMin.x <= bMax.x && aMax.x >= bMin.x
-                && aMin.y <= bMax.y && aMax.y >= bMin.y
-                && aMin.z <= bMax.z && aMax.z >= bMin.z;
-        }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min, hi = max;
-            return point.x >= lo.x && point.x <= hi.x
-                && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public void Encapsulate(Bounds bounds)
-        {
-            Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
-            var lo = new Vector3(MathF.Min(aMin.x, bMin.x), MathF.Min(aMin.y, bMin.y), MathF.Min(aMin.z, bMin.z));
-            var hi = new Vector3(MathF.Max(aMax.x, bMax.x), MathF.Max(aMax.y, bMax.y), MathF.Max(aMax.z, bMax.z));
-            m_center = (lo + hi) * 0.5f;
-            m_extents = (hi - lo) * 0.5f;
-        }
-
-        // Slab test; distance is 0 when the ray starts inside.
-        public bool IntersectRay(Ray ray, out float distance)
-        {
-            distance = 0f;
-            Vector3 lo = min, hi = max, o = ray.origin, d = ray.direction;
-            float tMin = float.NegativeInfinity;
-            float tMax = float.PositiveInfinity;
-            for (int i = 0; i < 3; i++)
-            {
-                if (MathF.Abs(d[i]) < 1e-8f)
-                {
-                    if (o[i] < lo[i] || o[i] > hi[i])
-                    {
-                        return false;
-                    }
-                    continue;
-                }
-                float inv = 1f / d[i];
-                float t1 = (lo[i] - o[i]) * inv;
-                float t2 = (hi[i] - o[i]) * inv;
-                if (t1 > t2)
-                {
-                    (t1, t2) = (t2, t1);
-                }
-                tMin = MathF.Max(tMin, t1);
-                tMax = MathF.Min(tMax, t2);
-                if (tMin > tMax)
-                {
-                    return false;
-                }
-            }
-            if (tMax < 0f)
-            {
-                return false;
-            }
-            distance = MathF.Max(tMin, 0f);
-            return true;
-        }
     }
 
     public struct Ray
