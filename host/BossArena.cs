@@ -96,6 +96,7 @@ namespace Host
             boss.AddComponent<Stage2_BossHealth>().hp = 1000;
             GameObject bomb = Engine.NewPrefab("Boss Bomb");
             bomb.AddComponent<Collider>().isTrigger = true;
+            bomb.AddComponent<Rigidbody>().useGravity = false;
             Suicide_Bomb blast = bomb.AddComponent<Suicide_Bomb>();
             blast.m_damage = 20;
             blast.m_hitParticle = hit;
