@@ -11,7 +11,6 @@ namespace Tests
     [Collection("engine")]
     public class BossTests
     {
-        static void Run(float seconds) { for (int i = 0; i < (int)Math.Round(seconds * 60); i++) Engine.Frame(); }
         static GameObject Find(string name) => GameObject.Find(name);
         static void Hit(string name, int damage) => Find(name).SendMessage("Hit", damage);
         static int Hp(GameObject player) => player.GetComponent<PlayerHP>().GetCurrentHp();
@@ -20,20 +19,16 @@ namespace Tests
         /// <summary>The boss level started, the player put where it stands in the arena (the alarm is then on).</summary>
         static GameObject Arena(float x = 10, float z = 40)
         {
-            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", HostRun.NewDocuments());
-            Host.Program.Start("SS Barracks-Boss");
-            GameManager.instance.ResetLevelData();
-            GameManager.instance.SetIsLevelStarted(true);
-            GameObject player = GameObject.FindGameObjectWithTag("Player");
+            GameObject player = HostRun.StartLevel("SS Barracks-Boss");
             player.transform.position = new Vector3(x, 1, z);
-            Run(1.2f);
+            HostRun.Frames(1.2f);
             return player;
         }
 
         static void DownParts()
         {
             for (int i = 1; i <= 4; i++) Hit("Pylon " + i, 100);
-            Run(0.5f);
+            HostRun.Frames(0.5f);
         }
 
         static float Z(string listing, string name) => float.Parse(Regex.Match(listing, "  " + name + " \\[[^\\]]*\\] \\(\\S+, \\S+, (\\S+)\\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
@@ -41,7 +36,7 @@ namespace Tests
         [Fact]
         public void ReachingTheArenaSoundsTheAlarmAndTheWokenBossComesFiring()
         {
-            string[] parts = HostRun.Run("SS Barracks-Boss", HostRun.NewDocuments(), "wait 1", "click 500 400", "click 500 400", "wait 8",
+            string[] parts = HostRun.RunLevel("SS Barracks-Boss", "wait 6",
                 "objects", "hold W", "wait 0.9", "release W", "wait 4", "objects", "key Comma", "wait 4", "objects").Split("> objects");
             Assert.DoesNotContain("CALLBEACONFLAG", parts[0]);
             Assert.Matches("reflektor \\[Untagged\\] \\(-12.0, 3.0, 40.0\\) facing 0\\n", parts[1]);
@@ -57,17 +52,17 @@ namespace Tests
         public void TheBossesShootDropBombsAndSendMinionsAndTheBeamsHurtThePlayerInTheirLine()
         {
             GameObject player = Arena(0, 50);
-            Run(3f);
+            HostRun.Frames(3f);
             Assert.Equal(4, Count("Boss Bomb(Clone)"));
             Assert.True(Count("Beam Shot(Clone)") >= 8 && Count("Boss Bullet(Clone)") > 0 && Count("Orb(Clone)") >= 2);
             GameObject orbBoss = Find("Orb Boss");
             Hit("Orb Boss", 300);
-            Run(4f);
+            HostRun.Frames(4f);
             Assert.Equal(3, orbBoss.GetComponent<Enemy_Gun>().m_vollysize);
             Assert.Equal("Berserk", orbBoss.GetComponent<Renderer>().material.name);
             int hp = Hp(player);
             player.transform.position = new Vector3(15, 1, 60);
-            Run(0.1f);
+            HostRun.Frames(0.1f);
             Assert.True(Hp(player) <= hp - 30);
         }
 
@@ -82,25 +77,25 @@ namespace Tests
             Hit("Boss Core", 300);
             Assert.Equal(200, core.GetHp());
             int hp = Hp(player);
-            Run(4f);
+            HostRun.Frames(4f);
             Assert.True(Hp(player) <= hp - 15);
             Assert.NotEqual(0f, core.transform.eulerAngles.y);
 
             Assert.False(Find("Smoke").GetComponent<ParticleSystem>().isPlaying);
             Hit("Generator", 300);
-            Run(0.1f);
+            HostRun.Frames(0.1f);
             Assert.True(Find("Smoke").GetComponent<ParticleSystem>().isPlaying);
             BH_BombSwitch bombSwitch = Find("Bomb Switch").GetComponent<BH_BombSwitch>();
             Hit("Bomb Switch", 100);
             Assert.Equal(100, bombSwitch.m_hp);
             bombSwitch.SetEnabled(true);
             Hit("Bomb Switch", 100);
-            Run(0.5f);
+            HostRun.Frames(0.5f);
             Assert.Null(Find("Bomb Switch"));
 
             Assert.False(Find("Turret 1").GetComponent<Boss_Turret_Gun>().IsInRange());
             Hit("Boss Core", 200);
-            Run(0.5f);
+            HostRun.Frames(0.5f);
             Assert.Null(Find("Boss Core"));
             Assert.True(Find("Turret 1").GetComponent<Boss_Turret_Gun>().IsInRange());
         }
@@ -111,21 +106,21 @@ namespace Tests
             GameObject player = Arena();
             DownParts();
             Hit("Boss Core", 500);
-            Run(0.5f);
+            HostRun.Frames(0.5f);
             Hit("Boss", 1000);
-            Run(0.2f);
+            HostRun.Frames(0.2f);
             Assert.True(Find("Explosion 1").activeSelf);
             Assert.Null(Find("Explosion 4"));
-            Run(0.8f);
+            HostRun.Frames(0.8f);
             Assert.True(Find("Explosion 4").activeSelf);
             Assert.Equal(3, Count("Boss Wreckage(Clone)"));
-            Run(2f);
+            HostRun.Frames(2f);
             Assert.Null(Find("Boss"));
             Assert.Equal(2, Find("BossTrigger").GetComponent<BossLevel>().isTriggered());
-            Run(12f);
+            HostRun.Frames(12f);
             Assert.Equal(Find("Escape Ship").transform.position, player.transform.position);
             Assert.Equal(GameManager.GAMELEVELSTATUS.LEVELNA, GameManager.instance.GetGameLevelStatus());
-            Run(6f);
+            HostRun.Frames(6f);
             Assert.Equal(GameManager.GAMELEVELSTATUS.LEVELWON, GameManager.instance.GetGameLevelStatus());
             Host.Program.Execute("press Soldier on!");
             Host.Program.Execute("wait 3");
@@ -137,11 +132,11 @@ namespace Tests
         {
             Arena();
             for (int i = 1; i <= 3; i++) Hit("Pylon " + i, 100);
-            Run(0.5f);
+            HostRun.Frames(0.5f);
             Hit("Boss Core", 100);
             Assert.Equal(600, Find("Boss Core").GetComponent<BossHealth>().GetHp());
             Hit("Pylon 4", 100);
-            Run(0.5f);
+            HostRun.Frames(0.5f);
             Hit("Boss Core", 100);
             Assert.Equal(400, Find("Boss Core").GetComponent<BossHealth>().GetHp());
         }
@@ -156,14 +151,14 @@ namespace Tests
             Assert.Equal(1000, health.GetHp());
             Host.Program.Execute("key Comma");
             Hit("Boss", 1000);
-            Run(0.5f);
+            HostRun.Frames(0.5f);
             Assert.Equal(0, health.GetHp());
             Assert.Equal(0f, boss.GetComponent<AIMovement_Boss>().GetMoveSpeed());
             Assert.Equal(0, Count("Boss Wreckage(Clone)"));
-            Run(1f);
+            HostRun.Frames(1f);
             Assert.NotNull(Find("Boss"));
             Assert.Equal(3, Count("Boss Wreckage(Clone)"));
-            Run(1.5f);
+            HostRun.Frames(1.5f);
             Assert.Null(Find("Boss"));
         }
 
@@ -177,26 +172,26 @@ namespace Tests
             AIMovement_Boss movement = boss.GetComponent<AIMovement_Boss>();
             AI_StateManager_Boss states = boss.GetComponent<AI_StateManager_Boss>();
             boss.SendMessage("SetAwake", true);
-            Run(1f);
+            HostRun.Frames(1f);
             Assert.True(left.IsInRange() && !right.IsInRange());
             Assert.Equal(5f, movement.GetMoveSpeed());
-            Run(3f);
+            HostRun.Frames(3f);
             Assert.True(!left.IsInRange() && right.IsInRange());
             // What walks the boss from node to node is not in the game's scripts: the test gives the node counts.
             states.SetCurrentNumNodesReached(2);
-            Run(0.7f);
+            HostRun.Frames(0.7f);
             Assert.True(!right.IsInRange() && !cannon.IsInRange());
             Assert.Equal(0f, movement.GetMoveSpeed());
             states.SetCurrentNumNodesReached(0);
-            Run(1.5f);
+            HostRun.Frames(1.5f);
             Assert.True(cannon.IsInRange());
             Assert.Equal(15f, movement.GetMoveSpeed());
             int hp = Hp(player);
             player.transform.position = Find("Cannon").transform.position + new Vector3(0, 0, -10);
-            Run(0.1f);
+            HostRun.Frames(0.1f);
             Assert.True(Hp(player) <= hp - 30);
             states.SetCurrentNumNodesReached(1);
-            Run(0.1f);
+            HostRun.Frames(0.1f);
             Assert.True(left.IsInRange() && !cannon.IsInRange());
         }
     }

@@ -11,11 +11,7 @@ namespace Tests
     /// <summary>The enemies, their guns and health, and the player's health, through the host (a player's run).</summary>
     public class EnemyTests
     {
-        // The briefing clicked through, then the camera's opening move.
-        static readonly string[] Started = { "wait 1", "click 500 400", "click 500 400", "wait 2" };
-
-        static string[] Run(string scene, string split, params string[] commands) =>
-            HostRun.Run(scene, HostRun.NewDocuments(), Started.Concat(commands).ToArray()).Split(split);
+        static string[] Run(string scene, string split, params string[] commands) => HostRun.RunLevel(scene, commands).Split(split);
 
         /// <summary>x, z, facing and hit points ("" when none) of the last listed object of that name.</summary>
         internal static (float X, float Z, float Facing, string Hp) Obj(string objects, string name)
@@ -102,18 +98,9 @@ namespace Tests
     {
         static GameObject Level(string scene)
         {
-            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", HostRun.NewDocuments());
-            Host.Program.Start(scene);
-            GameManager.instance.ResetLevelData();
-            GameManager.instance.SetIsLevelStarted(true);
-            GameManager.InputEnabled = true;
-            Wait(0.1f);
-            return GameObject.FindGameObjectWithTag("Player");
-        }
-
-        static void Wait(float seconds)
-        {
-            for (int i = 0; i < seconds * 60; i++) Engine.Frame();
+            GameObject player = HostRun.StartLevel(scene);
+            HostRun.Frames(0.1f);
+            return player;
         }
 
         static int Score(GameObject player) => player.GetComponent<Character_Controls>().GetRawScore();
@@ -123,7 +110,7 @@ namespace Tests
         {
             int before = Score(player);
             GameObject.Find(name).SendMessage("Hit", hp);
-            Wait(1);
+            HostRun.Frames(1);
             return Score(player) - before;
         }
 
@@ -134,7 +121,7 @@ namespace Tests
             GameObject enemy = GameObject.Find("Basic Enemy");
             enemy.SendMessage("Hit", 40);
             Assert.Equal("Flash White", enemy.renderer.material.name);
-            Wait(0.2f);
+            HostRun.Frames(0.2f);
             Assert.Equal(60f, enemy.GetComponent<EnemyHealth>().GetHP());
             Assert.NotEqual("Flash White", enemy.renderer.material.name);
             Assert.Equal(100, Kill(player, "Basic Enemy", 60));
@@ -156,15 +143,15 @@ namespace Tests
         {
             GameObject player = Level("SS Barracks-2");
             player.SendMessage("SetInvulnerable", true);
-            Wait(7);
+            HostRun.Frames(7);
             GameObject enemy = GameObject.FindGameObjectsWithTag("Enemy").First(e => e.name == "Basic Enemy" && e.GetComponent<Enemy_Gun>().enabled);
             // The bullets fired over 2.6 s (a volley and its delay), once the camera has followed the player there.
             int Shots(Vector3 offset)
             {
                 player.transform.position = enemy.transform.position + offset;
-                Wait(1);
+                HostRun.Frames(1);
                 foreach (GameObject b in GameObject.FindGameObjectsWithTag("EnemyBullet")) UnityEngine.Object.DestroyImmediate(b);
-                Wait(2.6f);
+                HostRun.Frames(2.6f);
                 return GameObject.FindGameObjectsWithTag("EnemyBullet").Count(b => b.name == "Enemy Bullet(Clone)");
             }
             Assert.Equal(0, Shots(new Vector3(-10.5f, 0, 0)));
@@ -180,16 +167,16 @@ namespace Tests
             GameObject sentry = GameObject.Find("Basic Enemy");
             var missile = (GameObject)UnityEngine.Object.Instantiate(GameObject.Find("Enemy Homing Missile").GetComponent<Enemy_Gun>().m_bullet, new Vector3(6, 1, 6), Quaternion.identity);
             missile.tag = "PlayerBullet";
-            Wait(3);
+            HostRun.Frames(3);
             Assert.False(missile);
             Assert.Equal(80f, sentry.GetComponent<EnemyHealth>().GetHP());
 
             GameObject turret = GameObject.Find("Pop-up Turret");
             turret.SendMessage("SetPopUp", true);
-            Wait(1);
+            HostRun.Frames(1);
             Assert.InRange(turret.transform.position.y, 0.9f, 1.01f);
             turret.SendMessage("SetPopUp", false);
-            Wait(1);
+            HostRun.Frames(1);
             Assert.InRange(turret.transform.position.y, -1.01f, -0.9f);
         }
 
@@ -203,13 +190,13 @@ namespace Tests
             Messenger.AddListener("game state level lost", lost);
             player.SendMessage("SetInvulnerable", true);
             player.SendMessage("Hit", 30);
-            Wait(0.1f);
+            HostRun.Frames(0.1f);
             Assert.Equal(100, hp.GetCurrentHp());
             Assert.Contains(GUI.LastDrawn, d => d.Text == "God Mode");
             player.SendMessage("SetInvulnerable", false);
             player.SendMessage("Hit", 30);
             Assert.Equal(Color.red, player.renderer.material.color);
-            Wait(0.2f);
+            HostRun.Frames(0.2f);
             Assert.Equal(Color.white, player.renderer.material.color);
             player.SendMessage("Hit", 70);
             player.SendMessage("Hit", 10);

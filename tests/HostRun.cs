@@ -1,6 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Hosting;
 
 namespace Tests
 {
@@ -22,6 +25,30 @@ namespace Tests
         public static string[] Screens(string scene, string documents, params string[] commands) => Run(scene, documents, commands).Split("> screen");
 
         public static string Run(string scene, string documents, params string[] commands) => RunThroughProxy(null, scene, documents, commands);
+
+        /// <summary>Clicks through a level's briefing: the first click finishes the typing, the second fades in and starts the level.</summary>
+        public static readonly string[] Briefing = { "wait 1", "click 500 400", "click 500 400", "wait 2" };
+
+        /// <summary>Runs a level through the host from its start, with the briefing clicked through.</summary>
+        public static string RunLevel(string scene, params string[] commands) => Run(scene, NewDocuments(), Briefing.Concat(commands).ToArray());
+
+        /// <summary>In this process: loads the level through the host, runs its first frame, then starts it with input on; returns the player.</summary>
+        public static GameObject StartLevel(string scene)
+        {
+            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", NewDocuments());
+            Host.Program.Start(scene);
+            Engine.Frame();
+            GameManager.instance.ResetLevelData();
+            GameManager.instance.SetIsLevelStarted(true);
+            GameManager.InputEnabled = true;
+            return GameObject.FindGameObjectWithTag("Player");
+        }
+
+        /// <summary>In this process: runs that many seconds of frames.</summary>
+        public static void Frames(float seconds)
+        {
+            for (int i = 0; i < Math.Round(seconds / Engine.FrameTime); i++) Engine.Frame();
+        }
 
         /// <summary>As Run, with the game's HTTP requests sent through the proxy at that address.</summary>
         public static string RunThroughProxy(string proxy, string scene, string documents, params string[] commands)

@@ -11,10 +11,9 @@ namespace Tests
     /// <summary>The levels' events and moving parts as a player meets them, through the host.</summary>
     public class LevelPartsTests
     {
-        static readonly string[] Briefing = { "wait 1", "click 500 400", "click 500 400", "wait 2", "wait 6" };
-
+        // The briefing clicked through, then the camera's opening move.
         static string[] Level(string scene, params string[] commands) =>
-            HostRun.Screens(scene, HostRun.NewDocuments(), Briefing.Concat(commands).ToArray());
+            HostRun.RunLevel(scene, new[] { "wait 6" }.Concat(commands).ToArray()).Split("> screen");
 
         /// <summary>The position of the object of that name in the last `objects` listing of the output.</summary>
         static float[] At(string output, string name)
@@ -66,13 +65,7 @@ namespace Tests
 
         static void Load(string scene)
         {
-            Environment.SetEnvironmentVariable("XDG_DOCUMENTS_DIR", HostRun.NewDocuments());
-            Host.Program.Start(scene);
-            Frames(1);
-            player = GameObject.FindGameObjectWithTag("Player");
-            GameManager.instance.ResetLevelData();
-            GameManager.instance.SetIsLevelStarted(true);
-            GameManager.InputEnabled = true;
+            player = HostRun.StartLevel(scene);
         }
 
         static void Frames(int n)

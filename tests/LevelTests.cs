@@ -7,19 +7,7 @@ namespace Tests
     /// <summary>The level flow as a player goes through it, through the host.</summary>
     public class LevelTests
     {
-        // Clicks through the briefing: the first click finishes the typing, the second fades in and starts the level.
-        static readonly string[] Briefing = { "wait 1", "click 500 400", "click 500 400", "wait 2" };
-
-        static string[] Level(string scene, params string[] commands) =>
-            HostRun.Screens(scene, HostRun.NewDocuments(), Join(Briefing, commands));
-
-        static string[] Join(string[] a, string[] b)
-        {
-            var all = new string[a.Length + b.Length];
-            a.CopyTo(all, 0);
-            b.CopyTo(all, a.Length);
-            return all;
-        }
+        static string[] Level(string scene, params string[] commands) => HostRun.RunLevel(scene, commands).Split("> screen");
 
         static Vector Position(string output, string name)
         {

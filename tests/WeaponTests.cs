@@ -10,8 +10,8 @@ namespace Tests
     /// <summary>The player's weapons in "SS Barracks-1", through the host, aimed at the enemy 12 units ahead.</summary>
     public class WeaponTests
     {
-        // The briefing, the camera's opening move, then the pointer on the enemy.
-        internal static readonly string[] Start = { "wait 1", "click 500 400", "click 500 400", "wait 8", "mouse 512 177" };
+        // After the briefing, the camera's opening move, then the pointer on the enemy.
+        internal static readonly string[] Start = HostRun.Briefing.Concat(new[] { "wait 6", "mouse 512 177" }).ToArray();
 
         static string[] Run(params string[] commands) =>
             HostRun.Run("SS Barracks-1", HostRun.NewDocuments(), Start.Concat(commands).ToArray()).Split("> ");
