@@ -238,7 +238,7 @@ namespace UnityEngine
             return new Rect(Mathf.Min(a.x, b.x), Mathf.Min(a.y, b.y), Mathf.Abs(b.x - a.x), Mathf.Abs(b.y - a.y));
         }
 
-        internal static void Record(string kind, string text, Rect r)
+        static void Record(string kind, string text, Rect r)
         {
             if (Event.current.type == EventType.Repaint) drawing.Add(new Drawn { Kind = enabled ? kind : kind + " (disabled)", Text = text ?? string.Empty, Rect = ToScreen(r) });
         }
