@@ -33,20 +33,16 @@ namespace Host
 
         static GameObject Effect(string name, GameObject parent = null)
         {
-            GameObject go = parent == null ? Engine.NewPrefab(name) : Child(name, parent, Vector3.zero);
+            if (parent == null) return Levels.Effect(name);
+            GameObject go = Child(name, parent, Vector3.zero);
             go.AddComponent<ParticleSystem>();
             return go;
         }
 
         static GameObject Bullet(string name, int damage, float speed, GameObject hit)
         {
-            GameObject bullet = Engine.NewPrefab(name);
-            bullet.tag = "EnemyBullet";
+            GameObject bullet = Levels.Template(name, "EnemyBullet", new Vector3(0.5f, 0.5f, 0.5f), trigger: true);
             bullet.layer = EnemyWeapon;
-            Collider box = bullet.AddComponent<Collider>();
-            box.size = new Vector3(0.5f, 0.5f, 0.5f);
-            box.isTrigger = true;
-            bullet.AddComponent<Rigidbody>().useGravity = false;
             EnemyBullet shot = bullet.AddComponent<EnemyBullet>();
             shot.damage = damage;
             shot.speed = speed;

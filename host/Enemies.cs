@@ -11,38 +11,18 @@ namespace Host
     {
         static readonly Material FlashWhite = new Material(null) { name = "Flash White" };
 
-        /// <summary>A prefab with a box collider of that size (a trigger when asked), a body without gravity when asked, and a renderer.</summary>
-        static GameObject Prefab(string name, string tag, Vector3 size, bool trigger = false, bool body = true)
-        {
-            GameObject go = Engine.NewPrefab(name);
-            go.tag = tag;
-            Collider box = go.AddComponent<Collider>();
-            box.size = size;
-            box.isTrigger = trigger;
-            if (body) go.AddComponent<Rigidbody>().useGravity = false;
-            go.AddComponent<Renderer>();
-            return go;
-        }
-
-        static GameObject Effect(string name)
-        {
-            GameObject go = Engine.NewPrefab(name);
-            go.AddComponent<ParticleSystem>();
-            return go;
-        }
-
         static AudioClip Sound => Resources.Load("Audio/clicked") as AudioClip;
 
         /// <summary>A bullet of an enemy gun: it lives 3 s when it hits nothing.</summary>
         static GameObject Bullet(string name, int damage, float speed)
         {
-            GameObject bullet = Prefab(name, "EnemyBullet", new Vector3(0.3f, 0.3f, 0.3f), trigger: true);
+            GameObject bullet = Levels.Template(name, "EnemyBullet", new Vector3(0.3f, 0.3f, 0.3f), trigger: true);
             bullet.layer = LayerMask.NameToLayer("Enemy Weapon");
             EnemyBullet script = bullet.AddComponent<EnemyBullet>();
             script.damage = damage;
             script.speed = speed;
             script.hitSound = Sound;
-            script.hitParticle = Effect("Bullet Hit");
+            script.hitParticle = Levels.Effect("Bullet Hit");
             bullet.AddComponent<TimedLife>().lifetime = 3f;
             return bullet;
         }
@@ -50,7 +30,7 @@ namespace Host
         /// <summary>An enemy body: tag Enemy, flashing when hit, with an arrow at the screen's edge while out of view.</summary>
         static GameObject Body(string name, Vector3 size, bool trigger = false, bool body = true)
         {
-            GameObject enemy = Prefab(name, "Enemy", size, trigger, body);
+            GameObject enemy = Levels.Template(name, "Enemy", size, trigger, body);
             enemy.AddComponent<Flash>().flashMaterial = FlashWhite;
             enemy.AddComponent<Indicator>();
             return enemy;
@@ -77,7 +57,7 @@ namespace Host
             GameObject enemy = Body("Basic Enemy", new Vector3(1.5f, 2, 1.5f));
             EnemyHealth health = enemy.AddComponent<EnemyHealth>();
             health.maxHealth = 100;
-            health.death = Effect("Enemy Death");
+            health.death = Levels.Effect("Enemy Death");
             enemy.AddComponent<AIMovement_Target>().m_moveSpeed = 3;
             Gun(enemy, Bullet("Enemy Bullet", 10, 12), 10, 2, 3).enabled = false;
             return enemy;
@@ -89,12 +69,12 @@ namespace Host
             GameObject enemy = Body("Suicide_Bomber", new Vector3(1, 2, 1), trigger: true);
             EnemyHealth health = enemy.AddComponent<EnemyHealth>();
             health.maxHealth = 50;
-            health.death = Effect("Enemy Death");
+            health.death = Levels.Effect("Enemy Death");
             enemy.AddComponent<AIMovement_Target>().m_moveSpeed = 4;
             Suicide_Bomb bomb = enemy.AddComponent<Suicide_Bomb>();
             bomb.m_damage = 40;
             bomb.m_hitSound = Sound;
-            bomb.m_hitParticle = Effect("Explosion");
+            bomb.m_hitParticle = Levels.Effect("Explosion");
             enemy.AddComponent<Light>();
             enemy.AddComponent<DetonatorFlash>().m_beep = Sound;
             return enemy;
@@ -110,10 +90,10 @@ namespace Host
             spawn.ThingToSpawn = Bomber();
             spawn.NumberToSpawn = 2;
             spawn.offset = new Vector3(3, 0, 0);
-            spawn.particle = Effect("Explosion");
+            spawn.particle = Levels.Effect("Explosion");
             spawn.sound = Sound;
             spawn.volume = 1;
-            GameObject missile = Prefab("Enemy Missile", "EnemyBullet", new Vector3(0.4f, 0.4f, 0.8f), trigger: true);
+            GameObject missile = Levels.Template("Enemy Missile", "EnemyBullet", new Vector3(0.4f, 0.4f, 0.8f), trigger: true);
             missile.layer = LayerMask.NameToLayer("Enemy Weapon");
             eMissile homing = missile.AddComponent<eMissile>();
             homing.damage = 20;
@@ -121,7 +101,7 @@ namespace Host
             homing.accel = 15;
             homing.friction = 0.97f;
             homing.hitSound = Sound;
-            homing.hitParticle = Effect("Explosion");
+            homing.hitParticle = Levels.Effect("Explosion");
             missile.AddComponent<TimedLife>().lifetime = 6;
             Gun(enemy, missile, 14, 3, 1);
             return enemy;
@@ -151,7 +131,7 @@ namespace Host
             tank.AddComponent<AudioSource>().playOnAwake = false;
             tank.AddComponent<AIMovement_Tank>().m_moveSpeed = 3;
             tank.AddComponent<BasicHealth>().hp = 300;
-            tank.AddComponent<SpawnOnDeath>().particle = Effect("Explosion");
+            tank.AddComponent<SpawnOnDeath>().particle = Levels.Effect("Explosion");
             TurretOn(tank, "Tank", 1, 14);
             return tank;
         }
@@ -177,7 +157,7 @@ namespace Host
 
         static GameObject HealthPack()
         {
-            GameObject pack = Prefab("Health Pack", "Untagged", new Vector3(1, 1, 1), trigger: true, body: false);
+            GameObject pack = Levels.Template("Health Pack", "Untagged", new Vector3(1, 1, 1), trigger: true, body: false);
             HealthPack heal = pack.AddComponent<HealthPack>();
             heal.HealAmount = 25;
             heal.sound = Sound;
@@ -193,16 +173,17 @@ namespace Host
             return go;
         }
 
-        static void Spawner(int id, GameObject enemy, Vector3 position)
+        /// <summary>An object tagged Spawn that puts copies of the enemy in while it is on.</summary>
+        public static void Spawner(int id, GameObject enemy, Vector3 position, float range = 12, int count = 3, float delay = 3)
         {
             var go = new GameObject("Spawner " + id) { tag = "Spawn" };
             go.transform.position = position;
             Spawner spawner = go.AddComponent<Spawner>();
             spawner.m_spawnerID = id;
             spawner.enemy = enemy;
-            spawner.triggerRange = 12;
-            spawner.spawnDelay = 3;
-            spawner.maxSpawns = 3;
+            spawner.triggerRange = range;
+            spawner.spawnDelay = delay;
+            spawner.maxSpawns = count;
         }
 
         public static void Populate(string level, GameObject player)

@@ -22,22 +22,9 @@ namespace Host
         /// <summary>A prefab that lives a while, with a particle system (effects, shards).</summary>
         static GameObject Effect(string name, float lifetime)
         {
-            GameObject effect = Engine.NewPrefab(name);
-            effect.AddComponent<ParticleSystem>();
+            GameObject effect = Levels.Effect(name);
             effect.AddComponent<TimedLife>().lifetime = lifetime;
             return effect;
-        }
-
-        /// <summary>An object tagged Spawn that puts basic enemies in while it is on.</summary>
-        static void Spawn(int id, Vector3 position, float range, int count, float delay)
-        {
-            Spawner spawner = Empty("Spawner " + id, position).AddComponent<Spawner>();
-            spawner.tag = "Spawn";
-            spawner.m_spawnerID = id;
-            spawner.enemy = Enemies.BasicEnemy();
-            spawner.triggerRange = range;
-            spawner.maxSpawns = count;
-            spawner.spawnDelay = delay;
         }
 
         /// <summary>A named path of two points, as iTweenPath holds it in the scene.</summary>
@@ -176,7 +163,7 @@ namespace Host
         {
             // Spawner 1 opens the door; breaking the glass turns it off again (the door closes)
             // and lets out what the glass held. The barrel beside them can break the glass.
-            Spawn(1, new Vector3(-14, 1, 16), 8, 2, 2);
+            Enemies.Spawner(1, Enemies.BasicEnemy(), new Vector3(-14, 1, 16), 8, 2, 2);
             GameObject door = Levels.Box("Door", "Untagged", new Vector3(-14, 1, 20), new Vector3(4, 2, 0.5f));
             door.AddComponent<OpenDoor>().triggerID = 1;
             Path("openDoor", door.transform.position, door.transform.position + new Vector3(0, 3.5f, 0));
@@ -208,7 +195,7 @@ namespace Host
 
             // Spawner 2 raises the wall; WallUp turns it off 10 s after no enemy is near, and
             // the wall goes down again.
-            Spawn(2, new Vector3(16, 1, 16), 8, 1, 2);
+            Enemies.Spawner(2, Enemies.BasicEnemy(), new Vector3(16, 1, 16), 8, 1, 2);
             GameObject wall = Levels.Box("Wall", "Untagged", new Vector3(16, -2, 20), new Vector3(6, 3, 0.5f));
             WallUp up = wall.AddComponent<WallUp>();
             up.triggerID = 2;
@@ -217,15 +204,15 @@ namespace Host
 
             // The clear-all event before the exit, with the spawner of its enemies.
             Event("EventTrigger4_level2", new Vector3(0, 0.5f, 30), new Vector3(12, 1, 6), 0, 5, false);
-            Spawn(3, new Vector3(0, 1, 35), 10, 2, 0.5f);
+            Enemies.Spawner(3, Enemies.BasicEnemy(), new Vector3(0, 1, 35), 10, 2, 0.5f);
         }
 
         static void Bonus()
         {
             // Survive the waves of the two spawners to win.
             Event("Survive Event", new Vector3(0, 0.5f, 15), new Vector3(1, 1, 1), 5, 20, true);
-            Spawn(4, new Vector3(-10, 1, 24), 20, 3, 2);
-            Spawn(5, new Vector3(10, 1, 24), 20, 3, 2);
+            Enemies.Spawner(4, Enemies.BasicEnemy(), new Vector3(-10, 1, 24), 20, 3, 2);
+            Enemies.Spawner(5, Enemies.BasicEnemy(), new Vector3(10, 1, 24), 20, 3, 2);
         }
     }
 }

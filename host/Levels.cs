@@ -2,6 +2,7 @@
 // ground, the player, the main camera with its follow, opening and event moves, the HUD manager,
 // the timer, the level's event and the exit, with the inspector values the scripts need.
 using UnityEngine;
+using UnityEngine.Hosting;
 
 namespace Host
 {
@@ -15,6 +16,28 @@ namespace Host
             Collider box = go.AddComponent<Collider>();
             box.size = size;
             box.isTrigger = trigger;
+            return go;
+        }
+
+        /// <summary>A prefab with a box collider of that size (a trigger when asked), a body flying without gravity when asked, and a renderer.</summary>
+        public static GameObject Template(string name, string tag, Vector3 size, bool trigger = false, bool body = true)
+        {
+            GameObject go = Engine.NewPrefab(name);
+            go.tag = tag;
+            Collider box = go.AddComponent<Collider>();
+            box.size = size;
+            box.isTrigger = trigger;
+            if (body) go.AddComponent<Rigidbody>().useGravity = false;
+            go.AddComponent<Renderer>();
+            return go;
+        }
+
+        /// <summary>A blank effect prefab: a renderer and a particle system.</summary>
+        public static GameObject Effect(string name)
+        {
+            GameObject go = Engine.NewPrefab(name);
+            go.AddComponent<Renderer>();
+            go.AddComponent<ParticleSystem>();
             return go;
         }
 

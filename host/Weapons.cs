@@ -16,26 +16,11 @@ namespace Host
         /// <summary>The player's own layer (a user layer), kept apart from its weapons.</summary>
         const int PlayerLayer = 8;
 
-        /// <summary>A template with a box collider and a body that flies without gravity.</summary>
+        /// <summary>A shot of the player's: a template on the player's weapon layer.</summary>
         static GameObject Projectile(string name, float size)
         {
-            GameObject go = Engine.NewPrefab(name);
-            go.tag = "PlayerBullet";
+            GameObject go = Levels.Template(name, "PlayerBullet", new Vector3(size, size, size), trigger: true);
             go.layer = LayerMask.NameToLayer("Player Weapon");
-            Collider box = go.AddComponent<Collider>();
-            box.size = new Vector3(size, size, size);
-            box.isTrigger = true;
-            go.AddComponent<Rigidbody>().useGravity = false;
-            go.AddComponent<Renderer>();
-            return go;
-        }
-
-        /// <summary>A blank effect template; with a particle system when the scripts read one.</summary>
-        static GameObject Effect(string name, bool particles = false)
-        {
-            GameObject go = Engine.NewPrefab(name);
-            go.AddComponent<Renderer>();
-            if (particles) go.AddComponent<ParticleSystem>();
             return go;
         }
 
@@ -68,10 +53,10 @@ namespace Host
             beam.range = 15;
             beam.angle = 15;
             beam.radius = 1;
-            beam.impact = Effect("Beam Impact");
-            beam.explosion = Effect("Beam Explosion");
-            beam.unboost = Effect("Beam Glow", particles: true);
-            beam.boosted = Effect("Beam Glow Boosted", particles: true);
+            beam.impact = Levels.Effect("Beam Impact");
+            beam.explosion = Levels.Effect("Beam Explosion");
+            beam.unboost = Levels.Effect("Beam Glow");
+            beam.boosted = Levels.Effect("Beam Glow Boosted");
 
             GameObject grenade = Projectile("Grenade", 0.5f);
             Grenade g = grenade.AddComponent<Grenade>();
@@ -79,7 +64,7 @@ namespace Host
             g.explodeRadius = 5;
             g.speed = 15;
             g.hitSound = sound;
-            g.hitParticle = Effect("Grenade Explosion", particles: true);
+            g.hitParticle = Levels.Effect("Grenade Explosion");
             GrenadeGun thrower = player.AddComponent<GrenadeGun>();
             thrower.grenade = grenade;
             thrower.ammo = 3;
@@ -90,7 +75,7 @@ namespace Host
             GameObject rocket = Projectile("Rocket", 0.8f);
             rocket.AddComponent<TrailRenderer>().time = 0.5f;
             Rocket r = rocket.AddComponent<Rocket>();
-            r.explosion = Effect("Rocket Explosion");
+            r.explosion = Levels.Effect("Rocket Explosion");
             r.hit = sound;
             r.range = 30;
             r.speed = 20;
@@ -111,7 +96,7 @@ namespace Host
             shot.damage = 10;
             shot.speed = 30;
             shot.hitSound = sound;
-            shot.hitParticle = Effect("Bullet Impact");
+            shot.hitParticle = Levels.Effect("Bullet Impact");
             bullet.AddComponent<TimedLife>().lifetime = 2;
             Gun gun = player.AddComponent<Gun>();
             gun.bullet = bullet;
@@ -119,7 +104,7 @@ namespace Host
             gun.enabled = false;
 
             // The field's x scale is its radius.
-            GameObject field = Effect("Force Field");
+            GameObject field = Levels.Effect("Force Field");
             field.tag = "ForceField";
             field.transform.localScale = new Vector3(5, 1, 5);
             ABL_ForceField forceField = player.AddComponent<ABL_ForceField>();
@@ -127,10 +112,10 @@ namespace Host
             forceField.enabled = false;
 
             // DamageReflection loads its aura and its shockwave from Resources when none is given.
-            Resources.Registered["DamageReflection"] = Effect("DamageReflection", particles: true);
-            Resources.Registered["ReflectionShockwave"] = Effect("ReflectionShockwave", particles: true);
+            Resources.Registered["DamageReflection"] = Levels.Effect("DamageReflection");
+            Resources.Registered["ReflectionShockwave"] = Levels.Effect("ReflectionShockwave");
             DamageReflection reflection = player.AddComponent<DamageReflection>();
-            reflection.particleObjectShield = Effect("Reflection Shield");
+            reflection.particleObjectShield = Levels.Effect("Reflection Shield");
             reflection.abilityDuration = 5;
             reflection.cooldownTime = 10;
             reflection.m_reflectSound1 = sound;
