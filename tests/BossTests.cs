@@ -31,7 +31,6 @@ namespace Tests
             HostRun.Frames(0.5f);
         }
 
-        static float Z(string listing, string name) => float.Parse(Regex.Match(listing, "  " + name + " \\[[^\\]]*\\] \\(\\S+, \\S+, (\\S+)\\)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
 
         [Fact]
         public void ReachingTheArenaSoundsTheAlarmAndTheWokenBossComesFiring()
@@ -42,9 +41,9 @@ namespace Tests
             Assert.Matches("reflektor \\[Untagged\\] \\(-12.0, 3.0, 40.0\\) facing 0\\n", parts[1]);
             Assert.Contains("CALLBEACONFLAG", parts[1]);
             Assert.DoesNotMatch("reflektor \\[Untagged\\] \\(-12.0, 3.0, 40.0\\) facing 0\\n", parts[2]);
-            Assert.Equal(95f, Z(parts[2], "Boss"));
+            Assert.Equal(95f, HostRun.Obj(parts[2], "Boss").Z);
             Assert.Matches("Player \\[Player\\] \\(0.0, 1.0, 45.8\\) facing \\d+ hp 100\\n", parts[2]);
-            Assert.True(Z(parts[3], "Boss") < 85f);
+            Assert.True(HostRun.Obj(parts[3], "Boss").Z < 85f);
             Assert.Matches("Player \\[Player\\] \\(0.0, 1.0, 45.8\\) facing \\d+ hp [1-9]\\d\\n", parts[3]);
         }
 

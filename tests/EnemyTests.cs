@@ -13,14 +13,6 @@ namespace Tests
     {
         static string[] Run(string scene, string split, params string[] commands) => HostRun.RunLevel(scene, commands).Split(split);
 
-        /// <summary>x, z, facing and hit points ("" when none) of the last listed object of that name.</summary>
-        internal static (float X, float Z, float Facing, string Hp) Obj(string objects, string name)
-        {
-            Match m = Regex.Matches(objects, "  " + Regex.Escape(name) + " \\[[^\\]]*\\] \\((\\S+), \\S+, (\\S+)\\) facing (\\d+)( hp (\\S+))?").Last();
-            float F(int i) => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
-            return (F(1), F(2), F(3), m.Groups[5].Value);
-        }
-
         static int Count(string text, string what) => Regex.Matches(text, Regex.Escape(what)).Count;
 
         [Fact]
@@ -28,14 +20,14 @@ namespace Tests
         {
             string[] o = Run("SS Barracks-2", "> objects", "objects", "wait 6", "objects", "wait 2", "objects",
                 "hold W", "wait 0.3", "release W", "wait 0.5", "objects");
-            Assert.InRange(Obj(o[1], "Tank").Z, 33f, 37.9f);
-            var (x, z, _, _) = Obj(o[2], "Tank");
+            Assert.InRange(HostRun.Obj(o[1], "Tank").Z, 33f, 37.9f);
+            var (x, z, _, _) = HostRun.Obj(o[2], "Tank");
             Assert.True(Math.Abs(x - 16) < 1.2f && Math.Abs(z - 30) < 1.2f);
-            Assert.Equal(z, Obj(o[3], "Tank").Z);
-            Assert.Equal(0f, Obj(o[3], "Turret Gun").Facing);
-            Assert.Equal(0f, Obj(o[3], "Enemy Homing Missile").Facing);
-            Assert.InRange(Obj(o[4], "Turret Gun").Facing, 250f, 300f);
-            Assert.InRange(Obj(o[4], "Enemy Homing Missile").Facing, 100f, 140f);
+            Assert.Equal(z, HostRun.Obj(o[3], "Tank").Z);
+            Assert.Equal(0f, HostRun.Obj(o[3], "Turret Gun").Facing);
+            Assert.Equal(0f, HostRun.Obj(o[3], "Enemy Homing Missile").Facing);
+            Assert.InRange(HostRun.Obj(o[4], "Turret Gun").Facing, 250f, 300f);
+            Assert.InRange(HostRun.Obj(o[4], "Enemy Homing Missile").Facing, 100f, 140f);
         }
 
         [Fact]
@@ -46,7 +38,7 @@ namespace Tests
             Assert.Equal(0, Count(o[1], "[EnemyBullet]"));
             Assert.Equal(3, Count(o[2], "Turret Shell(Clone) [EnemyBullet]"));
             Assert.Contains("Enemy Missile(Clone) [EnemyBullet]", o[2]);
-            Assert.InRange(int.Parse(Obj(o[3], "Player").Hp), 0, 80);
+            Assert.InRange(int.Parse(HostRun.Obj(o[3], "Player").Hp), 0, 80);
         }
 
         [Fact]
@@ -74,9 +66,9 @@ namespace Tests
             Assert.Contains("texture \"healthglowblue alpha 0.50\"", s[1]);
             Assert.Contains("\"danger alpha", s[2] + s[3]);
             string[] o = s[3].Split("> objects");
-            Assert.Equal("35", Obj(o[1], "Player").Hp);
+            Assert.Equal("35", HostRun.Obj(o[1], "Player").Hp);
             Assert.DoesNotContain("Health Pack", o[1]);
-            Assert.Equal("0", Obj(o[2], "Player").Hp);
+            Assert.Equal("0", HostRun.Obj(o[2], "Player").Hp);
             Assert.DoesNotContain("Suicide_Bomber", o[2]);
             Assert.Contains("Explosion(Clone)", o[2]);
             Assert.Contains("Game over! You died.", s[4]);

@@ -1,7 +1,9 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.Hosting;
 
@@ -31,6 +33,14 @@ namespace Tests
 
         /// <summary>Runs a level through the host from its start, with the briefing clicked through.</summary>
         public static string RunLevel(string scene, params string[] commands) => Run(scene, NewDocuments(), Briefing.Concat(commands).ToArray());
+
+        /// <summary>x, z, facing and hit points ("" when none) of the last listed object of that name.</summary>
+        public static (float X, float Z, float Facing, string Hp) Obj(string objects, string name)
+        {
+            Match m = Regex.Matches(objects, "  " + Regex.Escape(name) + " \\[[^\\]]*\\] \\((\\S+), \\S+, (\\S+)\\) facing (\\d+)( hp (\\S+))?").Last();
+            float F(int i) => float.Parse(m.Groups[i].Value, CultureInfo.InvariantCulture);
+            return (F(1), F(2), F(3), m.Groups[5].Value);
+        }
 
         /// <summary>In this process: loads the level through the host, runs its first frame, then starts it with input on; returns the player.</summary>
         public static GameObject StartLevel(string scene)

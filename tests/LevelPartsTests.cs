@@ -15,13 +15,6 @@ namespace Tests
         static string[] Level(string scene, params string[] commands) =>
             HostRun.RunLevel(scene, new[] { "wait 6" }.Concat(commands).ToArray()).Split("> screen");
 
-        /// <summary>The position of the object of that name in the last `objects` listing of the output.</summary>
-        static float[] At(string output, string name)
-        {
-            GroupCollection g = Regex.Matches(output, "  " + Regex.Escape(name) + " \\[[^\\]]*\\] \\((\\S+), (\\S+), (\\S+)\\)").Last().Groups;
-            return new[] { 1, 2, 3 }.Select(i => float.Parse(g[i].Value, CultureInfo.InvariantCulture)).ToArray();
-        }
-
         [Fact]
         public void BonusBriefsItsSpawnersBringEnemiesAndSurvivingItsEventEndsTheGame()
         {
@@ -32,7 +25,7 @@ namespace Tests
             Assert.Contains("Survive for 20 seconds", screens[2]);
             Assert.Contains("Basic Enemy(Clone) [Enemy]", screens[2]);
             // The starfield follows the camera while the event runs.
-            Assert.Equal(At(screens[2], "Main Camera")[0] - 16, At(screens[2], "Starfield")[0], 1);
+            Assert.Equal(HostRun.Obj(screens[2], "Main Camera").X - 16, HostRun.Obj(screens[2], "Starfield").X, 1);
             Assert.Contains("\"View score board!\"", screens[3]);
             Assert.Contains("\"View credits!\"", screens[3]);
         }
@@ -51,9 +44,9 @@ namespace Tests
             string[] screens = Level("SS Barracks-1", "hold W", "wait 0.2", "release W", "wait 1", "screen", "wait 3", "objects", "key M", "wait 2", "objects");
             Assert.Contains("The bridge is out!", screens[1]);
             string[] parts = screens[1].Split("> objects");
-            Assert.Equal(-8f, At(parts[1], "Bridge Block 1")[0]);
-            Assert.Equal(8f, At(parts[1], "Bridge Block 2")[0]);
-            Assert.Equal(-2f, At(parts[2], "Bridge Block 1")[0]);
+            Assert.Equal(-8f, HostRun.Obj(parts[1], "Bridge Block 1").X);
+            Assert.Equal(8f, HostRun.Obj(parts[1], "Bridge Block 2").X);
+            Assert.Equal(-2f, HostRun.Obj(parts[2], "Bridge Block 1").X);
         }
     }
 

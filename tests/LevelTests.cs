@@ -9,15 +9,6 @@ namespace Tests
     {
         static string[] Level(string scene, params string[] commands) => HostRun.RunLevel(scene, commands).Split("> screen");
 
-        static Vector Position(string output, string name)
-        {
-            MatchCollection m = Regex.Matches(output, "  " + name + " \\[[^\\]]*\\] \\((\\S+), (\\S+), (\\S+)\\) facing (\\d+)");
-            GroupCollection g = m[m.Count - 1].Groups;
-            float F(int i) => float.Parse(g[i].Value, CultureInfo.InvariantCulture);
-            return new Vector(F(1), F(3), F(4));
-        }
-
-        record Vector(float X, float Z, float Facing);
 
         [Fact]
         public void NewGameFadesIntoTheLevelTypesTheBriefingAndStartsTheTimer()
@@ -40,12 +31,12 @@ namespace Tests
                 "objects", "hold W", "wait 0.5", "release W", "objects", "wait 6",
                 "mouse 1000 384", "hold W", "wait 0.3", "release W", "hold D", "wait 0.2", "release D", "wait 1", "objects"));
             string[] parts = output.Split("> objects");
-            Assert.Equal(0f, Position(parts[2], "Player").Z);
-            Vector player = Position(parts[3], "Player");
+            Assert.Equal(0f, HostRun.Obj(parts[2], "Player").Z);
+            var player = HostRun.Obj(parts[3], "Player");
             Assert.InRange(player.Z, 10f, 20f);
             Assert.InRange(player.X, 5f, 15f);
             Assert.InRange(player.Facing, 45f, 135f);
-            Assert.True(Position(parts[3], "Main Camera").Z > Position(parts[1], "Main Camera").Z + 5);
+            Assert.True(HostRun.Obj(parts[3], "Main Camera").Z > HostRun.Obj(parts[1], "Main Camera").Z + 5);
         }
 
         [Fact]
@@ -57,8 +48,8 @@ namespace Tests
                 "key Escape", "wait 1", "press Main Menu", "wait 1", "screen", "press Okay", "wait 4", "screen");
             Assert.Contains("\"Paused\"", screens[1]);
             string[] moves = screens[1].Split("> objects");
-            Assert.Equal(0f, Position(moves[1], "Player").Z);
-            Assert.True(Position(moves[2], "Player").Z > 5);
+            Assert.Equal(0f, HostRun.Obj(moves[1], "Player").Z);
+            Assert.True(HostRun.Obj(moves[2], "Player").Z > 5);
             Assert.Contains("Confirmation", screens[2]);
             Assert.Contains("\"Welcome Guest\"", screens[3]);
         }
