@@ -9,7 +9,6 @@ namespace Tests
     {
         static string[] Level(string scene, params string[] commands) => HostRun.RunLevel(scene, commands).Split("> screen");
 
-
         [Fact]
         public void NewGameFadesIntoTheLevelTypesTheBriefingAndStartsTheTimer()
         {
