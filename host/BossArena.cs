@@ -158,7 +158,7 @@ namespace Host
             for (int i = 0; i < 4; i++)
             {
                 var corner = new Vector3(i % 2 == 0 ? -6 : 6, 0, i < 2 ? -6 : 6);
-                GameObject end = Child("Beam End " + (i + 1), core, corner, "Boss");
+                GameObject end = Child("Beam End " + (i + 1), core, corner);
                 end.transform.localRotation = Quaternion.Euler(-90, 0, 0);
                 end.AddComponent<beamEnd>();
                 BossBeam beam = end.AddComponent<BossBeam>();

@@ -33,7 +33,7 @@ public class BossLevel : MonoBehaviour {
 	
 	/// <summary>
 	/// States: 0 waiting, 1 triggered, 2 no Boss-tagged objects left. 3 is set only through
-	/// SetActive.
+	/// SetActive, and becomes 4 once its win is broadcast.
 	/// </summary>
 	public int isTriggered()
 	{
@@ -111,9 +111,10 @@ public class BossLevel : MonoBehaviour {
 	
 	void LateUpdate()
     {
-		// This broadcasts on every LateUpdate while the state stays 3.
+		// Broadcasts once: the state then moves on to 4.
 		if (isActive == 3)
 		{
+			isActive = 4;
 			if (isWinningEvent) {
 				Messenger.Broadcast("game state level won");
 			}

@@ -81,9 +81,10 @@ public class EndingEvent : MonoBehaviour {
 			ScreenFade.Fade(Color.black, 0f, 1f, 2f, 0f, true);
 			m_itStep = 4;
 		}
-		// Sent every frame once m_timer3 has run out.
-		if (m_timer3 < 0f) {
+		// Sent once, when m_timer3 has run out.
+		if (m_timer3 < 0f && m_itStep == 4) {
 			m_eventTri.SendMessage("SetActive", 3, SendMessageOptions.DontRequireReceiver);
+			m_itStep = 5;
 		}
 	}
 }

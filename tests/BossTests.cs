@@ -124,6 +124,8 @@ namespace Tests
             Host.Program.Execute("press Soldier on!");
             Host.Program.Execute("wait 3");
             Assert.Equal("Bonus", Application.loadedLevelName);
+            Assert.Contains(GUI.LastDrawn, d => d.Text.Contains("Bonus Level."));
+            Assert.DoesNotContain(GUI.LastDrawn, d => d.Text == "Level Complete!");
         }
 
         [Fact]
