@@ -31,7 +31,7 @@ namespace Tests
         [Fact]
         public void AGrenadeThrownAtThePointerBurstsOnTheEnemyAndTheCountGoesDown()
         {
-            string[] o = Run("screen", "key G", "wait 2", "objects", "screen");
+            string[] o = Run("screen", "key E", "wait 2", "objects", "screen");
             Assert.Contains("label \"3\" (x:785.00", o[^5]);
             Assert.Contains("Grenade took too long to hit an enemy, explode!", o[^3]);
             Assert.Equal("50", Hp(o[^2]));
@@ -103,7 +103,7 @@ namespace Tests
         public void TheAbilityButtonSendsEnemyBulletsBackThenTheRingFillsDuringTheCooldown()
         {
             Level();
-            Do("key E");
+            Do("key Q");
             GameObject bullet = EnemyBullet(new Vector3(0, 1, 4.5f), new Vector3(0, 0, -2));
             Do("frames 2");
             Assert.Equal("PlayerBullet", bullet.tag);
@@ -181,7 +181,7 @@ namespace Tests
             Assert.Equal(1, pod.GetAmmoLeft());
             Do("wait 8");
             Assert.Equal(4, pod.GetAmmoLeft());
-            Do("key G", "wait 1.1", "key G", "wait 1.1", "key G", "wait 1.1", "key G", "frames 1");
+            Do("key E", "wait 1.1", "key E", "wait 1.1", "key E", "wait 1.1", "key E", "frames 1");
             Assert.Equal(0, thrower.ammo);
             Assert.Equal(0, Count("Grenade(Clone)"));
             Messenger<int>.Broadcast("grenade ammo pickup", 2);
