@@ -1,7 +1,7 @@
 // The enemies of each level, as the scene files would place them, and the enemy prefabs
 // (templates copied by Instantiate: enemies, their bullets, missiles and effects, health packs),
 // with the inspector values the scripts need. Each placed enemy is given its waypoint by
-// SetTarget, as the level's path would send it.
+// SetTarget, as the level's path would send it, and the pop-up turret is raised by SetPopUp.
 using UnityEngine;
 using UnityEngine.Hosting;
 
@@ -48,9 +48,8 @@ namespace Host
         }
 
         /// <summary>
-        /// The basic enemy: it walks to its waypoint; its gun (volleys of bullets at the player within
-        /// 10 units) is switched off in the prefab, so the spawners' enemies and the one ahead of the
-        /// player only walk, and switched on where the level places an armed one.
+        /// The basic enemy: it walks to its waypoint and fires volleys of bullets at the player within
+        /// 10 units; the one placed ahead of the player has its gun switched off and only walks.
         /// </summary>
         public static GameObject BasicEnemy()
         {
@@ -59,7 +58,7 @@ namespace Host
             health.maxHealth = 100;
             health.death = Levels.Effect("Enemy Death");
             enemy.AddComponent<AIMovement_Target>().m_moveSpeed = 3;
-            Gun(enemy, Bullet("Enemy Bullet", 10, 12), 10, 2, 3).enabled = false;
+            Gun(enemy, Bullet("Enemy Bullet", 10, 12), 10, 2, 3);
             return enemy;
         }
 
@@ -124,14 +123,15 @@ namespace Host
             gun.m_spreadangle = 15;
         }
 
-        /// <summary>The tank: a body that drives to its waypoint, a turret and its gun (three shells a shot).</summary>
+        /// <summary>The tank: a body that drives to its waypoint, a turret and its gun (three shells a shot); EnemyHealth scores and removes it.</summary>
         static GameObject Tank()
         {
             GameObject tank = Body("Tank", new Vector3(3, 2, 4));
             tank.AddComponent<AudioSource>().playOnAwake = false;
             tank.AddComponent<AIMovement_Tank>().m_moveSpeed = 3;
-            tank.AddComponent<BasicHealth>().hp = 300;
-            tank.AddComponent<SpawnOnDeath>().particle = Levels.Effect("Explosion");
+            EnemyHealth health = tank.AddComponent<EnemyHealth>();
+            health.maxHealth = 300;
+            health.death = Levels.Effect("Explosion");
             TurretOn(tank, "Tank", 1, 14);
             return tank;
         }
@@ -145,13 +145,14 @@ namespace Host
             return turret;
         }
 
-        /// <summary>The pop-up turret: sunk in the ground, it rises by its height (its y scale) when popped up.</summary>
+        /// <summary>The pop-up turret: sunk in the ground, it rises by its height (its y scale) when popped up; a turret gun on top.</summary>
         static GameObject PopUpTurret()
         {
             GameObject turret = Body("Pop-up Turret", new Vector3(1, 1, 1), body: false);
             turret.transform.localScale = new Vector3(1, 2, 1);
             turret.AddComponent<BasicHealth>().hp = 100;
             turret.AddComponent<AIMovement_Stationary_Turret>();
+            TurretOn(turret, "Pop-up Turret", 0.5f, 12);
             return turret;
         }
 
@@ -190,7 +191,7 @@ namespace Host
         {
             // A basic enemy stands ahead of the player at the start of each level.
             Vector3 ahead = player.transform.position + new Vector3(0, 0, 12);
-            Place(BasicEnemy(), ahead, ahead);
+            Place(BasicEnemy(), ahead, ahead).GetComponent<Enemy_Gun>().enabled = false;
             switch (level)
             {
                 case "SS Barracks-1":
@@ -200,11 +201,11 @@ namespace Host
                     Spawner(6, BasicEnemy(), new Vector3(14, 1, 30));
                     break;
                 case "SS Barracks-2":
-                    Place(BasicEnemy(), new Vector3(-14, 1, 40), new Vector3(-12, 1, 32)).GetComponent<Enemy_Gun>().enabled = true;
+                    Place(BasicEnemy(), new Vector3(-14, 1, 40), new Vector3(-12, 1, 32));
                     Place(Tank(), new Vector3(14, 1, 38), new Vector3(16, 1, 30));
                     Place(MissileEnemy(), new Vector3(-10, 1, 19), Vector3.zero);
                     Place(Turret(), new Vector3(10, 0.5f, 14), new Vector3(0, 1, 14));
-                    Place(PopUpTurret(), new Vector3(-12, -1, 12), Vector3.zero);
+                    Place(PopUpTurret(), new Vector3(-12, -1, 12), Vector3.zero).SendMessage("SetPopUp", true);
                     Place(HealthPack(), new Vector3(6, 1, 4), Vector3.zero);
                     break;
                 case "Bonus":

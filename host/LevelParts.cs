@@ -170,12 +170,13 @@ namespace Host
 
             GameObject glass = Levels.Box("Glass", "Destructible Environment", new Vector3(-20, 1, 16), new Vector3(2, 2, 0.2f));
             glass.AddComponent<Rigidbody>().isKinematic = true;
-            glass.AddComponent<BasicHealth>().hp = 20;
+            // Not a multiple of the weapons' damage (5, 40, 50), so the last hit leaves it below 0.
+            glass.AddComponent<BasicHealth>().hp = 21;
             GlassDestory destroy = glass.AddComponent<GlassDestory>();
             destroy.target = Engine.NewPrefab("Target");
             destroy.particles = Effect("Glass Shards", 2);
 
-            GameObject barrel = Levels.Box("Barrel", "Untagged", new Vector3(-18, 1, 12), new Vector3(1, 2, 1));
+            GameObject barrel = Levels.Box("Barrel", "Destructible Environment", new Vector3(-18, 1, 12), new Vector3(1, 2, 1));
             barrel.AddComponent<ParticleSystem>();
             BasicHealth barrelHealth = barrel.AddComponent<BasicHealth>();
             barrelHealth.hp = 10;

@@ -3,7 +3,8 @@ using UnityEngine;
 /// <summary>
 /// On an object tagged "Spawn". It turns on when the player first comes within triggerRange and
 /// then puts a copy of its enemy into the level every spawnDelay seconds, up to maxSpawns, while
-/// it stays active. OpenDoor, WallUp and GlassDestory watch it by m_spawnerID and turn it off.
+/// it stays active, sending each copy the player's position as its waypoint. OpenDoor, WallUp and
+/// GlassDestory watch it by m_spawnerID and turn it off.
 /// </summary>
 public class Spawner : MonoBehaviour
 {
@@ -47,7 +48,8 @@ public class Spawner : MonoBehaviour
 		{
 			timer = spawnDelay;
 			spawned++;
-			Instantiate(enemy, transform.position, transform.rotation);
+			GameObject copy = (GameObject)Instantiate(enemy, transform.position, transform.rotation);
+			copy.BroadcastMessage("SetTarget", player.transform.position, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

@@ -36,18 +36,21 @@ namespace Tests
             string[] o = Run("SS Barracks-2", "> objects", "wait 6", "objects", "hold W", "wait 0.3", "release W",
                 "wait 0.5", "objects", "wait 3", "objects");
             Assert.Equal(0, Count(o[1], "[EnemyBullet]"));
-            Assert.Equal(3, Count(o[2], "Turret Shell(Clone) [EnemyBullet]"));
+            Assert.Equal(3, Count(o[2], "  Turret Shell(Clone) [EnemyBullet]"));
             Assert.Contains("Enemy Missile(Clone) [EnemyBullet]", o[2]);
             Assert.InRange(int.Parse(HostRun.Obj(o[3], "Player").Hp), 0, 80);
         }
 
         [Fact]
-        public void ASpawnerPutsItsEnemiesInWhenThePlayerComesNearAndTheDropFromTheSkyEnds()
+        public void ASpawnerPutsItsEnemiesInWhenThePlayerComesNearTheyComeAtItFiringAndTheDropFromTheSkyEnds()
         {
+            // The player comes within 12 units of spawner 6 at (14, 30), then steps back.
             string[] o = Run("SS Barracks-1", "> objects", "wait 6", "objects", "hold W", "wait 0.45", "release W",
-                "hold D", "wait 0.15", "release D", "wait 7", "objects");
+                "hold D", "frames 4", "release D", "hold S", "frames 5", "release S", "wait 7", "objects");
             Assert.Equal(0, Count(o[1], "Basic Enemy(Clone)"));
             Assert.Equal(3, Count(o[2], "Basic Enemy(Clone)"));
+            Assert.True(HostRun.Obj(o[2], "Basic Enemy(Clone)").X < 13f);
+            Assert.InRange(int.Parse(HostRun.Obj(o[2], "Player").Hp), 0, 90);
             string[] bonus = HostRun.Run("Bonus", HostRun.NewDocuments(), "wait 4", "objects", "wait 10", "objects").Split("> objects");
             Assert.Contains("Enemy Drop", bonus[1]);
             Assert.Equal(1, Count(bonus[1], "Basic Enemy(Clone)"));
@@ -124,14 +127,13 @@ namespace Tests
             GameObject tank = GameObject.Find("Tank");
             Assert.Equal(200, Kill(player, "Enemy Homing Missile", 150));
             Assert.Equal(2, GameObject.FindGameObjectsWithTag("Enemy").Count(g => g.name == "Suicide_Bomber(Clone)"));
-            // Through BasicHealth a tank is not destroyed and scores nothing: its turret stops.
-            Assert.Equal(0, Kill(player, "Tank", 300));
-            Assert.True(tank);
-            Assert.False(tank.GetComponentInChildren<Tank_Gun>().enabled);
+            // A killed tank scores 300 and leaves the level, so a clear-all zone no longer counts it.
+            Assert.Equal(300, Kill(player, "Tank", 300));
+            Assert.False(tank);
         }
 
         [Fact]
-        public void GunsFireOnlyInRangeAndOnScreenAReflectedMissileHomesOnAnEnemyAndThePopUpTurretRises()
+        public void GunsFireOnlyInRangeAndOnScreenAReflectedMissileHomesOnAnEnemyAndTheRaisedPopUpTurretFiresSinksAndDies()
         {
             GameObject player = Level("SS Barracks-2");
             player.SendMessage("SetInvulnerable", true);
@@ -163,13 +165,18 @@ namespace Tests
             Assert.False(missile);
             Assert.Equal(80f, sentry.GetComponent<EnemyHealth>().GetHP());
 
+            // The level has raised the pop-up turret; it fires at the player within 12 units.
             GameObject turret = GameObject.Find("Pop-up Turret");
-            turret.SendMessage("SetPopUp", true);
-            HostRun.Frames(1);
             Assert.InRange(turret.transform.position.y, 0.9f, 1.01f);
+            player.transform.position = new Vector3(-12, 1, 2);
+            HostRun.Frames(3);
+            Assert.Contains(GameObject.FindGameObjectsWithTag("EnemyBullet"), b => b.name == "Pop-up Turret Shell(Clone)");
             turret.SendMessage("SetPopUp", false);
             HostRun.Frames(1);
             Assert.InRange(turret.transform.position.y, -1.01f, -0.9f);
+            turret.SendMessage("Hit", 100);
+            HostRun.Frames(1);
+            Assert.False(turret);
         }
 
         [Fact]

@@ -18,8 +18,10 @@ namespace Tests
         [Fact]
         public void BonusBriefsItsSpawnersBringEnemiesAndSurvivingItsEventEndsTheGame()
         {
-            string[] screens = HostRun.Screens("Bonus", HostRun.NewDocuments(), "wait 1", "screen", "click 500 400", "click 500 400", "wait 8",
-                "hold W", "wait 0.25", "release W", "wait 3", "screen", "objects", "wait 18", "screen");
+            // God Mode (F10): the spawners' and the drop's armed enemies would kill a player who only waits.
+            // The player steps right, past the dropped enemies, then up into the event.
+            string[] screens = HostRun.Screens("Bonus", HostRun.NewDocuments(), "wait 1", "screen", "click 500 400", "click 500 400", "wait 1", "key F10", "wait 7",
+                "hold D", "frames 4", "release D", "hold W", "wait 0.25", "release W", "wait 3", "screen", "objects", "wait 18", "screen");
             Assert.Contains("Bonus Level.", screens[1]);
             Assert.Contains("SURVIVE EVENT!", screens[2]);
             Assert.Contains("Survive for 20 seconds", screens[2]);
@@ -33,7 +35,8 @@ namespace Tests
         [Fact]
         public void ClearAllWinsOnlyOnceTheEnemiesInItAreGone()
         {
-            string[] screens = Level("SS Barracks-2", "hold W", "wait 0.6", "release W", "wait 5", "screen", "key M", "frames 2", "screen");
+            // The reflector (Q) sends the fire of the zone's spawned enemies back while the player waits in it.
+            string[] screens = Level("SS Barracks-2", "key Q", "hold W", "wait 0.6", "release W", "wait 5", "screen", "key M", "frames 2", "screen");
             Assert.DoesNotContain("Level Complete!", screens[1]);
             Assert.Contains("\"Level Complete!\"", screens[2]);
         }
@@ -68,6 +71,16 @@ namespace Tests
 
         static Vector3 At(string name) => GameObject.Find(name).transform.position;
 
+        /// <summary>Fires the player's beam at the object for that many frames, the pointer on it.</summary>
+        static void Beam(string name, int frames)
+        {
+            Vector3 at = Camera.main.WorldToScreenPoint(At(name));
+            Input.SetMousePosition(at.x, Screen.height - at.y);
+            Input.SetKey(KeyCode.Mouse0, true);
+            Frames(frames);
+            Input.SetKey(KeyCode.Mouse0, false);
+        }
+
         static void PressM()
         {
             Input.SetKey(KeyCode.M, true);
@@ -79,10 +92,11 @@ namespace Tests
         public void DoorOpensWithItsSpawnerAndTheBrokenGlassClosesItWallRisesThenFallsWhenNoEnemyIsNear()
         {
             Load("SS Barracks-2");
+            player.SendMessage("SetInvulnerable", true);
             player.transform.position = new Vector3(-14, 1, 12);
             Frames(150);
             Assert.Equal(4.5f, At("Door").y, 2);
-            GameObject.Find("Glass").SendMessage("Hit", 30);
+            Beam("Glass", 60);
             Frames(150);
             Assert.Equal(1f, At("Door").y, 2);
             Assert.False(GameObject.Find("Spawner 1").GetComponent<Spawner>().IsActive());
@@ -101,13 +115,15 @@ namespace Tests
         public void BarrelBurnsThenExplodesHurtingThePlayerAndPushingAndHurtingWhatIsNear()
         {
             Load("SS Barracks-2");
-            player.transform.position = new Vector3(-18, 1, 6);
+            UnityEngine.Object.DestroyImmediate(GameObject.Find("Pop-up Turret"));
+            // 6 units south-west of the barrel, the glass out of the beam's cone.
+            player.transform.position = new Vector3(-18 - 6 * Mathf.Sqrt(0.5f), 1, 12 - 6 * Mathf.Sqrt(0.5f));
             Vector3 crate = At("Crate"), bolted = At("Bolted Crate");
             GameObject barrel = GameObject.Find("Barrel");
             int Explosions() => UnityEngine.Debug.History.Count(line => line == "barrel exploded");
             int before = Explosions();
-            barrel.SendMessage("Hit", 10);
-            Frames(2);
+            Frames(400);
+            Beam("Barrel", 30);
             Assert.True(barrel.GetComponent<ParticleSystem>().isPlaying);
             Assert.Equal(before, Explosions());
             Frames(200);
