@@ -115,6 +115,7 @@ namespace Tests
         public void BarrelBurnsThenExplodesHurtingThePlayerAndPushingAndHurtingWhatIsNear()
         {
             Load("SS Barracks-2");
+            // The raised pop-up turret would fire at the player here and blur the blast's damage.
             UnityEngine.Object.DestroyImmediate(GameObject.Find("Pop-up Turret"));
             // 6 units south-west of the barrel, the glass out of the beam's cone.
             player.transform.position = new Vector3(-18 - 6 * Mathf.Sqrt(0.5f), 1, 12 - 6 * Mathf.Sqrt(0.5f));
