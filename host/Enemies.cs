@@ -49,7 +49,8 @@ namespace Host
 
         /// <summary>
         /// The basic enemy: it walks to its waypoint and fires volleys of bullets at the player within
-        /// 10 units; the one placed ahead of the player has its gun switched off and only walks.
+        /// 10 units; the one placed ahead of the player and those the Bonus drops have their gun
+        /// switched off and only walk.
         /// </summary>
         public static GameObject BasicEnemy()
         {
@@ -210,9 +211,10 @@ namespace Host
                     break;
                 case "Bonus":
                     // Basic enemies drop from 5 units up within 8 units of the centre, one every
-                    // 3 s, for 12 s.
+                    // 3 s, for 12 s; unarmed, they walk to the player's start point.
                     GameObject falling = BasicEnemy();
                     falling.rigidbody.useGravity = true;
+                    falling.GetComponent<Enemy_Gun>().enabled = false;
                     var circle = new GameObject("Enemy Drop");
                     circle.transform.position = new Vector3(0, 1, 22);
                     SpawnInCircle drop = circle.AddComponent<SpawnInCircle>();

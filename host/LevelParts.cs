@@ -210,10 +210,10 @@ namespace Host
 
         static void Bonus()
         {
-            // Survive the waves of the two spawners to win.
+            // Survive the waves of the two spawners to win: two armed enemies each, 2 s apart.
             Event("Survive Event", new Vector3(0, 0.5f, 15), new Vector3(1, 1, 1), 5, 20, true);
-            Enemies.Spawner(4, Enemies.BasicEnemy(), new Vector3(-10, 1, 24), 20, 3, 2);
-            Enemies.Spawner(5, Enemies.BasicEnemy(), new Vector3(10, 1, 24), 20, 3, 2);
+            Enemies.Spawner(4, Enemies.BasicEnemy(), new Vector3(-10, 1, 24), 20, 2, 2);
+            Enemies.Spawner(5, Enemies.BasicEnemy(), new Vector3(10, 1, 24), 20, 2, 2);
         }
     }
 }

@@ -16,18 +16,23 @@ namespace Tests
             HostRun.RunLevel(scene, new[] { "wait 6" }.Concat(commands).ToArray()).Split("> screen");
 
         [Fact]
-        public void BonusBriefsItsSpawnersBringEnemiesAndSurvivingItsEventEndsTheGame()
+        public void BonusBriefsItsSpawnersBringEnemiesAndAPlayerWhoFightsSurvivesItsEvent()
         {
-            // God Mode (F10): the spawners' and the drop's armed enemies would kill a player who only waits.
-            // The player steps right, past the dropped enemies, then up into the event.
-            string[] screens = HostRun.Screens("Bonus", HostRun.NewDocuments(), "wait 1", "screen", "click 500 400", "click 500 400", "wait 1", "key F10", "wait 7",
-                "hold D", "frames 4", "release D", "hold W", "wait 0.25", "release W", "wait 3", "screen", "objects", "wait 18", "screen");
+            // The player beams the dropped enemies as they come to its start point, walks up into the
+            // event, turns the reflector on (Q) and beams and throws grenades (E) at the spawners' enemies,
+            // left (337 268) and right (690 266).
+            string[] screens = HostRun.Screens("Bonus", HostRun.NewDocuments(), "wait 1", "screen", "click 500 400", "click 500 400", "wait 20",
+                "mouse 512 337", "hold Mouse0", "wait 10", "release Mouse0", "hold W", "frames 14", "release W", "key Q",
+                "mouse 337 268", "hold Mouse0", "wait 2.5", "mouse 690 266", "wait 2.5", "screen", "objects",
+                "mouse 337 268", "key E", "wait 2.5", "mouse 690 266", "key E", "wait 2.5", "release Mouse0", "objects", "wait 12", "screen");
             Assert.Contains("Bonus Level.", screens[1]);
             Assert.Contains("SURVIVE EVENT!", screens[2]);
             Assert.Contains("Survive for 20 seconds", screens[2]);
             Assert.Contains("Basic Enemy(Clone) [Enemy]", screens[2]);
             // The starfield follows the camera while the event runs.
             Assert.Equal(HostRun.Obj(screens[2], "Main Camera").X - 16, HostRun.Obj(screens[2], "Starfield").X, 1);
+            Assert.InRange(int.Parse(HostRun.Obj(screens[2], "Player").Hp), 1, 99);
+            Assert.DoesNotContain("LoseLevel", string.Concat(screens));
             Assert.Contains("\"View score board!\"", screens[3]);
             Assert.Contains("\"View credits!\"", screens[3]);
         }
