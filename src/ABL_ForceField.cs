@@ -50,8 +50,6 @@ public class ABL_ForceField : MonoBehaviour {
 			return;
 		}
 
-		m_timer = m_forcefieldTime;
-
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		
 		RaycastHit hit;
@@ -63,9 +61,11 @@ public class ABL_ForceField : MonoBehaviour {
 				Debug.DrawRay(transform.position, transform.position, Color.red);
 			}
 		}		
+		else
+			return;
 
-	
-		// If the ray hits nothing, hit stays at its default value.
+		// Only a point the ray hits gets the field, and only then does the cooldown start.
+		m_timer = m_forcefieldTime;
 		Vector3 pos = hit.point;
 
 		forcefield = Instantiate(m_forcefield, pos, transform.rotation) as GameObject;

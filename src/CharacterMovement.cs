@@ -19,7 +19,7 @@ public class CharacterMovement : MonoBehaviour
 	}
 
 	void Update (){
-		// The step is in the player's local space and measures speed units per frame, since no
+		// The step is turned into world space and measures speed units per frame, since no
 		// deltaTime is applied.
 		moveDirection = new Vector3(InputController.GetAxis("Horizontal"), 0, InputController.GetAxis("Vertical"));
 		moveDirection = Player.transform.TransformDirection(moveDirection);
@@ -45,10 +45,10 @@ public class CharacterMovement : MonoBehaviour
 			moveDirection.x = 0;
 		}
 		
-		Player.transform.Translate(moveDirection);
+		Player.transform.position += moveDirection;
 
 
-		Vector3 pos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+		Vector3 pos = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, Vector3.Distance(Camera.main.transform.position, transform.position)));
 		Quaternion rot = Quaternion.LookRotation(pos - transform.position);
 		float rotSpeed = 25f;
 		

@@ -141,9 +141,9 @@ public class Character_Controls : MonoBehaviour
 
 		CinematicMovement m = cam.GetComponent<CinematicMovement>();
 		FollowPlayer f = cam.GetComponent<FollowPlayer>();
-		if(m != null || f != null)
+		if(f != null)
 		{
-			if(!f.IsAnim() || m.IsPreL() == 4)
+			if(!f.IsAnim() || (m != null && m.IsPreL() == 4))
 			{
 				if(f.isEventEnable == 1)
 				{
@@ -176,8 +176,8 @@ public class Character_Controls : MonoBehaviour
 						updateVal2.x += hor;
 						playerPosView = cam.camera.WorldToViewportPoint(updateVal2);
 						// Steps toward the center are added until the player is back inside the
-						// 0.04 to 0.96 margin.
-						while(playerPosView.x <= 0.04f || playerPosView.x >= 0.96f )
+						// 0.04 to 0.96 margin; a paused frame (deltaTime 0) has no step to add.
+						while(Time.deltaTime > 0 && (playerPosView.x <= 0.04f || playerPosView.x >= 0.96f))
 						{
 							
 							hor += playerBack.x * Time.deltaTime;

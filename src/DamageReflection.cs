@@ -210,9 +210,9 @@ public class DamageReflection : MonoBehaviour {
 					if (instanceShield != null)
 						instanceShield.SetActive(false);
                     Transit(iconGlowYellow, iconGlowRed);
-					// Overwritten by the cooldown branch, which keeps adding to abilityTimer until
-					// it reaches cooldownTime.
-					abilityTimer = this.abilityDuration;
+					// The cooldown branch adds to abilityTimer from zero until it reaches
+					// cooldownTime.
+					abilityTimer = 0.0f;
 				}
 
 
@@ -233,8 +233,8 @@ public class DamageReflection : MonoBehaviour {
 							AudioSource.PlayClipAtPoint(m_reflectSound1, transform.position);
 						}
 						
-						if (GetComponent<eMissile>()) {
-							gameObject.tag = "PlayerBullet";
+						if (enemyBullet.GetComponent<eMissile>()) {
+							enemyBullet.tag = "PlayerBullet";
 							enemyBullet.layer = LayerMask.NameToLayer("Player Weapon");
 						}
 						else {

@@ -310,6 +310,8 @@ public class FollowPlayer : MonoBehaviour
 			// stops later events from being read.
 			if(go.name == "BossTrigger" && go.GetComponent<BossLevel>().isTriggered () == 1)
 			{
+				eventPos.x = go.transform.position.x;
+				eventPos.y = go.transform.position.z;
 				zoomInScale =1.4f;
 				isEventEnable = 4;
 				break;
@@ -557,14 +559,18 @@ public class FollowPlayer : MonoBehaviour
 			}
 
 		
+		// On a boss level BossCamera has already moved the look point and placed the camera;
+		// the offset above is what it uses next frame.
+		if (isBossLevel)
+			return;
 		Vector3 newPos = new Vector3(hor, 0, ver);
 		if (target)
         {
 			lookAtPoint += newPos;
 			
-			// Here the target must carry Character_Controls. cos(stunTime·12π) makes 6 swings per
+			// Only a target with Character_Controls can be hit. cos(stunTime·12π) makes 6 swings per
 			// second, 12 over the 2 s stun. The return skips the normal placement while shaking.
-			if(target.gameObject.GetComponent<Character_Controls>().GetIsHit()){
+			if(target.gameObject.GetComponent<Character_Controls>() && target.gameObject.GetComponent<Character_Controls>().GetIsHit()){
 				if(stunTime > 0){
 					float shakeParam = Mathf.Cos(stunTime*4*3*Mathf.PI);
 					transform.Translate(shakeParam*.25f, 0, 0);
@@ -632,6 +638,7 @@ public class FollowPlayer : MonoBehaviour
 					
 					transform.LookAt (lookAtPoint);
 					m_fixeLoc = lookAtPoint;
+					break;
 				}
 				else
 				{

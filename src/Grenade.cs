@@ -27,6 +27,8 @@ public class Grenade : MonoBehaviour {
 	
 	private float PI = Mathf.PI;
 	
+	private bool exploded;
+	
 	// Use this for initialization
 	void Start () {
 		p0 = transform.position;
@@ -77,6 +79,12 @@ public class Grenade : MonoBehaviour {
 	}
 	
 	void Explode () {
+		
+		// Destroy is deferred, so a second trigger or collision in the same step must not explode again.
+		if(exploded) {
+			return;
+		}
+		exploded = true;
 		
 		if(hitSound != null) {
 			AudioSource.PlayClipAtPoint(hitSound, transform.position, 0.8f);

@@ -273,8 +273,8 @@ public class GrenadeGun : Weapon {
 				Transit (iconGlowYellow, iconGlowRed);
 		}
 		
-		// Reset for the next boost; Boost uses Max, so this value sets the minimum duration.
-		boostTimer = boostTimerOriginal;
+		// Spent, so the next boost lasts its own duration (Boost takes the Max).
+		boostTimer = 0f;
 		isBoostEnabled = false;
 		multiplier = 1f;
 	}

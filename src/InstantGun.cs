@@ -165,6 +165,7 @@ public class InstantGun : Weapon
         // with it.
         if (this.stopTimer > 0.0f)
         {
+            audio.Stop();
             this.stopTimer -= Time.deltaTime;
         }
         else
@@ -466,7 +467,7 @@ public class InstantGun : Weapon
 
         ParticleSystem p = activeps;
 
-        impactInstance.transform.localScale.Set(0.1f, 0.1f, 0.1f);
+        impactInstance.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 
         // Impact effects live for only 0.1 seconds.
         Destroy(impactInstance, 0.1f);
@@ -497,9 +498,9 @@ public class InstantGun : Weapon
         boostTimer = boostDuration;
         multiplier = multiply;
 
-        // range is saved before it is scaled; a second Boost while already boosted saves the
-        // boosted range, and Unboost then restores that.
-        cachedRange = range;
+        // Scaled from the range cached at Start, so a second Boost while already boosted does not
+        // scale it again, and Unboost restores the unboosted range.
+        range = cachedRange;
         // Range grows with the damage multiplier, e.g. range 10 and multiplier 1.5 give 15.
         range *= multiplier;
 

@@ -28,7 +28,9 @@ public class Player:MonoBehaviour
 		}
 		void Update()
 		{
-			
+			// Each frame's step starts from rest, so the player stops when the keys are released.
+			vertical = 0;
+			hor = 0;
 			if (InputController.GetAxis("Jump") > .1f)
 			{
 				vertical = InputController.GetAxis("Jump") * runningSpeed * Time.deltaTime;

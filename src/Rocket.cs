@@ -94,6 +94,8 @@ public class Rocket : MonoBehaviour {
 	
 	public void Boost(float multiply)
 	{
+		// An earlier boost's trail is undone first, so Unboost's one division restores it.
+		Unboost();
 		multiplier = multiply;
 
 		// increase range/trail time

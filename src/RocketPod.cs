@@ -244,8 +244,9 @@ public class RocketPod : Weapon {
 		elapsedTime = 0;
 		isBoostEnabled = true;
 		boostTimer = boostDuration;
-		cachedReloadTime = reloadTime;
-		// e.g. reloadTime 2 becomes 1 for the boost.
+		// Halved from the reload time cached at Start, so a boost while boosted does not halve it
+		// again, e.g. reloadTime 2 becomes 1 for the boost.
+		reloadTime = cachedReloadTime;
 		reloadTime *= 0.5f;
 		multiplier = multiply;
 	}	

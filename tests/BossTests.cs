@@ -116,7 +116,11 @@ namespace Tests
             HostRun.Frames(2f);
             Assert.Null(Find("Boss"));
             Assert.Equal(2, Find("BossTrigger").GetComponent<BossLevel>().isTriggered());
+            Vector3 view = Camera.main.transform.position;
             HostRun.Frames(12f);
+            // The camera holds where the boss fell and zooms out while the ship carries the player off.
+            Assert.Equal(view.x, Camera.main.transform.position.x, 1);
+            Assert.InRange(Camera.main.transform.position.z, view.z - 5, view.z);
             Assert.Equal(Find("Escape Ship").transform.position, player.transform.position);
             Assert.Equal(GameManager.GAMELEVELSTATUS.LEVELNA, GameManager.instance.GetGameLevelStatus());
             HostRun.Frames(6f);

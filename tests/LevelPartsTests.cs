@@ -165,6 +165,26 @@ namespace Tests
         }
 
         [Fact]
+        public void ThePlayerWalksAndTheCameraFollowsWithOneOfTheirComponentsMissing()
+        {
+            Load("SS Barracks-1");
+            HostRun.Frames(6);
+            UnityEngine.Object.Destroy(player.GetComponent<Character_Controls>());
+            float x = Camera.main.transform.position.x;
+            player.transform.position = new Vector3(5, 1, 2);
+            HostRun.Frames(1);
+            Assert.True(Camera.main.transform.position.x > x + 1);
+
+            Load("SS Barracks-1");
+            HostRun.Frames(6);
+            UnityEngine.Object.Destroy(Camera.main.GetComponent<FollowPlayer>());
+            Input.SetKey(KeyCode.W, true);
+            Frames(10);
+            Input.SetKey(KeyCode.W, false);
+            Assert.True(player.transform.position.z > 1);
+        }
+
+        [Fact]
         public void MovingPartsMoveAndTheLooksChange()
         {
             Load("SS Barracks-1");
@@ -179,6 +199,9 @@ namespace Tests
             Input.SetKey(KeyCode.Mouse0, true);
             Frames(1);
             Input.SetKey(KeyCode.Mouse0, false);
+            Vector3 walker = At("Walker Drone");
+            Frames(10);
+            Assert.Equal(walker, At("Walker Drone"));
 
             Assert.NotEqual(bridge, At("Moving Bridge"));
             Assert.NotEqual(block, At("Moving Block"));

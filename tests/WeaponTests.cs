@@ -102,16 +102,22 @@ namespace Tests
         [Fact]
         public void TheAbilityButtonSendsEnemyBulletsBackThenTheRingFillsDuringTheCooldown()
         {
-            Level();
+            GameObject player = Level();
             Do("key Q");
             GameObject bullet = EnemyBullet(new Vector3(0, 1, 4.5f), new Vector3(0, 0, -2));
+            GameObject missile = EnemyBullet(new Vector3(1, 1, 4), Vector3.zero);
+            missile.AddComponent<eMissile>();
             Do("frames 2");
-            Assert.Equal("PlayerBullet", bullet.tag);
+            Assert.Equal(("PlayerBullet", "PlayerBullet", "Player"), (bullet.tag, missile.tag, player.tag));
+            // The missile turns on the enemies by itself: it is not pushed, so no shockwave of its own.
+            Assert.Equal(1, Count("ReflectionShockwave(Clone)"));
             Assert.True(bullet.rigidbody.velocity.z > 0);
             Do("wait 6.5");
-            Assert.Contains(Drawn(), d => d.StartsWith("texture \"reflectoricon part 0.6"));
+            Assert.Contains(Drawn(), d => d.StartsWith("texture \"reflectoricon part 0.1"));
             Assert.False(GameObject.FindGameObjectWithTag("Player").GetComponent<DamageReflection>().IsAbilityReady());
             Do("wait 4");
+            Assert.False(GameObject.FindGameObjectWithTag("Player").GetComponent<DamageReflection>().IsAbilityReady());
+            Do("wait 5");
             Assert.Contains(Drawn(), d => d.StartsWith("texture \"reflectoricon alpha 1.00\""));
             Assert.True(GameObject.FindGameObjectWithTag("Player").GetComponent<DamageReflection>().IsAbilityReady());
         }
@@ -126,6 +132,9 @@ namespace Tests
             Enemy.SendMessage("Move", false);
             Do("wait 1");
             GameObject bullet = EnemyBullet(new Vector3(1, 1, 12), Vector3.zero);
+            // Past the ground's edge first: nothing within 100 units, so no field and no cooldown.
+            Do("click 1023 0", "frames 1");
+            Assert.Equal(0, Count("Force Field(Clone)"));
             Do("click 512 177", "wait 2");
             Assert.False(bullet);
             Assert.True(Enemy.transform.position.z > 14);
@@ -159,6 +168,10 @@ namespace Tests
             Messenger<float, int, float>.Broadcast("grenade boost", 2f, 2, 30f);
             Messenger<float, float>.Broadcast("rocket boost", 2f, 30f);
             Assert.Equal((30f, 2f, 5, 1f), (beam.range, thrower.multiplier, thrower.ammo, pod.reloadTime));
+            // A boost while boosted scales from the unboosted values, which the end restores.
+            Messenger<float, float>.Broadcast("instantgun boost", 2f, 1f);
+            Messenger<float, float>.Broadcast("rocket boost", 2f, 30f);
+            Assert.Equal((30f, 1f), (beam.range, pod.reloadTime));
             Do("wait 1.5");
             Assert.Equal(15f, beam.range);
             Assert.Contains(Drawn(), d => d.StartsWith("texture \"glowyellow") && d.Contains("(x:865.00"));
