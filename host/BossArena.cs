@@ -166,7 +166,8 @@ namespace Host
                 beam.m_delayTime = 2f;
                 beam.m_dir = corner.normalized * 1.5f;
                 Solid(Child("Pylon " + (i + 1), end, Vector3.zero, "Boss"), new Vector3(1.5f, 2, 1.5f), -1f).AddComponent<BossChildHealth>().hp = 100;
-                Child("Beam " + (i + 1), end, Vector3.zero).AddComponent<Line_DamageBoss>();
+                // The beam's line runs through the core; it does damage once the core fires.
+                Child("Beam " + (i + 1), Child("Beam Anchor " + (i + 1), core, corner), Vector3.zero).AddComponent<Line_DamageBoss>();
             }
 
             // The orb boss, with the minions it circles and lets go.

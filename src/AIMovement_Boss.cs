@@ -92,9 +92,9 @@ public class AIMovement_Boss : MonoBehaviour {
                 m_currentSpeed += m_acceleration;
             
             // Slowing starts inside a tenth of the node distance; with a node distance of 50 that
-            // is the last 5 units, losing 0.1 per frame.
+            // is the last 5 units, losing the deceleration per frame.
             if (vDist.magnitude < ((m_nodeDist) * 0.1f) && m_currentSpeed > 0.0f)
-                m_currentSpeed -= 0.1f;
+                m_currentSpeed -= m_deceleration;
 
             m_trans.position += vDist.normalized * m_currentSpeed * Time.deltaTime;
 

@@ -93,10 +93,9 @@ public class AI_StateManager_Boss : MonoBehaviour
                         break;
                     case INNERSTATES.INNER_STATE_ON_UPDATE:
                         // Waking comes from the comma key or from SetAwake; either one leads to
-                        // the exit step on the same frame.
+                        // the exit step on the same frame, which ends the invulnerability.
                         if (Input.GetKeyDown(KeyCode.Comma))
                         {
-                            gameObject.BroadcastMessage("SetInvul", false, SendMessageOptions.DontRequireReceiver);
                             m_isBossAwake = true;
                         }
 
@@ -104,6 +103,7 @@ public class AI_StateManager_Boss : MonoBehaviour
                             INNER_STATE = INNERSTATES.INNER_STATE_ON_EXIT;
                         break;
                     case INNERSTATES.INNER_STATE_ON_EXIT:
+                        gameObject.BroadcastMessage("SetInvul", false, SendMessageOptions.DontRequireReceiver);
                         gameObject.BroadcastMessage("SetBehaviourActive", true, SendMessageOptions.DontRequireReceiver);
                         NEXT_STATE = STATES.FIRE_LEFT_TURRET;
                         INNER_STATE = INNERSTATES.INNER_STATE_ON_ENTER;
@@ -285,6 +285,8 @@ public class AI_StateManager_Boss : MonoBehaviour
 
                         if (m_cannon)
                             m_cannon.SendMessage("SetActive", false, SendMessageOptions.DontRequireReceiver);
+                        // The turret phases count their nodes from here.
+                        gameObject.SendMessage("ResetNumNodesReached", SendMessageOptions.DontRequireReceiver);
                         // The turret delay is reset here because a turret phase cut short by the
                         // node count left it partly spent.
                         m_turretDelay = m_cachedTurretDelay;

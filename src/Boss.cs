@@ -145,7 +145,7 @@ public class Boss : MonoBehaviour {
 
 			// Minions drift toward the boss while the wave is positive and away while it is
 			// negative.
-			bee.localPosition = wave > 0.0f ? bee.localPosition + dir : bee.localPosition - dir;
+			bee.position = wave > 0.0f ? bee.position + dir : bee.position - dir;
 		}
 		
 

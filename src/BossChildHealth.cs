@@ -39,13 +39,12 @@ public class BossChildHealth : MonoBehaviour
 				// The root must handle CountUpDeath, since this send requires a receiver.
 				transform.root.SendMessage("CountUpDeath");
 				gameObject.BroadcastMessage("HealthZero", SendMessageOptions.DontRequireReceiver);
-				// isDead is set only here. With destroyObject off, this block runs again every
-				// frame.
+				// isDead keeps this block to one run, whether or not the object is destroyed.
 				if(destroyObject)
 				{
 				Destroy(gameObject, 0.3f); 
-					isDead = true;
 				}
+				isDead = true;
 			}
 		}
 	}

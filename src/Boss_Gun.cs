@@ -67,6 +67,8 @@ public class Boss_Gun : MonoBehaviour {
 	            Instantiate(ThingToSpawn, currentSpawnLocation, Quaternion.Euler(0, 0, 0));
 	            currentSpawnLocation += offset;
              }
+	        // One batch only: the prefab is let go once it has spawned.
+	        ThingToSpawn = null;
         }
 	    if (m_timer > 0.0f) {
 	        m_timer -= Time.deltaTime;
@@ -100,9 +102,10 @@ public class Boss_Gun : MonoBehaviour {
 			this.gameObject.BroadcastMessage("SetInRange", m_isInRange, SendMessageOptions.DontRequireReceiver);	
             for (int i = 0; i < 3; i++)
 			{
+				// The first call starts the volley at the player; the others come while it runs.
+				Shoot( direction);
 				direction.x = direction.x + 10;
 				direction.z = direction.z + 10;
-				Shoot( direction);
 			}
 		}
 		else

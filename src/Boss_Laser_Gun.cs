@@ -44,7 +44,7 @@ public class Boss_Laser_Gun : MonoBehaviour
 		// by distance.
 		if ((m_isActive && !m_isBlocked) || m_firingNow)
 		{
-			if (m_shootSound)
+			if (m_shootSound && !m_shootSound.isPlaying)
 			{
 				m_shootSound.Play();
 			}
@@ -96,12 +96,13 @@ public class Boss_Laser_Gun : MonoBehaviour
 			// Player is within range
 			player.BroadcastMessage("Hit", 5f, SendMessageOptions.DontRequireReceiver);
 			
-			m_impactSound.Play();
+			if (!m_impactSound.isPlaying)
+				m_impactSound.Play();
 			
 			// Only one impact effect exists at a time.
 			if (impact == null)
 			{
-				impact = (ParticleSystem)Instantiate(m_impact, player.transform.position, Quaternion.Euler(-this.transform.forward));
+				impact = (ParticleSystem)Instantiate(m_impact, player.transform.position, Quaternion.LookRotation(-this.transform.forward));
 			}
 		}
 		else
@@ -112,8 +113,8 @@ public class Boss_Laser_Gun : MonoBehaviour
 			
 			Vector3 botLeftNear2 = this.transform.position + -this.transform.right * 3f;
 			Vector3 botRightNear2 = this.transform.position + this.transform.right * 3f;
-			Vector3 botRightFar2 = botRightNear + this.transform.up * m_range;
-			Vector3 botLeftFar2 = botLeftNear + this.transform.up * m_range;
+			Vector3 botRightFar2 = botRightNear2 + this.transform.up * m_range;
+			Vector3 botLeftFar2 = botLeftNear2 + this.transform.up * m_range;
 			
 			if (player.transform.position.z < botRightFar2.z ||
 			player.transform.position.z > botLeftNear2.z ||
@@ -123,7 +124,7 @@ public class Boss_Laser_Gun : MonoBehaviour
 				if (impact != null)
 				{
 					impact.Stop();
-					Destroy(impact);
+					Destroy(impact.gameObject);
 					m_impactSound.Stop();
 				}
 			}
@@ -162,7 +163,7 @@ public class Boss_Laser_Gun : MonoBehaviour
 			if (impact != null)
 			{
 				impact.Stop();
-				Destroy(impact);
+				Destroy(impact.gameObject);
 			}
 		}
 		

@@ -29,8 +29,8 @@ public class Line_DamageBoss : MonoBehaviour
 			if(dis2 < 0)
 				return;
 			// The value is a squared distance and is never negative, so only the upper bound
-			// matters. Firing state is not checked here.
-			if(dis > -1.0f && dis < 1.0f)
+			// matters. Only a firing beam does damage.
+			if(m_isFire && dis > -1.0f && dis < 1.0f)
 			{
 				//produce damage every frame
 				go.BroadcastMessage("Hit", 5.0f, SendMessageOptions.DontRequireReceiver);

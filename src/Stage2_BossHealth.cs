@@ -69,9 +69,9 @@ public class Stage2_BossHealth : MonoBehaviour
 				//This will stop the enemys from moving when the explotion occur
 				this.SendMessage("SetMoveSpeed", 0.0f, SendMessageOptions.DontRequireReceiver);
 				this.SendMessage("SetRotSpeed", 0, SendMessageOptions.DontRequireReceiver);
-				// Prevents HealthZero and the score from being repeated on later frames.
-				isDead = true;
 			}
+			// Prevents HealthZero and the score from being repeated on later frames.
+			isDead = true;
 		}
 	}
    

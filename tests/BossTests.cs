@@ -48,7 +48,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TheBossesShootDropBombsAndSendMinionsAndTheBeamsHurtThePlayerInTheirLine()
+        public void TheBossesShootDropBombsAndSendMinionsAndTheBeamsSpareThePlayerInTheirLineUntilTheCoreFires()
         {
             GameObject player = Arena(0, 50);
             HostRun.Frames(3f);
@@ -62,7 +62,11 @@ namespace Tests
             int hp = Hp(player);
             player.transform.position = new Vector3(15, 1, 60);
             HostRun.Frames(0.1f);
-            Assert.True(Hp(player) <= hp - 30);
+            Assert.Equal(hp, Hp(player));
+            // In view of the core and within its range: the middle shot of its volley flies straight at the player.
+            player.transform.position = new Vector3(0, 1, 58);
+            HostRun.Frames(1.5f);
+            Assert.Contains(Engine.ActiveObjects, b => b.name == "Boss Heavy Bullet(Clone)" && Mathf.Abs(b.transform.position.x) < 0.1f && Mathf.Abs(b.rigidbody.velocity.normalized.x) < 0.01f && b.rigidbody.velocity.z < 0);
         }
 
         [Fact]
@@ -178,6 +182,8 @@ namespace Tests
             AI_StateManager_Boss states = boss.GetComponent<AI_StateManager_Boss>();
             boss.SendMessage("SetAwake", true);
             HostRun.Frames(1f);
+            Hit("Boss", 100);
+            Assert.Equal(900, boss.GetComponent<Stage2_BossHealth>().GetHp());
             Assert.True(left.IsInRange() && !right.IsInRange());
             Assert.Equal(5f, movement.GetMoveSpeed());
             HostRun.Frames(3f);
