@@ -26,8 +26,7 @@ public class BH_BombSwitch : MonoBehaviour {
 
 	void Update ()
 	{
-		// Unless m_destroyObject is set, m_isDead stays false and HealthZero is broadcast every
-		// frame while hp is at or below zero.
+		// HealthZero is broadcast once, whether or not m_destroyObject is set.
 		if(m_hp <= 0 && !m_isDead)
 		{
 			gameObject.BroadcastMessage("HealthZero", SendMessageOptions.DontRequireReceiver);
@@ -35,8 +34,8 @@ public class BH_BombSwitch : MonoBehaviour {
 			if(m_destroyObject)
 			{
 				Destroy(this.gameObject, 0.3f);
-				m_isDead = true;
 			}
+			m_isDead = true;
 		}
 	}
 
@@ -47,8 +46,8 @@ public class BH_BombSwitch : MonoBehaviour {
 
 		m_hp -= damage;
 
-		// Flashing happens only while hp remains above zero.
-		if(m_hp > 0 && !m_flashIfHPBelowZero)
+		// Flashing happens while hp remains above zero, or at any hp with m_flashIfHPBelowZero set.
+		if(m_hp > 0 || m_flashIfHPBelowZero)
 		{
 			//send it to all childrens
 			gameObject.BroadcastMessage("StartFlashing", SendMessageOptions.DontRequireReceiver);

@@ -45,8 +45,9 @@ public class BasicHealth : MonoBehaviour
 
             if (destroyObject)
             {
-                // Tanks are matched by object name and never destroyed here; only their turret and
-                // turret movement are switched off. Renaming the prefab changes which branch runs.
+                // Tanks are matched by object name and never destroyed here; they score, and only
+                // their turret and turret movement are switched off. Renaming the prefab changes
+                // which branch runs.
                 if (this.gameObject.name == "Tank" || this.gameObject.name == "Tank(Clone)" ||
                     this.gameObject.name == "Tank Explode (Clone)")
                 {
@@ -56,6 +57,10 @@ public class BasicHealth : MonoBehaviour
 
                     AIMovement_Turret moveScript = this.gameObject.GetComponentInChildren<AIMovement_Turret>();
                     moveScript.enabled = false;
+
+                    GameObject tankPlayer = GameObject.FindGameObjectWithTag("Player");
+                    if (tankPlayer)
+                        tankPlayer.SendMessage("AddScore", 300);
                 }
                 else
                 {
@@ -88,17 +93,16 @@ public class BasicHealth : MonoBehaviour
                 //just in case you couldn't destroy the object, have it stop rotating and moving
                 this.SendMessage("SetMoveSpeed", 0.0f, SendMessageOptions.DontRequireReceiver);
                 this.SendMessage("SetRotSpeed", 0, SendMessageOptions.DontRequireReceiver);
-
-                // Set only when destroyObject is true; otherwise this block and HealthZero repeat
-                // every frame while hp stays at or below zero.
-                isDead = true;
             }
+
+            // Set whether or not the object is destroyed, so this block and HealthZero run once.
+            isDead = true;
         }
     }
 
     /// <summary>
-    /// Ignored once dead. Damage can push hp below zero, and flashing only starts while hp is still
-    /// above zero.
+    /// Ignored once dead. Damage can push hp below zero, and flashing starts while hp is still
+    /// above zero, or at any hp with flashIfHPBelowZero set.
     /// </summary>
     public void Hit(int damage)
     {
@@ -108,8 +112,8 @@ public class BasicHealth : MonoBehaviour
 
         HitWithoutFlash(damage);
 
-        //if flash when hp <= 0 is disable AND hp > 0
-        if (hp > 0 && !flashIfHPBelowZero)
+        //flash when hp > 0, or at any hp if flashing below zero is enabled
+        if (hp > 0 || flashIfHPBelowZero)
             this.gameObject.BroadcastMessage("StartFlashing", SendMessageOptions.DontRequireReceiver);
     }
     void HitWithoutFlash(int damage)

@@ -62,7 +62,7 @@ public class BossChildHealth : MonoBehaviour
 			hp = 0;
 		}
 		
-		if(hp > 0 && !flashIfHPBelowZero)
+		if(hp > 0 || flashIfHPBelowZero)
 		{
 			gameObject.BroadcastMessage("StartFlashing", SendMessageOptions.DontRequireReceiver);
 		}

@@ -59,9 +59,10 @@ public class Explode : MonoBehaviour {
 		for (int i = 0; i < hits.Length; i++) {
 			if (hits[i].gameObject.tag == "Player") {
 				Debug.Log("Explosion affected player! Health dropping.");
-				// InverseLerp maps 0..radius to 0..1, clamped. With radius 10, a player 5 away and
-				// damage 500, Hit gets 250.
-				float distance = Mathf.InverseLerp(0f, explosionRadius, Vector3.Distance(hits[i].gameObject.transform.position, gameObject.transform.position));
+				// InverseLerp maps 0..radius to 0..1, clamped, so the damage falls from full at the
+				// barrel to none at the radius. With radius 10, a player 2 away and damage 500, Hit
+				// gets 400.
+				float distance = 1f - Mathf.InverseLerp(0f, explosionRadius, Vector3.Distance(hits[i].gameObject.transform.position, gameObject.transform.position));
 				GameObject.FindGameObjectWithTag("Player").SendMessage("Hit", damageToOthers * distance, SendMessageOptions.DontRequireReceiver);
 				// Players get damage only; they skip the push force below.
 				continue;
@@ -71,7 +72,7 @@ public class Explode : MonoBehaviour {
 			if (hits[i].gameObject != gameObject && hits[i].rigidbody) {
 				
 				hits[i].gameObject.rigidbody.AddExplosionForce(explosionForce, transform.position, explosionRadius, upwardForce);
-				float distance = Mathf.InverseLerp(0f, explosionRadius, Vector3.Distance(hits[i].gameObject.transform.position, gameObject.transform.position));
+				float distance = 1f - Mathf.InverseLerp(0f, explosionRadius, Vector3.Distance(hits[i].gameObject.transform.position, gameObject.transform.position));
 				// Destructible Environment gets HitWithoutFlash instead of Hit. Every pushed body
 				// also gets BreakIt.
 				if (hits[i].gameObject.tag == "Destructible Environment") {

@@ -21,9 +21,8 @@ public class GlassDestory : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// This runs on every frame while hp stays below zero, so the spawns repeat until the
-		// object is removed.
-		if(this.GetComponent<BasicHealth>().hp < 0 )
+		// This runs once, on the first frame hp is below zero.
+		if(this.GetComponent<BasicHealth>().hp < 0 && !isDeleteEnemy)
 		{
 			isDeleteEnemy = true;
 			

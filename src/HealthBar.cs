@@ -63,7 +63,7 @@ public class HealthBar:MonoBehaviour
 					iTween.ValueTo(gameObject, iTween.Hash("delay", 0, "from", (int)currBarLength, "to", (int)supposedBarLength,"time", 0.4f,"onUpdate", "UpdateHealthValue", "easeType", easeType));
 				}
 				
-				percent = (float)currBarLength/(float)maxBarLength;
+				percent = (float)currBarLength/(float)maxBarLength*100;
 	
                 lastCurrHealth = currHealth;
 
@@ -72,8 +72,6 @@ public class HealthBar:MonoBehaviour
 	
 		void UpdateHealthValue(int barLength)
 		{
-			percent = (float)currBarLength/(float)maxBarLength*100;
-			
     	currBarLength = barLength;
     
 			
@@ -86,6 +84,7 @@ public class HealthBar:MonoBehaviour
     {
         currBarLength = maxBarLength ;
     }
+			percent = (float)currBarLength/(float)maxBarLength*100;
 		}
 
 

@@ -13,14 +13,14 @@ public class Indicator : MonoBehaviour {
 		{
 			t2dArrow = Resources.Load("indicator", typeof(Texture2D)) as Texture2D;
 		}
-        // Shader.Find returns null on failure, and new Material(null) throws rather than returning
-        // null, so the fallback is reached only if the constructor succeeds.
-        mat = new Material(Shader.Find("Particles/Additive (Soft) Modified"));
-        if (mat == null)
+        // Shader.Find returns null when the shader is not in the build; the default one is then used.
+        Shader shader = Shader.Find("Particles/Additive (Soft) Modified");
+        if (shader == null)
         {
             Debug.LogWarning("Unable to load shader! Loading the default, non-modified version instead.");
-            mat = new Material(Shader.Find("Particles/Additive (Soft)"));
+            shader = Shader.Find("Particles/Additive (Soft)");
         }
+        mat = new Material(shader);
 
 	}
 

@@ -84,8 +84,8 @@ public class Stage2_BossHealth : MonoBehaviour
 		}
 
         HitWithoutFlash(damage);
-        // Flashes only while hp is still above zero and flashIfHPBelowZero is false.
-        if (hp > 0 && !flashIfHPBelowZero)
+        // Flashes while hp is still above zero, or at any hp with flashIfHPBelowZero set.
+        if (hp > 0 || flashIfHPBelowZero)
         {
             this.gameObject.BroadcastMessage("StartFlashing", SendMessageOptions.DontRequireReceiver);
         }

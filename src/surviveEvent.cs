@@ -85,7 +85,8 @@ public class surviveEvent : MonoBehaviour {
 				GameObject currentPlayer = GameObject.FindGameObjectWithTag ("Player");
 				// DontRequireReceiver keeps the send from logging an error if no script on the
 				// player handles SetInvulnerable.
-				currentPlayer.SendMessage("SetInvulnerable", true, SendMessageOptions.DontRequireReceiver);
+				if (currentPlayer)
+					currentPlayer.SendMessage("SetInvulnerable", true, SendMessageOptions.DontRequireReceiver);
 
 
 				if(isWinningEvent)
@@ -141,7 +142,7 @@ public class surviveEvent : MonoBehaviour {
 			float tempHeight = size.y*1.5f;
 			
 			
-			focusedString.text.Insert(0, "\n");
+			focusedString.text = focusedString.text.Insert(0, "\n");
 			// Box is 1.5 times the text size, at least 200 high, centred horizontally around y 200
 			// in the scaled space.
 			Rect temprect = new Rect((screenwidth)*0.5f - tempWidth*0.5f, 200f - size.y*0.5f, tempWidth, Mathf.Max(200,tempHeight));

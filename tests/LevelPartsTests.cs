@@ -105,7 +105,7 @@ namespace Tests
             Frames(150);
             Assert.Equal(1f, At("Door").y, 2);
             Assert.False(GameObject.Find("Spawner 1").GetComponent<Spawner>().IsActive());
-            Assert.NotNull(GameObject.Find("Target(Clone)"));
+            Assert.Equal(1, Engine.ActiveObjects.Count(g => g.name == "Target(Clone)"));
             Assert.Null(GameObject.Find("Glass"));
 
             player.transform.position = new Vector3(16, 1, 12);
@@ -136,9 +136,10 @@ namespace Tests
             Assert.Equal(before + 1, Explosions());
             Assert.Null(GameObject.Find("Barrel"));
             Assert.NotNull(GameObject.Find("Barrel Explosion(Clone)"));
-            Assert.Equal(55, player.GetComponent<PlayerHP>().GetCurrentHp());
+            // The damage falls off from the barrel: 60 x (1 - 6/8) to the player, 60 x (1 - 3/8) to the crate.
+            Assert.Equal(85, player.GetComponent<PlayerHP>().GetCurrentHp());
             Assert.True(At("Crate").x > crate.x + 0.1f);
-            Assert.True(GameObject.Find("Crate").GetComponent<BasicHealth>().hp < 50);
+            Assert.Equal(13, GameObject.Find("Crate").GetComponent<BasicHealth>().hp);
             Assert.Equal(bolted, At("Bolted Crate"));
             Assert.False(GameObject.Find("Spawner 1").GetComponent<Spawner>().IsActive());
         }
