@@ -487,7 +487,7 @@ public class CompoundControls : MonoBehaviour
             bool guiReturn = false;
 
             //first determine if mouse is within me
-            if (new Rect(windowOffset.x + r.x + 13, windowOffset.y + r.y + 13, r.width - 6, r.height - 24).Contains(Event.current.mousePosition))
+            if (new Rect(windowOffset.x + r.x + 13, windowOffset.y + r.y + 13, r.width - 26, r.height - 26).Contains(Event.current.mousePosition))
             {
                 guiReturn = true;
             }
@@ -618,7 +618,7 @@ public class CompoundControls : MonoBehaviour
             bool guiReturn = false;
 
             //first determine if mouse is within me
-            if (new Rect(r.x + 13, r.y + 13, r.width - 6, r.height - 24).Contains(Event.current.mousePosition))
+            if (new Rect(r.x + 13, r.y + 13, r.width - 26, r.height - 26).Contains(Event.current.mousePosition))
             {
                 guiReturn = true;
             }

@@ -92,9 +92,8 @@ public class DisplayScores : MonoBehaviour {
 			List<string> namesList = GetUsernamesList();
 			int i = 0;
 			string currentUserName = ProfileManager.instance.GetCurrentUserName();
-			// Stays 0 when the current user is not in the list, so the first rank and score are
-			// then still bold.
-			int currentUserIndex = 0;
+			// Stays -1 when the current user is not in the list, so no rank or score is bold.
+			int currentUserIndex = -1;
 			bool isCurrentUser = false;
 			foreach (string name in namesList) {
 				isCurrentUser = false;
@@ -319,6 +318,8 @@ public class DisplayScores : MonoBehaviour {
 		if(hs_get.error != null) {
 			cachedNames = "There was an error getting the high score: " + hs_get.error;
 			print(cachedNames);
+			// The error counts as this column's answer, so the last request still turns the display on.
+			columnLoaded[type - 1] = true;
 		}
 		else {
 			switch(type) {

@@ -158,9 +158,8 @@ public class GameManager : MonoSingleton<GameManager>
             {
                 Debug.LogWarning("No custom cursor image was provided, there will be no effect");
             }
-            // Software cursors are centred on the texture. A null cursorTexture gets past the
-            // warning above and fails here when the mode is ForceSoftware.
-            if (cursorMode == CursorMode.ForceSoftware)
+            // Software cursors are centred on the texture; without one the hot spot is left as it is.
+            if (cursorMode == CursorMode.ForceSoftware && cursorTexture != null)
             {
                 hotSpot = new Vector2(cursorTexture.width / 2f, cursorTexture.height / 2f);
             }
@@ -279,6 +278,9 @@ public class GameManager : MonoSingleton<GameManager>
     private void GameLevelWon()
     {
         Debug.Log("GameLevelWon()");
+        // As in GameLevelLost, the first result stands: a win after a loss is ignored.
+        if (gameLevelEnded)
+            return;
         gameLevelEnded = true;
         gameLevelWinLose = GAMELEVELSTATUS.LEVELWON;
 

@@ -634,9 +634,9 @@ public class MainMenus : MonoBehaviour
 		}
 		else
 		{
-			// The !confirmPopup guard keeps Escape, while a popup is open, from also leaving the
-			// current screen. The popup handles Escape itself and consumes the event.
-			if(!confirmPopup && Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Escape)
+			// The !confirmPopup and !createProfile guards keep Escape, while a popup or the create
+			// window is open, from also leaving the current screen; each handles Escape itself.
+			if(!confirmPopup && !createProfile && Event.current.type == EventType.KeyDown && Event.current.keyCode == KeyCode.Escape)
 			{
 				Debug.LogWarning("the general window back to main menu, expected to be executed later");
 				SwitchMenuWindows(MENUS.MAIN);

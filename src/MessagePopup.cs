@@ -102,12 +102,12 @@ public class MessagePopup : MonoBehaviour {
 			GUIContent c = new GUIContent(messageText);
 			Vector2 textSize = pureTextStyle.CalcSize(c);
 			float textMargin = 25;
-			// Text width plus 50 of margin plus 100, capped at 70% of the screen with word wrap.
-			// For example, 300 of text gives 450.
+			// Text width plus 50 of margin plus 100, capped at 70% of the scaled 1024-wide screen
+			// with word wrap. For example, 300 of text gives 450.
 			float guiWidth = textSize.x + textMargin + textMargin + 100;
-			if (guiWidth > Screen.width * 0.7f) {
+			if (guiWidth > 1024f * 0.7f) {
 				pureTextStyle.wordWrap = true;
-				guiWidth = Screen.width * 0.7f;
+				guiWidth = 1024f * 0.7f;
 			}
 			
 			const float minHeight = 200;

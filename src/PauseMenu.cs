@@ -204,8 +204,8 @@ public class PauseMenu : MonoBehaviour
         r.y = startY - bheight * 0.5f + top;
         btns.Add(new SingleButton(r, new GUIContent("Main Menu")));
         btns[i].SetAudioSource(audio);
-        btns[i].SetAudioHover(clicked);
-        btns[i].SetAudioClicked(hover);
+        btns[i].SetAudioHover(hover);
+        btns[i].SetAudioClicked(clicked);
 
         //the small buttons
         ++i;

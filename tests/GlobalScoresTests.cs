@@ -76,6 +76,39 @@ namespace Tests
         }
 
         [Fact]
+        public void StandAloneScoresShowAFailedRequestsErrorAndKeepTheirButtons()
+        {
+            // A server that answers the game's connection check, then fails every score request.
+            var failing = new TcpListener(IPAddress.Loopback, 0);
+            failing.Start();
+            int requests = 0;
+            var serving = new Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        using TcpClient client = failing.AcceptTcpClient();
+                        var stream = client.GetStream();
+                        var reader = new StreamReader(stream);
+                        while (reader.ReadLine() is string line && line.Length > 0) { }
+                        string status = requests++ == 0 ? "200 OK" : "500 Internal Server Error";
+                        byte[] reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 " + status + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                        stream.Write(reply, 0, reply.Length);
+                    }
+                }
+                catch (SocketException) { }
+            }) { IsBackground = true };
+            serving.Start();
+            string[] screens = HostRun.RunThroughProxy("http://127.0.0.1:" + ((IPEndPoint)failing.LocalEndpoint).Port, "DisplayScores", HostRun.NewDocuments(),
+                "wait 1", "press Toggle", "frames 3", "screen").Split("> screen");
+            failing.Stop();
+            Assert.Contains("There was an error getting the high score: 500", screens[1]);
+            Assert.DoesNotContain("Loading Global Scores...", screens[1]);
+            Assert.Contains("button \"Next\\nLevel\"", screens[1]);
+        }
+
+        [Fact]
         public void WithTheServerDownTheScoreboardSaysSoAndTheGameGoesOn()
         {
             string proxy = "http://127.0.0.1:" + ScoreServer.FreePort();

@@ -27,9 +27,11 @@ namespace Tests
                 "wait 3", "press Create New User", "wait 1", "type Alice", "key Return", "wait 1",
                 "press Create New User", "wait 1", "type Bob", "press Create", "wait 1",
                 "press Create New User", "wait 1", "type alice", "press Create", "frames 2", "screen",
-                "key Escape", "frames 2", "type   ", "press Create", "frames 2", "screen");
+                "key Escape", "frames 2", "type   ", "press Create", "frames 2", "screen", "wait 3", "screen");
             Assert.Contains("Handle <i>alice</i> has already been taken.", screens[1]);
             Assert.Contains("Enter something sensible!", screens[2]);
+            // The Escape that cleared the field left the Profiles screen where it was.
+            Assert.DoesNotContain("\"Welcome ", screens[3]);
             string[] again = HostRun.Screens("Menus", documents, "wait 3", "screen");
             Assert.Contains("\"Alice\"", again[1]);
             Assert.Contains("\"Bob\"", again[1]);
