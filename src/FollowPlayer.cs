@@ -58,7 +58,7 @@ public class FollowPlayer : MonoBehaviour
 	public float shakeFactor = 0.25f;
 
 	int flag = 1;
-	Vector3 m_fixeLoc = Vector3.zero;
+	Vector3 m_fixedLoc = Vector3.zero;
 
 	public Vector3 GetInitalPos()
 	{
@@ -603,7 +603,7 @@ public class FollowPlayer : MonoBehaviour
 
 	/// <summary>
 	/// On boss levels, every event must carry BossLevel. Once the boss state is 2, the view freezes
-	/// at m_fixeLoc and zooms out at 2.5× speed up to 3.
+	/// at m_fixedLoc and zooms out at 2.5× speed up to 3.
 	/// </summary>
 	void BossCamera()
     {
@@ -637,7 +637,7 @@ public class FollowPlayer : MonoBehaviour
 					this.transform.position = lookAtPoint + offset;
 					
 					transform.LookAt (lookAtPoint);
-					m_fixeLoc = lookAtPoint;
+					m_fixedLoc = lookAtPoint;
 					break;
 				}
 				else
@@ -654,8 +654,8 @@ public class FollowPlayer : MonoBehaviour
 					float nx = l * Mathf.Sin(angle);
 					
 					offset = new Vector3(nx, h, nz);
-					this.transform.position = m_fixeLoc + offset;
-					transform.LookAt (m_fixeLoc);
+					this.transform.position = m_fixedLoc + offset;
+					transform.LookAt (m_fixedLoc);
 				}
 			}
 			// This shares stunTime with the hit shake. After the first Q shake, later ones last 5

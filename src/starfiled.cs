@@ -6,7 +6,7 @@ public class starfiled : MonoBehaviour {
 	Vector3 velocity = Vector3.zero;
 	Vector3 targetOffset = Vector3.zero;
 	Vector3 targetPos = Vector3.zero;
-	Vector3 palyerPos = Vector3.zero;
+	Vector3 playerPos = Vector3.zero;
 	GameObject player;
 	GameObject[] events;
 	FollowPlayer cam;
@@ -34,7 +34,7 @@ public class starfiled : MonoBehaviour {
 	void Update () {
 
 		if (player != null) {
-			palyerPos = player.transform.position;
+			playerPos = player.transform.position;
 		}
 		foreach (GameObject curEvent in events) {
 
@@ -57,7 +57,7 @@ public class starfiled : MonoBehaviour {
 					
 				if(curEvent.GetComponent<surviveEvent>().isTriggered() == 2 || curEvent.GetComponent<ClearAll>().isTriggered() == 2) {
 
-					float dist = Vector3.Distance(curEvent.transform.position, palyerPos);
+					float dist = Vector3.Distance(curEvent.transform.position, playerPos);
 					
 					// Drifting starts only when the player is within 32 units of the finished
 					// event.
