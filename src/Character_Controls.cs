@@ -95,9 +95,9 @@ public class Character_Controls : MonoBehaviour
 			{
 				// The cosine has a period of 1/6 s, so a 0.2 s stun gives about 1.2 shakes of 0.25
 				// units.
-				float cosThing = Mathf.Cos(stunTime * 4 * 3 * Mathf.PI);
+				float shakeParam = Mathf.Cos(stunTime * 4 * 3 * Mathf.PI);
 				//make camera shake
-				cam.transform.Translate(cosThing * 0.25f,0,0);
+				cam.transform.Translate(shakeParam * 0.25f,0,0);
 				stunTime -= Time.deltaTime;
 				return;
 			}

@@ -57,7 +57,7 @@ public class FollowPlayer : MonoBehaviour
 	public float stunTime = 2f;
 	public float shakeFactor = 0.25f;
 
-	int flag = 1;
+	int shakeState = 1;
 	Vector3 m_fixedLoc = Vector3.zero;
 
 	public Vector3 GetInitalPos()
@@ -367,17 +367,17 @@ public class FollowPlayer : MonoBehaviour
         }
 		if (isEventEnable == 1 || isEventEnable == 4) 
 		{
-			Vector2 temp = new Vector2 ();
-			temp.x = eventPos.x - lookAtPoint.x; 
-			temp.y = eventPos.y - lookAtPoint.z; 
+			Vector2 toEvent = new Vector2 ();
+			toEvent.x = eventPos.x - lookAtPoint.x; 
+			toEvent.y = eventPos.y - lookAtPoint.z; 
 
 
 			
 			// Pans at 10 units/s toward the event until within 1 unit. In state 4, hor and ver
 			// keep their earlier values inside that range.
-			if (temp.magnitude >= 1f) {
-				hor = temp.normalized.x * 10 * Time.deltaTime;
-				ver = temp.normalized.y * 10 * Time.deltaTime;
+			if (toEvent.magnitude >= 1f) {
+				hor = toEvent.normalized.x * 10 * Time.deltaTime;
+				ver = toEvent.normalized.y * 10 * Time.deltaTime;
 			} else if(isEventEnable == 1) {
 				hor = ver = 0;
 			}
@@ -661,10 +661,10 @@ public class FollowPlayer : MonoBehaviour
 			// This shares stunTime with the hit shake. After the first Q shake, later ones last 5
 			// s.
 			if (InputController.GetKeyDown(KeyCode.Q)) {
-				flag = 2;
+				shakeState = 2;
 			}
 			
-			if (flag == 2) {
+			if (shakeState == 2) {
 				if (stunTime > 0) {
 					float horShakeParam = Mathf.Cos (stunTime*4*3*Mathf.PI);
 					float verShakeParam = Mathf.Sin (stunTime*4*3*Mathf.PI);
@@ -673,7 +673,7 @@ public class FollowPlayer : MonoBehaviour
 					return;
 				}else {
 					stunTime = 5;
-					flag = 1;
+					shakeState = 1;
 				}
 			}
 		}
