@@ -92,9 +92,9 @@ public class Grenade : MonoBehaviour {
 		
 		if(hitParticle != null) {
 			
-			GameObject hp = Instantiate(hitParticle, transform.position, transform.rotation) as GameObject;
-			hp.GetComponent<ParticleSystem>().startSize = (hitParticle.GetComponent<ParticleSystem>().startSize * multiplier);
-			Destroy (hp, 3f);
+			GameObject particle = Instantiate(hitParticle, transform.position, transform.rotation) as GameObject;
+			particle.GetComponent<ParticleSystem>().startSize = (hitParticle.GetComponent<ParticleSystem>().startSize * multiplier);
+			Destroy (particle, 3f);
 		}
 		
 		GameObject[] objs = GameObject.FindGameObjectsWithTag("Enemy");

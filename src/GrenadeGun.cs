@@ -193,9 +193,9 @@ public class GrenadeGun : Weapon {
 			GUI.Label (new Rect(785, 690, 100, 100), ammo+"", fontStyle);
 			
 			if(startAmmoTween) {
-				string a = "(+" + lastAddedAmount+ ")";
+				string addedText = "(+" + lastAddedAmount+ ")";
 				
-				char[] splitted = a.ToCharArray();
+				char[] splitted = addedText.ToCharArray();
 				
 				// Moves right as the font grows so the pickup text clears the count; each
 				// character gets 15 units.

@@ -380,10 +380,10 @@ public class InstantGun : Weapon
     /// <param name="angle">Angle.</param>
     private bool HitEnemies(float range, float angle)
     {
-        Vector3 offset = this.transform.position;
+        Vector3 origin = this.transform.position;
         Vector3 dir = MouseDir(transform.position);
         // Only colliders within range of the gun are tested.
-        Collider[] hitColliders = Physics.OverlapSphere(offset, range);
+        Collider[] hitColliders = Physics.OverlapSphere(origin, range);
 
         foreach (Collider hitCollider in hitColliders)
         {
@@ -421,7 +421,7 @@ public class InstantGun : Weapon
 
                     for (int i = 0; i < 8; i++)
                     {
-                        Vector3 tovector = points[i] - offset;
+                        Vector3 tovector = points[i] - origin;
                         if (Vector3.Angle(tovector, dir) <= angle)
                         {
                             hitCollider.gameObject.SendMessageUpwards("Hit", damage * multiplier, SendMessageOptions.DontRequireReceiver);

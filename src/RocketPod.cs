@@ -268,12 +268,12 @@ public class RocketPod : Weapon {
 		Vector3 direction = MouseDir(transform.position);
 
 		Quaternion myRot = Quaternion.LookRotation(direction);
-		Vector3 back = transform.forward*1f;
+		Vector3 forward = transform.forward*1f;
 
 		Vector3 rocketYOffset = new Vector3(0, 1.7f, 0);
 		// The centre rocket spawns 1 unit forward and 1 unit right of the pod, relative to the
 		// pod's facing rather than the aim, and 1.7 up.
-		GameObject fist = (GameObject)Instantiate(rocket, transform.position + back + Vector3.Cross(Vector3.up,back).normalized*1 +
+		GameObject fist = (GameObject)Instantiate(rocket, transform.position + forward + Vector3.Cross(Vector3.up,forward).normalized*1 +
 		                                          rocketYOffset, myRot);
 		// Unit velocity; Rocket.Start takes its direction and rescales it.
 		fist.rigidbody.velocity = direction;
