@@ -87,7 +87,7 @@ public class BlackHoleHUD : AbilityHUD {
                 {
                     alpha = 0.2f;
                 }
-                Color arectColor = new Color(1,1,1, alpha);
+                Color fillColor = new Color(1,1,1, alpha);
 
                 // A cooldownTime of 0 makes this ratio NaN or infinite. With the default values of
                 // 10 and 10, the ratio is 1, a full bar.
@@ -99,7 +99,7 @@ public class BlackHoleHUD : AbilityHUD {
 
                 if (InputController.GetKeyDown(KeyCode.Q))
                 {
-                    arectColor = new Color(1, 1, 1, 1);
+                    fillColor = new Color(1, 1, 1, 1);
                 }
 
                 int guiWidth = 1024;
@@ -109,19 +109,19 @@ public class BlackHoleHUD : AbilityHUD {
                 Matrix4x4 matrix = GUI.matrix;// backup our matrix to restore after scaling
 
                 // figure out difference between current and default
-                Matrix4x4 matrix1 = Matrix4x4.TRS(Vector3.zero,
+                Matrix4x4 scaledMatrix = Matrix4x4.TRS(Vector3.zero,
                                             Quaternion.identity,
                                             new Vector3((1.0f * Screen.width) / (float)guiWidth,
                                                         (1.0f * Screen.height) / (float)guiHeight,
                                                         1f)
                                             );
 
-                GUI.matrix = matrix1;
+                GUI.matrix = scaledMatrix;
 
                 Graphics.DrawTexture(new Rect(tilePosition.x, tilePosition.y, tileSize + scale, tileSize + scale), image, new Rect(0, 0, 1, 1), 0, 0, 0, 0, new Color(1, 1, 1, 0.2f));
                 // The source rect's width matches the ratio, so the texture is cropped rather than
                 // squashed inside the partial bar.
-                Graphics.DrawTexture(new Rect(tilePosition.x, tilePosition.y, percentWidth, tileSize + scale), image, new Rect(0, 0, ratio, 1), 0, 0, 0, 0, arectColor);
+                Graphics.DrawTexture(new Rect(tilePosition.x, tilePosition.y, percentWidth, tileSize + scale), image, new Rect(0, 0, ratio, 1), 0, 0, 0, 0, fillColor);
 
                 // put back old matrix
                 GUI.matrix = matrix;
