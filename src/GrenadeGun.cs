@@ -88,7 +88,7 @@ public class GrenadeGun : Weapon {
 	}
 	
 	void Shrink(){
-		iTween.ValueTo(gameObject, iTween.Hash("delay", 0f, "from", (int)tweenSize, "to", (int)0, "time", 1f, "onUpdate", "SetScale", "easeType", iTween.EaseType.easeOutCirc, "onComplete", "ShrinkDone", "name", "grenadefontsize"));
+		iTween.ValueTo(gameObject, iTween.Hash("delay", 0f, "from", tweenSize, "to", 0, "time", 1f, "onUpdate", "SetScale", "easeType", iTween.EaseType.easeOutCirc, "onComplete", "ShrinkDone", "name", "grenadefontsize"));
 	}
 	
 	void ShrinkDone() {
@@ -260,7 +260,7 @@ public class GrenadeGun : Weapon {
 		// Stops any running grow or shrink so the text grows again from its current size, for
 		// example 0 to 16 and back to 0 over 1s each.
 		iTween.StopByName(gameObject, "grenadefontsize");
-		iTween.ValueTo(gameObject, iTween.Hash("delay", 0, "from", (int)tweenSize, "to", (int)16, "time", 1f, "onUpdate", "SetScale", "easeType", iTween.EaseType.easeOutCirc, "onComplete", "Shrink", "name", "grenadefontsize"));
+		iTween.ValueTo(gameObject, iTween.Hash("delay", 0, "from", tweenSize, "to", 16, "time", 1f, "onUpdate", "SetScale", "easeType", iTween.EaseType.easeOutCirc, "onComplete", "Shrink", "name", "grenadefontsize"));
 		startAmmoTween = true;
 		lastAddedAmount = amount;
 	}

@@ -70,8 +70,8 @@ public class InstantGun : Weapon
 
         // The prefab references are replaced by their spawned instances, 2 units above the gun and
         // parented to it, so later code toggles these copies.
-        unboost = (GameObject)Instantiate(unboost, gameObject.transform.position + offset, gameObject.transform.rotation) as GameObject;
-        boosted = (GameObject)Instantiate(boosted, gameObject.transform.position + offset, gameObject.transform.rotation) as GameObject;
+        unboost = (GameObject)Instantiate(unboost, gameObject.transform.position + offset, gameObject.transform.rotation);
+        boosted = (GameObject)Instantiate(boosted, gameObject.transform.position + offset, gameObject.transform.rotation);
 
         unboost.transform.parent = gameObject.transform;
         boosted.transform.parent = gameObject.transform;
