@@ -10,7 +10,6 @@ public class Target : Weapon {
 	// Update is called once per frame
 	void Update () {
 		// Follows the cursor's point on the world plane y = 0.
-		Vector3 mp = MousePos();
-		transform.position = mp;
+		transform.position = MousePos();
 	}
 }
