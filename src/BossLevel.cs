@@ -12,7 +12,7 @@ public class BossLevel : MonoBehaviour {
 	GameObject[] ebs;
 	int numberGos = 0;
 	int numEbs = 0;
-	float evenTimer = 0f;
+	float eventTimer = 0f;
 	public bool isWinningEvent = false;
 	public float m_winningDelay = 15f;
 
@@ -22,13 +22,13 @@ public class BossLevel : MonoBehaviour {
     /// <summary>
     /// Distance is measured in the X/Z plane against eventTriggerRange.
     /// </summary>
-    bool IsCloseToEvenPoint(Vector2 pp)
+    bool IsCloseToEventPoint(Vector2 pp)
     {
         Vector2 eventPos = new Vector2(
 			this.transform.position.x, 
 			this.transform.position.z);
-        float thh = Vector2.Distance (pp, eventPos);
-		return (thh < eventTriggerRange);
+        float dist = Vector2.Distance (pp, eventPos);
+		return (dist < eventTriggerRange);
     }
 	
 	/// <summary>
@@ -66,7 +66,7 @@ public class BossLevel : MonoBehaviour {
 			playerPos.y = player.transform.position.z;
 		}
 		
-		if(IsCloseToEvenPoint(playerPos) && isActive == 0)
+		if(IsCloseToEventPoint(playerPos) && isActive == 0)
 		{
 			isActive = 1;
 			// beaconFlag goes 1, 2, 3, so alarms start once. Every Beacon needs BeaconLight.
@@ -77,20 +77,20 @@ public class BossLevel : MonoBehaviour {
 		if(beaconFlag == 2)
 		{
 			Debug.Log ("CALLBEACONFLAG");
-			GameObject[] go = GameObject.FindGameObjectsWithTag("Beacon");
-			foreach (GameObject L in go)
+			GameObject[] beacons = GameObject.FindGameObjectsWithTag("Beacon");
+			foreach (GameObject beacon in beacons)
 			{
-				L.GetComponent<BeaconLight>().AlarmStart();
+				beacon.GetComponent<BeaconLight>().AlarmStart();
 			}
 			beaconFlag = 3;
 		}
 	
 		if (isActive == 1)
 		{
-			evenTimer += Time.deltaTime;
+			eventTimer += Time.deltaTime;
 			// After the first second, Boss-tagged objects are counted every frame until none
 			// remain.
-			if(evenTimer > delayTime)
+			if(eventTimer > delayTime)
 			{
 				
 				gos = GameObject.FindGameObjectsWithTag("Boss");
@@ -103,7 +103,7 @@ public class BossLevel : MonoBehaviour {
 				if(numberGos == 0)
 				{
 					isActive = 2;
-					evenTimer = 0f;
+					eventTimer = 0f;
 				}
 			}
 		}
