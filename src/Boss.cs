@@ -114,11 +114,11 @@ public class Boss : MonoBehaviour {
 					float cosAngle  = Mathf.Cos(orbAngle*i);
 					float sinAngle = Mathf.Sin(orbAngle*i);
 
-					GameObject orbe = Instantiate(orb) as GameObject;
-					orbe.transform.parent = transform;
-					orbe.transform.localRotation = Quaternion.identity;
+					GameObject newOrb = Instantiate(orb) as GameObject;
+					newOrb.transform.parent = transform;
+					newOrb.transform.localRotation = Quaternion.identity;
 					Vector3 p = new Vector3(cosAngle, 0.0f, sinAngle).normalized;
-					orbe.transform.localPosition = p;
+					newOrb.transform.localPosition = p;
 				}
 			}
 		}

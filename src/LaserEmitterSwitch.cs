@@ -9,13 +9,13 @@ public class LaserEmitterSwitch : MonoBehaviour
 	/// </summary>
 	void Awake()
 	{
-		ParticleSystem test = (ParticleSystem)gameObject.GetComponent("ParticleSystem");
+		ParticleSystem particles = (ParticleSystem)gameObject.GetComponent("ParticleSystem");
 		
-		if (test == null)
+		if (particles == null)
 		{
 			return;
 		}
-		test.Pause();
+		particles.Pause();
 		
 	}
 	
@@ -40,24 +40,24 @@ public class LaserEmitterSwitch : MonoBehaviour
 	
 	void EmitterOn()
 	{
-		ParticleSystem test = (ParticleSystem)gameObject.GetComponent("ParticleSystem");
+		ParticleSystem particles = (ParticleSystem)gameObject.GetComponent("ParticleSystem");
 		
-		if (test == null)
+		if (particles == null)
 		{
 			return;
 		}
-		test.Play();
+		particles.Play();
 	}
 	
 	void EmitterOff()
 	{
-		ParticleSystem test = (ParticleSystem)gameObject.GetComponent("ParticleSystem");
+		ParticleSystem particles = (ParticleSystem)gameObject.GetComponent("ParticleSystem");
 		
-		if (test == null)
+		if (particles == null)
 		{
 			return;
 		}
-		test.Stop();
+		particles.Stop();
 		
 	}
 	

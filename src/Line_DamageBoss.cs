@@ -25,8 +25,8 @@ public class Line_DamageBoss : MonoBehaviour
 			pos.y	= 0;
 			dis		= Vector3.Dot(pos, forward.normalized);
 			dis		= (pos.magnitude * pos.magnitude) - (dis * dis);
-			float dis2	= Vector3.Dot(pos.normalized, forward.normalized);
-			if(dis2 < 0)
+			float cosAngle	= Vector3.Dot(pos.normalized, forward.normalized);
+			if(cosAngle < 0)
 				return;
 			// The value is a squared distance and is never negative, so only the upper bound
 			// matters. Only a firing beam does damage.
@@ -39,8 +39,8 @@ public class Line_DamageBoss : MonoBehaviour
 		
 	}
 	
-	void SetIsFire(bool isF)
+	void SetIsFire(bool isFire)
 	{
-		m_isFire = isF;
+		m_isFire = isFire;
 	}
 }

@@ -54,8 +54,8 @@ public class Stage2_BossHealth : MonoBehaviour
 				{
 					Tank_Gun tankgun = this.gameObject.GetComponentInChildren<Tank_Gun>();
 					tankgun.enabled = false;
-					AIMovement_Turret aiMoT = this.gameObject.GetComponentInChildren<AIMovement_Turret>();
-					aiMoT.enabled = false;
+					AIMovement_Turret turretMovement = this.gameObject.GetComponentInChildren<AIMovement_Turret>();
+					turretMovement.enabled = false;
 				}
 				else
 				{

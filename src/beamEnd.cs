@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class beamEnd : MonoBehaviour
 {
-    private int isDeath = 0;
+    private int deathState = 0;
 
     void Start()
     {
@@ -16,14 +16,14 @@ public class beamEnd : MonoBehaviour
         // moving forward one unit per frame even if health changes.
         if(transform.GetComponentInChildren<BossChildHealth>() != null && transform.GetComponentInChildren<BossChildHealth>().GetHp() <= 0)
         {
-            isDeath = 1;
+            deathState = 1;
         }
 
-        if(isDeath == 1)  //체력이 0일경우 
+        if(deathState == 1)  //체력이 0일경우 
         {
-            isDeath = 2;
+            deathState = 2;
         }
-        if (isDeath == 2)  //하늘위로 올라가는  처치 모션
+        if (deathState == 2)  //하늘위로 올라가는  처치 모션
         {
             transform.position += transform.forward;
         }
