@@ -140,8 +140,7 @@ public class Boss : MonoBehaviour {
 			if(!bee.gameObject.CompareTag ("Enemy"))
 			   continue;
 
-			Vector3 temp = transform.position - bee.position;
-			Vector3 dir = temp.normalized * Time.deltaTime;
+			Vector3 dir = (transform.position - bee.position).normalized * Time.deltaTime;
 
 			// Minions drift toward the boss while the wave is positive and away while it is
 			// negative.

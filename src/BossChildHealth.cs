@@ -33,8 +33,7 @@ public class BossChildHealth : MonoBehaviour
 			{
 				if(m_Booster)
 				{
-					GameObject newSpore;
-					newSpore = Instantiate(m_Booster, transform.position, Quaternion.Euler(0, 0, 0)) as GameObject;
+					Instantiate(m_Booster, transform.position, Quaternion.Euler(0, 0, 0));
 				}
 				// The root must handle CountUpDeath, since this send requires a receiver.
 				transform.root.SendMessage("CountUpDeath");
