@@ -17,14 +17,14 @@ public class ClearAll : MonoBehaviour {
 	private GameObject[] ebs;
 	private int numberGos;
 	private int numEbs;
-	private float evenTimer;
+	private float eventTimer;
 	public bool isWinningEvent;
 	private float delayTime = 3f;
 	
 	public float angle;
 	public float m_zoomValue;
 
-	bool IsCloseToEvenPoint(Vector2 pp){
+	bool IsCloseToEventPoint(Vector2 pp){
 		// A rotation of roughly zero about Y uses scale x and z as given; any other Y rotation
 		// swaps them, so only 0 and 90 degree turns give a true footprint.
 		if(transform.rotation.y > -0.1f  && transform.rotation.y < 0.1f  )
@@ -81,7 +81,7 @@ public class ClearAll : MonoBehaviour {
 			playerPos.y = player.transform.position.z;
 		}
 		
-		if(IsCloseToEvenPoint(playerPos) && isActive == 0)
+		if(IsCloseToEventPoint(playerPos) && isActive == 0)
 		{
 			isActive = 1;
 		}
@@ -90,10 +90,10 @@ public class ClearAll : MonoBehaviour {
 		// the zone fires once.
 		if(isActive == 1)
 		{
-			evenTimer += Time.deltaTime;
+			eventTimer += Time.deltaTime;
 			// With delayTime 3, enemies are not checked until more than 3 seconds after entry;
 			// after that they are checked every frame.
-			if(evenTimer > delayTime){
+			if(eventTimer > delayTime){
 				gos = GameObject.FindGameObjectsWithTag("Enemy");
 				
 				//if there is still an enemy, just wait
@@ -121,7 +121,7 @@ public class ClearAll : MonoBehaviour {
 				// Win is broadcast only on the frame the state moves to 2.
 				if(numberGos == 0){
 					isActive = 2;
-					evenTimer = 0f;
+					eventTimer = 0f;
 					if(isWinningEvent)
 					{
 						Messenger.Broadcast("game state level won");

@@ -13,7 +13,7 @@ public class WallUp : MonoBehaviour {
 	private Vector2 playerPos = Vector2.zero;
 	private GameObject player;
 	private int numberGos;
-	private float evenTimer;
+	private float eventTimer;
 	private float delayTime = 10f;
 	public float stunTime = 2.5f;
 
@@ -49,13 +49,13 @@ public class WallUp : MonoBehaviour {
 		}
 		// The timer only starts once the wall has moved, so delayTime counts from raising.
 		if(isTween == 1){
-			evenTimer += Time.deltaTime;
+			eventTimer += Time.deltaTime;
 		}
 		GameObject[] gos2 = GameObject.FindGameObjectsWithTag("Spawn");
 		foreach (GameObject go in gos2) {
 			// The spawner is turned off only after 10 seconds with no nearby enemies; the check
 			// further down then reverses the wall on a later pass or frame.
-			if( numberGos <= 0 && go.GetComponent<Spawner>().m_spawnerID == triggerID && isTween == 1 && evenTimer >= delayTime)
+			if( numberGos <= 0 && go.GetComponent<Spawner>().m_spawnerID == triggerID && isTween == 1 && eventTimer >= delayTime)
 			{
 				go.GetComponent<Spawner>().SetActive (false);
 			}

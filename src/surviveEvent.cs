@@ -7,17 +7,17 @@ using UnityEngine;
 public class surviveEvent : MonoBehaviour {
 	private FollowPlayer cam;
 	public int isActive;
-	private Vector2 evenPos;
+	private Vector2 eventPos;
 	public float surviveTime = 5.0f;
 	public float eventTriggerRange = 20.0f;
 	private Vector2 playerPos;
 	private GameObject[] gos;
 	private GameObject player;
-	private float evenTimer;
+	private float eventTimer;
 	public bool isWinningEvent;
 	private GUISkin guiSkin;
 
-	bool IsCloseToEvenPoint(Vector2 ep, Vector2 pp){
+	bool IsCloseToEventPoint(Vector2 ep, Vector2 pp){
 		float el = Vector2.Distance(ep, pp);
 		
 		// Strict less-than, so a player exactly at the range edge does not trigger it.
@@ -36,12 +36,12 @@ public class surviveEvent : MonoBehaviour {
 
 	public float GetSurviveTimeElapsed()
 	{
-		return this.evenTimer;
+		return this.eventTimer;
 	}
 	// Use this for initialization
 	void Start () {
 		cam = (FollowPlayer)GameObject.FindObjectOfType(typeof(FollowPlayer));
-		evenPos = new Vector2(transform.position.x, transform.position.z);
+		eventPos = new Vector2(transform.position.x, transform.position.z);
 		player = GameObject.FindGameObjectWithTag ("Player");
 		if(player != null){
 			playerPos = new Vector2 (player.transform.position.x, player.transform.position.z);
@@ -54,24 +54,24 @@ public class surviveEvent : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		
-		evenPos.x = transform.position.x;
-		evenPos.y = transform.position.z;
+		eventPos.x = transform.position.x;
+		eventPos.y = transform.position.z;
 		
 		if(player != null){
 			playerPos.x = player.transform.position.x;
 			playerPos.y = player.transform.position.z;
 		}
 		
-		if(IsCloseToEvenPoint(evenPos, playerPos) && isActive == 0)
+		if(IsCloseToEventPoint(eventPos, playerPos) && isActive == 0)
 		{
 			isActive = 1;
 		}
 		
 		if(isActive == 1)
 		{
-			evenTimer += Time.deltaTime;
+			eventTimer += Time.deltaTime;
 			// With surviveTime 5, the clear happens on the first frame past 5 seconds.
-			if(evenTimer > surviveTime)
+			if(eventTimer > surviveTime)
 			{
 				gos = GameObject.FindGameObjectsWithTag("Enemy");
 				foreach (GameObject go in gos) {
@@ -79,7 +79,7 @@ public class surviveEvent : MonoBehaviour {
 				}
 				
 				isActive = 2;
-				evenTimer = 0f;
+				eventTimer = 0f;
 				
 				//make player invulnerable for a bit
 				GameObject currentPlayer = GameObject.FindGameObjectWithTag ("Player");
@@ -122,7 +122,7 @@ public class surviveEvent : MonoBehaviour {
 
 		// The notice shows for the first 10 seconds of the event, or less if surviveTime ends it
 		// sooner.
-		if( isActive == 1 && evenTimer < 10.0f)
+		if( isActive == 1 && eventTimer < 10.0f)
 		{
 			
 			// Layout is written for 1024 by 768 and scaled to the real screen; the second scale
