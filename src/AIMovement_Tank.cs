@@ -71,18 +71,18 @@ public class AIMovement_Tank : MonoBehaviour
         }
 
         //SLERP: Smoothly interpolates between the tank's current rotation and the rotation direction spherically.
-        Vector3 tmpTarget = m_targetPos;
-        Vector3 tmpTrans = m_trans.position;
+        Vector3 flatTarget = m_targetPos;
+        Vector3 pos = m_trans.position;
 
         // Only the steering uses a flattened target, so the tank yaws without pitching.
-        tmpTarget.y = tmpTrans.y;
+        flatTarget.y = pos.y;
         
 
         //-----SEEK WAYPOINT MOVEMENT-----
         if (!m_isReached && m_isMoving)
         {
             if (!m_isBlocked)
-                m_trans.rotation = Quaternion.Slerp(m_trans.rotation, Quaternion.LookRotation(tmpTarget - tmpTrans), m_rotSpeed * Time.deltaTime);
+                m_trans.rotation = Quaternion.Slerp(m_trans.rotation, Quaternion.LookRotation(flatTarget - pos), m_rotSpeed * Time.deltaTime);
 
             // Motion follows the tank's facing, not the waypoint direction, so it curves in under
             // steering rather than sliding sideways.

@@ -42,13 +42,13 @@ public class AIMovement_Turret : MonoBehaviour
     {
         if (m_isInRange && !m_isSpawning)
         {
-            Vector3 tmp = m_targetPos;
-            Vector3 tmp1 = m_trans.position;
+            Vector3 flatTarget = m_targetPos;
+            Vector3 pos = m_trans.position;
 
-            tmp.y = tmp1.y;
+            flatTarget.y = pos.y;
 
             //SLERP: Smoothly interpolates between the turret's current rotation and the rotation direction spherically.
-            m_trans.rotation = Quaternion.Slerp(m_trans.rotation, Quaternion.LookRotation(tmp - tmp1), m_rotSpeed * Time.deltaTime);
+            m_trans.rotation = Quaternion.Slerp(m_trans.rotation, Quaternion.LookRotation(flatTarget - pos), m_rotSpeed * Time.deltaTime);
         }
         else
         {
