@@ -42,8 +42,8 @@ public class EnemyBullet : MonoBehaviour {
 			AudioSource.PlayClipAtPoint(hitSound, transform.position, 0.8f);
 			
 			if(hitParticle != null) {
-				GameObject hp = Instantiate(hitParticle, transform.position, transform.rotation) as GameObject;
-				Destroy (hp, 3f);
+				GameObject particle = Instantiate(hitParticle, transform.position, transform.rotation) as GameObject;
+				Destroy (particle, 3f);
 			}
 			
 			Destroy (gameObject);

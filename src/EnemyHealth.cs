@@ -82,15 +82,15 @@ public class EnemyHealth : MonoBehaviour {
 	
 	void Explode()
 	{
-		Vector3 temp;
-		temp = new Vector3();
+		Vector3 pos;
+		pos = new Vector3();
 		// The integer overload of Random.Range excludes the maximum, so the offset is -3 to 2.
-		temp.x = transform.position.x + Random.Range(-3,3);
-		temp.y = transform.position.y + 1.0f;
-		temp.z = transform.position.z + Random.Range(-3,3);
+		pos.x = transform.position.x + Random.Range(-3,3);
+		pos.y = transform.position.y + 1.0f;
+		pos.z = transform.position.z + Random.Range(-3,3);
 		// Needs a Boss component on the same object.
-		GameObject a = Instantiate(GetComponent<Boss>().bossDeathParticle, temp, Quaternion.identity) as GameObject;
-		AudioSource.PlayClipAtPoint(GetComponent<Boss>().hitSound, temp, 0.8f);
-		Destroy(a, 0.5f);
+		GameObject particle = Instantiate(GetComponent<Boss>().bossDeathParticle, pos, Quaternion.identity) as GameObject;
+		AudioSource.PlayClipAtPoint(GetComponent<Boss>().hitSound, pos, 0.8f);
+		Destroy(particle, 0.5f);
 	}
 }

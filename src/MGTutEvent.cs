@@ -95,8 +95,8 @@ public class MGTutEvent : MonoBehaviour {
 				{
 					// Counts only enemies inside the camera view with height from 0 to 10; others
 					// do not hold the bridges away.
-					Vector2 temp = cam.camera.WorldToViewportPoint(go.transform.position);
-					if(!(temp.x > 1 || temp.x < 0 || temp.y < 0 || temp.y > 1))
+					Vector2 viewport = cam.camera.WorldToViewportPoint(go.transform.position);
+					if(!(viewport.x > 1 || viewport.x < 0 || viewport.y < 0 || viewport.y > 1))
 						if(go.transform.position.y >= 0 && go.transform.position.y <= 10)
 							numberGos++;
 				}

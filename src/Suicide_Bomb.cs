@@ -24,9 +24,9 @@ public class Suicide_Bomb : MonoBehaviour {
 
 
 		//create the particle
-		GameObject temp = Instantiate(m_hitParticle, transform.position, transform.rotation) as GameObject;
+		GameObject particle = Instantiate(m_hitParticle, transform.position, transform.rotation) as GameObject;
 		// The spawned particle removes itself after three seconds, whatever happens to the bomb.
-		Destroy(temp, 3);
+		Destroy(particle, 3);
 
 		// A target without a Hit method takes no damage and raises no error.
 		collider.gameObject.SendMessage("Hit", m_damage, SendMessageOptions.DontRequireReceiver);
