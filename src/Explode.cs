@@ -62,8 +62,8 @@ public class Explode : MonoBehaviour {
 				// InverseLerp maps 0..radius to 0..1, clamped, so the damage falls from full at the
 				// barrel to none at the radius. With radius 10, a player 2 away and damage 500, Hit
 				// gets 400.
-				float distance = 1f - Mathf.InverseLerp(0f, explosionRadius, Vector3.Distance(hits[i].gameObject.transform.position, gameObject.transform.position));
-				GameObject.FindGameObjectWithTag("Player").SendMessage("Hit", damageToOthers * distance, SendMessageOptions.DontRequireReceiver);
+				float falloff = 1f - Mathf.InverseLerp(0f, explosionRadius, Vector3.Distance(hits[i].gameObject.transform.position, gameObject.transform.position));
+				GameObject.FindGameObjectWithTag("Player").SendMessage("Hit", damageToOthers * falloff, SendMessageOptions.DontRequireReceiver);
 				// Players get damage only; they skip the push force below.
 				continue;
 			}
@@ -72,14 +72,14 @@ public class Explode : MonoBehaviour {
 			if (hits[i].gameObject != gameObject && hits[i].rigidbody) {
 				
 				hits[i].gameObject.rigidbody.AddExplosionForce(explosionForce, transform.position, explosionRadius, upwardForce);
-				float distance = 1f - Mathf.InverseLerp(0f, explosionRadius, Vector3.Distance(hits[i].gameObject.transform.position, gameObject.transform.position));
+				float falloff = 1f - Mathf.InverseLerp(0f, explosionRadius, Vector3.Distance(hits[i].gameObject.transform.position, gameObject.transform.position));
 				// Destructible Environment gets HitWithoutFlash instead of Hit. Every pushed body
 				// also gets BreakIt.
 				if (hits[i].gameObject.tag == "Destructible Environment") {
-					hits[i].gameObject.SendMessage("HitWithoutFlash", damageToOthers * distance, SendMessageOptions.DontRequireReceiver);
+					hits[i].gameObject.SendMessage("HitWithoutFlash", damageToOthers * falloff, SendMessageOptions.DontRequireReceiver);
 				}
 				else {
-					hits[i].gameObject.SendMessage("Hit", damageToOthers * distance, SendMessageOptions.DontRequireReceiver);
+					hits[i].gameObject.SendMessage("Hit", damageToOthers * falloff, SendMessageOptions.DontRequireReceiver);
 				}
 				hits[i].gameObject.SendMessage("BreakIt", SendMessageOptions.DontRequireReceiver);
 			}

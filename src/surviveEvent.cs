@@ -18,10 +18,10 @@ public class surviveEvent : MonoBehaviour {
 	private GUISkin guiSkin;
 
 	bool IsCloseToEventPoint(Vector2 ep, Vector2 pp){
-		float el = Vector2.Distance(ep, pp);
+		float distance = Vector2.Distance(ep, pp);
 		
 		// Strict less-than, so a player exactly at the range edge does not trigger it.
-		return el < eventTriggerRange;
+		return distance < eventTriggerRange;
 	}
 
 	public int isTriggered()
