@@ -77,9 +77,9 @@ public class AIMovement_Stationary_Turret : MonoBehaviour
         m_targetPos = targetPos;
     }
 
-    public void SetPopUp(bool flag)
+    public void SetPopUp(bool isPopUp)
     {
-        m_isPopUp = flag;
+        m_isPopUp = isPopUp;
     }
 
     public bool IsPopUp()

@@ -88,9 +88,9 @@ public class HealthBar:MonoBehaviour
 		}
 
 
-		public void SetPlayerHealth(bool b)
+		public void SetPlayerHealth(bool isPlayer)
 		{
-				isPlayerHealthBar = b;
+				isPlayerHealthBar = isPlayer;
 		}
 	
 		void OnGUI () {
