@@ -38,7 +38,7 @@ public class Indicator : MonoBehaviour {
             float clampedScreenHeight = Screen.height;
 
             float imageWidth = 16;
-            float imageHeigth = 16;
+            float imageHeight = 16;
 			Vector3 projectedCoord = Camera.main.WorldToScreenPoint(gameObject.transform.position);
             bool isClipped = false;
 			float angle = 0;
@@ -58,21 +58,21 @@ public class Indicator : MonoBehaviour {
 			// A later y check overrides the angle from an x check, so at corners the arrow points
 			// vertically.
 			if(projectedCoord.x + imageWidth*1.5f  < 0f) {
-                projectedCoord.x = imageHeigth*.5f;
+                projectedCoord.x = imageHeight*.5f;
                 isClipped = true;
                 angle = 180;
             }
             else if(projectedCoord.x + imageWidth*1.5f > clampedScreenWidth){
-                projectedCoord.x = clampedScreenWidth - imageHeigth*1.5f;
+                projectedCoord.x = clampedScreenWidth - imageHeight*1.5f;
                 isClipped = true;
                 angle = 0;
             }
-            if(projectedCoord.y + imageHeigth*1.5f < 0f) {
+            if(projectedCoord.y + imageHeight*1.5f < 0f) {
                 projectedCoord.y = imageWidth*.5f;
                 isClipped = true;
                 angle = -90;
             }
-            else if(projectedCoord.y + imageHeigth*1.5f > clampedScreenHeight) {
+            else if(projectedCoord.y + imageHeight*1.5f > clampedScreenHeight) {
                 projectedCoord.y = clampedScreenHeight - imageWidth*1.5f;
                 isClipped = true;
                 angle = 90;
@@ -80,7 +80,7 @@ public class Indicator : MonoBehaviour {
 
 
 
-			imageHeigth = newScale;
+			imageHeight = newScale;
 			imageWidth = newScale;
             if (isClipped) {
 				
@@ -89,12 +89,12 @@ public class Indicator : MonoBehaviour {
 				float origScrH = 768f;
                 // Rotates the GUI matrix about the arrow's centre so the arrow image faces the
                 // clamped edge.
-                GUIUtility.RotateAroundPivot(angle, new Vector2(projectedCoord.x + imageWidth*.5f, projectedCoord.y + imageHeigth*.5f));
-                Matrix4x4 transform =
+                GUIUtility.RotateAroundPivot(angle, new Vector2(projectedCoord.x + imageWidth*.5f, projectedCoord.y + imageHeight*.5f));
+                Matrix4x4 rotated =
                     GUI.matrix;
                 GUI.matrix = backup;
-				GUI.matrix = transform;
-                Graphics.DrawTexture (new Rect (projectedCoord.x, projectedCoord.y, imageWidth, imageHeigth), t2dArrow, mat);
+				GUI.matrix = rotated;
+                Graphics.DrawTexture (new Rect (projectedCoord.x, projectedCoord.y, imageWidth, imageHeight), t2dArrow, mat);
 				// Restores the matrix so later GUI drawing is not rotated.
 				GUI.matrix = backup;
 				
