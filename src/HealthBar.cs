@@ -60,7 +60,7 @@ public class HealthBar:MonoBehaviour
                     }
 					// iTween calls UpdateHealthValue by name with each eased value for 0.4
 					// seconds, so renaming that method stops the animation.
-					iTween.ValueTo(gameObject, iTween.Hash("delay", 0, "from", (int)currBarLength, "to", (int)supposedBarLength,"time", 0.4f,"onUpdate", "UpdateHealthValue", "easeType", easeType));
+					iTween.ValueTo(gameObject, iTween.Hash("delay", 0, "from", currBarLength, "to", supposedBarLength,"time", 0.4f,"onUpdate", "UpdateHealthValue", "easeType", easeType));
 				}
 				
 				percent = (float)currBarLength/(float)maxBarLength*100;

@@ -127,7 +127,7 @@ public class surviveEvent : MonoBehaviour {
 			
 			// Layout is written for 1024 by 768 and scaled to the real screen; the second scale
 			// below is applied on top of this one.
-			GUIUtility.ScaleAroundPivot( new Vector2(Screen.width/1024.0f,  Screen.height/768.0f ), new Vector2((float)Screen.width*0.5f,0) );
+			GUIUtility.ScaleAroundPivot( new Vector2(Screen.width/1024.0f,  Screen.height/768.0f ), new Vector2(Screen.width*0.5f,0) );
 			float screenwidth = Screen.width;
 			float screenheight = Screen.height;
 			
