@@ -657,13 +657,13 @@ public class MainMenus : MonoBehaviour
 		if(confirmPopup)
 		{
 			MenuWindow mw = GetMenuWindow(MENUS.CONFIRMYESNO);
-			bool bb = GUI.enabled;
+			bool guiEnabled = GUI.enabled;
 			GUI.enabled = true;
 			mw.SetUIEnabled(true);
 			mw.UpdateButtons();
 			mw.SetUIEnabled(false);
 			GUI.Window(mw.GetUniqueID(), mw.GetRect(), DrawConfirmationWindow, string.Empty);
-			GUI.enabled = bb;
+			GUI.enabled = guiEnabled;
 		}
 	}
 	
@@ -759,9 +759,9 @@ public class MainMenus : MonoBehaviour
 		Debug.Log("BUTTON 0:"+(mw.GetButtonPos(0))+" but : "+(mw.GetRect().width*0.5f-btnWidth*0.5f));
 		
 		//create makeshift label
-		GUIStyle pttxtVer8 = new GUIStyle(GUI.skin.GetStyle("textfield"));
-		pttxtVer8.wordWrap = false;
-		pttxtVer8.alignment = TextAnchor.MiddleLeft;
+		GUIStyle nameFieldStyle = new GUIStyle(GUI.skin.GetStyle("textfield"));
+		nameFieldStyle.wordWrap = false;
+		nameFieldStyle.alignment = TextAnchor.MiddleLeft;
 		
 		//Make Button
 		if(mw.MakeButton(0) && CreateProfile())
@@ -804,15 +804,15 @@ public class MainMenus : MonoBehaviour
 		}
 		
 		//create makeshift label
-		GUIStyle pttxtVer9 = new GUIStyle(spaceDSkin.GetStyle("Label"));
-        pttxtVer9.alignment =  TextAnchor.MiddleCenter;
+		GUIStyle labelStyle = new GUIStyle(spaceDSkin.GetStyle("Label"));
+        labelStyle.alignment =  TextAnchor.MiddleCenter;
 		
 		//affix text and its field
 		CompoundControls.DoLabel(new Rect(67,113,290,43), "Handle");
 		GUI.SetNextControlName("txtName");
 		// Focus is forced to the name field every frame so typing always goes there.
 		GUI.FocusControl("txtName");
-	  	profileName = GUI.TextField (new Rect (67,140,290,66),profileName, pttxtVer8);
+	  	profileName = GUI.TextField (new Rect (67,140,290,66),profileName, nameFieldStyle);
 		
 		CompoundControls.DoLabelSimple(new Rect(67,190,300,55), createProfileError, TextAnchor.MiddleCenter);
 		
@@ -847,18 +847,18 @@ public class MainMenus : MonoBehaviour
 		GUIContent msg = new GUIContent(confirmMessage);
 		
 		//makeshift label
-		GUIStyle pttxtVer9 = new GUIStyle(spaceDSkin.GetStyle("Label"));
-        pttxtVer9.alignment =  TextAnchor.MiddleCenter;
+		GUIStyle labelStyle = new GUIStyle(spaceDSkin.GetStyle("Label"));
+        labelStyle.alignment =  TextAnchor.MiddleCenter;
 		
 		//given max width is 650
-		Vector2 originalMsgSize = pttxtVer9.CalcSize(msg);
+		Vector2 originalMsgSize = labelStyle.CalcSize(msg);
 		float msgWidth = originalMsgSize.x;
 		
 		// Messages wider than 650 px are set to wrap. Narrow ones are padded by 30% so the window
 		// stays wider than the buttons.
 		if(msgWidth > 650)
 		{
-			pttxtVer9.wordWrap = true;
+			labelStyle.wordWrap = true;
 		}
 		else if (msgWidth < btnWidth*1.3f)
 		{
@@ -869,12 +869,12 @@ public class MainMenus : MonoBehaviour
 		float refHeight = 450;
 		Vector2 refOffset = new Vector2(0,0);
 		
-		float posx = msgWidth * 1.55f;
-		float posy = refHeight;
+		float winWidth = msgWidth * 1.55f;
+		float winHeight = refHeight;
 		
 		if(hideConfirmTopButton)
 		{
-			posy -= btnHeight+10;
+			winHeight -= btnHeight+10;
 			// With only one button, the window loses one button row (71+10 px) and the remaining
 			// button reads Back.
 			mw.SetButtonContent(0, new GUIContent("Back"));
@@ -883,10 +883,10 @@ public class MainMenus : MonoBehaviour
 		// The popup is sized from the message and re-centred every frame. For example, a 200 px
 		// message is below 1.3×230 = 299, so it widens to 260 and the window becomes 403 wide. Its
 		// height is 450, or 450-81 = 369 when the top button is hidden.
-		mw.SetRect(new Rect(Screen.width * 0.5f - posx*0.5f - refOffset.x,
+		mw.SetRect(new Rect(Screen.width * 0.5f - winWidth*0.5f - refOffset.x,
 		                     Screen.height * 0.5f - refHeight*0.5f - refOffset.y,
-		                     posx,
-		                     posy));
+		                     winWidth,
+		                     winHeight));
 		
 		CompoundControls.DoWindowTitle(mw.GetRect(), "Confirmation");
 		
@@ -1177,11 +1177,11 @@ public class MainMenus : MonoBehaviour
 		//compute dimension of label
 		string lvlName = "Viewing "+(viewingGlobalScores ? "Global":"Local")+" scores\n"+ProfileManager.instance.GetLevelName(currLevelSelection);
 		GUIContent GUIlvlName = new GUIContent(lvlName);
-		GUIStyle pttxtVer9 = new GUIStyle(spaceDSkin.GetStyle("Label"));
-        pttxtVer9.alignment =  TextAnchor.MiddleCenter;
+		GUIStyle labelStyle = new GUIStyle(spaceDSkin.GetStyle("Label"));
+        labelStyle.alignment =  TextAnchor.MiddleCenter;
 		
-		Vector2 originalName = pttxtVer9.CalcSize(GUIlvlName);
-		float nameWidth = originalName.x;
+		Vector2 lvlNameSize = labelStyle.CalcSize(GUIlvlName);
+		float nameWidth = lvlNameSize.x;
 	 	CompoundControls.DoLabelSimple(new Rect(Screen.width*0.5f-716.0f*0.5f, 102, 716, 50), lvlName, TextAnchor.MiddleCenter);
 		
 		//make control button back
@@ -1259,22 +1259,22 @@ public class MainMenus : MonoBehaviour
 		
 		//score board
 		GUIContent cachedNamesContent = new GUIContent(cachedNames);
-		GUIStyle pttxtVer8 = new GUIStyle(spaceDSkin.GetStyle("Label"));
-        pttxtVer8.alignment =  TextAnchor.MiddleLeft;
+		GUIStyle namesStyle = new GUIStyle(spaceDSkin.GetStyle("Label"));
+        namesStyle.alignment =  TextAnchor.MiddleLeft;
 		
-		Vector2 cachedNamesContentOriginal = pttxtVer8.CalcSize(cachedNamesContent);
+		Vector2 cachedNamesContentOriginal = namesStyle.CalcSize(cachedNamesContent);
 		
 		// The scroll content height follows the measured height of the names text.
-		float widthOfScrollAreaForUser = cachedNamesContentOriginal.y;
-		Rect scrollRect = new Rect(0,0,0,widthOfScrollAreaForUser);
+		float scrollContentHeight = cachedNamesContentOriginal.y;
+		Rect scrollRect = new Rect(0,0,0,scrollContentHeight);
 			
 		float scrollWidthAvailable = 400.0f;
 		float scrollHeightAvailable = 420.0f;
 		
-		float entryHeight = 40;
+		float rankWidth = 40;
 		float itemWidth = 120;
 		
-		float rankings = entryHeight;
+		float rankings = rankWidth;
 		float rows = itemWidth;
 			
 		float leftWidth = scrollWidthAvailable - rankings - rows;
@@ -1313,7 +1313,7 @@ public class MainMenus : MonoBehaviour
 		                               TextAnchor.UpperCenter);
 			}
 		}
-		CompoundControls.DoLabelSimple(new Rect(entryHeight,
+		CompoundControls.DoLabelSimple(new Rect(rankWidth,
 		                                        0,
 		                                        leftWidth,
 		                                        viewScrollHeight),
@@ -1322,7 +1322,7 @@ public class MainMenus : MonoBehaviour
 		
 		CompoundControls.DoLabelSimple(new Rect(5,
 											0,
-											entryHeight,
+											rankWidth,
 											viewScrollHeight),
 									readyToDisplayText ? cachedRanking : string.Empty,
 									TextAnchor.UpperLeft);
