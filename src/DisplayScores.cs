@@ -152,21 +152,15 @@ public class DisplayScores : MonoBehaviour {
 	
 	// gets the local scores list for the selected level
 	List<int> GetScores() {
-		List<int> toReturn = new List<int>();
-		toReturn = ProfileManager.instance.GetAllScores(ProfileManager.levelNames[currLevelSelection]);
-		return toReturn;
+		return ProfileManager.instance.GetAllScores(ProfileManager.levelNames[currLevelSelection]);
 	}
 	
 	List<string> GetUsernamesList() {
-		List<string> toReturn = new List<string>();
-		toReturn = ProfileManager.instance.GetAllUserNames();
-		return toReturn;
+		return ProfileManager.instance.GetAllUserNames();
 	}
 	
 	int GetPlayersCount() {
-		int count = 0;
-		count = ProfileManager.instance.GetUserCount();
-		return count;
+		return ProfileManager.instance.GetUserCount();
 	}
 	
 	private void OnGUI() {

@@ -1274,10 +1274,7 @@ public class MainMenus : MonoBehaviour
 		float rankWidth = 40;
 		float itemWidth = 120;
 		
-		float rankings = rankWidth;
-		float rows = itemWidth;
-			
-		float leftWidth = scrollWidthAvailable - rankings - rows;
+		float leftWidth = scrollWidthAvailable - rankWidth - itemWidth;
 		
 		float viewScrollHeight = scrollHeightAvailable;
 		
