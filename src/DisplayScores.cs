@@ -185,11 +185,11 @@ public class DisplayScores : MonoBehaviour {
 		const float textMargin = 10;
 		
 		const float guiWidthPer = 0.7f;
-		const float maxWidth = 200;
+		const float minWidth = 200;
 		float tableWidth = Screen.width * guiWidthPer;
 		// 70% of screen width but at least 200. For example, 1024 wide gives 716.8, plus 20 of
 		// margin for the background.
-		float guiWidth = maxWidth > tableWidth ? maxWidth : tableWidth;
+		float guiWidth = minWidth > tableWidth ? minWidth : tableWidth;
 		float guiWidthBg = guiWidth + textMargin + textMargin;
 		
 		const float guiHeightPer = 0.7f;
@@ -223,9 +223,9 @@ public class DisplayScores : MonoBehaviour {
 		float rankWidth = 40;
 		float col1Width = (guiWidth - rankWidth) / 2;
 		// Used as the height of all three labels, so each column is as tall as the names text.
-		float col2Width = scrollableHeight;
+		float colHeight = scrollableHeight;
 	
-		GUI.Label(new Rect(rankWidth, 0, col1Width + 10, col2Width), readyToDisplayText ? cachedNames : "Loading Global Scores...");
+		GUI.Label(new Rect(rankWidth, 0, col1Width + 10, colHeight), readyToDisplayText ? cachedNames : "Loading Global Scores...");
 		
 		GUIStyle theStyle = new GUIStyle("Label");
 		// Only the names column is measured; the rank and score columns are taken to have the same
@@ -233,9 +233,9 @@ public class DisplayScores : MonoBehaviour {
 		Vector2 textSize = theStyle.CalcSize(new GUIContent(cachedNames));
 		scrollableHeight = textSize.y;
 		
-		GUI.Label(new Rect(5, 0, rankWidth, col2Width), readyToDisplayText ? cachedRanking : string.Empty);
+		GUI.Label(new Rect(5, 0, rankWidth, colHeight), readyToDisplayText ? cachedRanking : string.Empty);
 		
-		GUI.Label(new Rect(guiWidthBg - col1Width + 100, 0, col1Width, col2Width), readyToDisplayText ? cachedScores : string.Empty);
+		GUI.Label(new Rect(guiWidthBg - col1Width + 100, 0, col1Width, colHeight), readyToDisplayText ? cachedScores : string.Empty);
 		
 		GUI.EndScrollView();
 		

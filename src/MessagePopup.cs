@@ -27,7 +27,7 @@ public class MessagePopup : MonoBehaviour {
 	private float timer = 0.0f;
 	private int numOfCyclesCompleted = 0;
 	
-	private int tmpCounter = 0;
+	private int timesShown = 0;
 	
 	// Use this for initialization
 	void Start() {
@@ -39,7 +39,7 @@ public class MessagePopup : MonoBehaviour {
 	/// defaults and showPopupFirst on, it runs 5 x 3.5 + 4 x 1.3 = 22.7 s.
 	/// </summary>
 	void ResetPlay() {
-		tmpCounter = 0;
+		timesShown = 0;
 		triggerMessagePopup = true;
 		if (showPopupFirst) {
 			timer = timeToShowText;
@@ -68,8 +68,8 @@ public class MessagePopup : MonoBehaviour {
 				timer = timeBetweenEachFlash;
 				
 				// Counts finished visible phases and stops at the end of the last one.
-				tmpCounter++;
-				if (tmpCounter >= numberOfTimesToShowText) {
+				timesShown++;
+				if (timesShown >= numberOfTimesToShowText) {
 					triggerMessagePopup = false;
 				}
 			}
@@ -88,8 +88,8 @@ public class MessagePopup : MonoBehaviour {
 		
 		if (triggerMessagePopup && draw) {
 			// Holds the full width; it is halved when the box is placed.
-			float centerX = Screen.width;
-			float centerY = Screen.height;
+			float screenWidth = Screen.width;
+			float screenHeight = Screen.height;
 			
 			GUIStyle boxStyle = new GUIStyle(guiSkin.box);
 			boxStyle.alignment = TextAnchor.MiddleCenter;
@@ -115,7 +115,7 @@ public class MessagePopup : MonoBehaviour {
 			// At least 200 tall. A 30-high line gives 45, so the box stays 200.
 			float guiHeight = Mathf.Max(textHeight,minHeight);
 			
-			Rect r = new Rect(centerX * 0.5f - guiWidth * 0.5f, 200 - textSize.y *0.5f, guiWidth, guiHeight);
+			Rect r = new Rect(screenWidth * 0.5f - guiWidth * 0.5f, 200 - textSize.y *0.5f, guiWidth, guiHeight);
 			
 			GUI.Box(r, string.Empty, boxStyle);
 			GUI.BeginGroup(r);
