@@ -194,10 +194,10 @@ public class GameManager : MonoSingleton<GameManager>
     public bool IsLevelStarted()
     {
         // this part of code is used for development, in public final release, ensure that it is required.
-        GameObject HUD = GameObject.Find("HUDManager");
-        if (HUD)
+        GameObject hudObject = GameObject.Find("HUDManager");
+        if (hudObject)
         {
-            HUDManager hud = HUD.GetComponent<HUDManager>();
+            HUDManager hud = hudObject.GetComponent<HUDManager>();
             // This early return of true applies only when an object named HUDManager exists
             // without the component. If no such object exists, the normal flag is returned.
             if (!hud)
@@ -504,14 +504,14 @@ public class GameManager : MonoSingleton<GameManager>
     }
 
     // draw a lose dialog box by taking in a string as a prompt.
-    private void DrawLoseBox(GUIContent test)
+    private void DrawLoseBox(GUIContent prompt)
     {
         GUIStyle labelplain = guiSkin.GetStyle("Labelplain");
         GUIStyle newLabelplain = new GUIStyle(labelplain);
         newLabelplain.alignment = TextAnchor.UpperCenter;
         newLabelplain.wordWrap = true;
 
-        Vector2 textSize = newLabelplain.CalcSize(test);
+        Vector2 textSize = newLabelplain.CalcSize(prompt);
         float textWidth = textSize.x;
         // The label is at least 100 units tall, so short prompts still give a fixed minimum dialog
         // height.
@@ -531,18 +531,18 @@ public class GameManager : MonoSingleton<GameManager>
         GUI.Box(new Rect(0, 0, boxWidth, boxHeight), string.Empty, boxDialog);
 
         GUI.BeginGroup(new Rect(0, 0, boxWidth, boxHeight));
-        GUI.Label(new Rect(boxWidth * 0.5f - textWidth * 0.5f, 80, textWidth, textHeight), test, newLabelplain);
+        GUI.Label(new Rect(boxWidth * 0.5f - textWidth * 0.5f, 80, textWidth, textHeight), prompt, newLabelplain);
         GUI.EndGroup();
 
         GUI.EndGroup();
 
         // The two buttons are stacked from the bottom edge of the box. The first sits two button
         // heights above a 70 unit margin and the second sits one button height above it.
-        Vector2 yuno = new Vector2(Screen.width * 0.5f - btns[0].GetWidth() * 0.5f, rect.y + rect.height - btnHeight - btns[0].GetHeight() * 2);
-        btns[0].SetPos(yuno);
-        yuno.x = Screen.width * 0.5f - btns[1].GetWidth() * 0.5f;
-        yuno.y = rect.y + rect.height - btnHeight - btns[1].GetHeight();
-        btns[1].SetPos(yuno);
+        Vector2 btnPos = new Vector2(Screen.width * 0.5f - btns[0].GetWidth() * 0.5f, rect.y + rect.height - btnHeight - btns[0].GetHeight() * 2);
+        btns[0].SetPos(btnPos);
+        btnPos.x = Screen.width * 0.5f - btns[1].GetWidth() * 0.5f;
+        btnPos.y = rect.y + rect.height - btnHeight - btns[1].GetHeight();
+        btns[1].SetPos(btnPos);
 
     }
 
@@ -605,11 +605,11 @@ public class GameManager : MonoSingleton<GameManager>
 
         GUI.EndGroup();
 
-        Vector2 yuno = new Vector2(Screen.width * 0.5f - btns[0].GetWidth() * 0.5f, rect.y + rect.height - btnHeight - btns[0].GetHeight() * 2);
-        btns[0].SetPos(yuno);
-        yuno.x = Screen.width * 0.5f - btns[1].GetWidth() * 0.5f;
-        yuno.y = rect.y + rect.height - btnHeight - btns[1].GetHeight();
-        btns[1].SetPos(yuno);
+        Vector2 btnPos = new Vector2(Screen.width * 0.5f - btns[0].GetWidth() * 0.5f, rect.y + rect.height - btnHeight - btns[0].GetHeight() * 2);
+        btns[0].SetPos(btnPos);
+        btnPos.x = Screen.width * 0.5f - btns[1].GetWidth() * 0.5f;
+        btnPos.y = rect.y + rect.height - btnHeight - btns[1].GetHeight();
+        btns[1].SetPos(btnPos);
     }
 
     private void OnGUI()
