@@ -53,8 +53,8 @@ public class CompoundControls : MonoBehaviour
         // Input.mousePosition has y counted up from the bottom while GUI rects count down from the
         // top, so a screen 768 high turns y=700 into 68.
         mousePos[1] = Screen.height - mousePos[1];
-        GUIStyle tooltipSkin = new GUIStyle(customTooltipSkin.GetStyle("tooltip"));
-        GUI.Label(new Rect(mousePos[0], mousePos[1], 200, 40), GUI.tooltip, tooltipSkin);
+        GUIStyle tooltipStyle = new GUIStyle(customTooltipSkin.GetStyle("tooltip"));
+        GUI.Label(new Rect(mousePos[0], mousePos[1], 200, 40), GUI.tooltip, tooltipStyle);
     }
     #endregion
 
@@ -484,18 +484,18 @@ public class CompoundControls : MonoBehaviour
         /// </summary>
         public void UpdateGUI()
         {
-            bool guiReturn = false;
+            bool isMouseOver = false;
 
             //first determine if mouse is within me
             if (new Rect(windowOffset.x + r.x + 13, windowOffset.y + r.y + 13, r.width - 26, r.height - 26).Contains(Event.current.mousePosition))
             {
-                guiReturn = true;
+                isMouseOver = true;
             }
 
             switch (btnState)
             {
                 case BUTTONSTATE.NA:
-                    if (guiReturn)
+                    if (isMouseOver)
                     {
                         btnState = BUTTONSTATE.ONENTER;
                     }
@@ -504,7 +504,7 @@ public class CompoundControls : MonoBehaviour
                     btnState = BUTTONSTATE.ONHOVER;
                     break;
                 case BUTTONSTATE.ONHOVER:
-                    if (!guiReturn)
+                    if (!isMouseOver)
                     {
                         btnState = BUTTONSTATE.ONEXIT;
                     }
@@ -615,18 +615,18 @@ public class CompoundControls : MonoBehaviour
 
         public void UpdateGUI()
         {
-            bool guiReturn = false;
+            bool isMouseOver = false;
 
             //first determine if mouse is within me
             if (new Rect(r.x + 13, r.y + 13, r.width - 26, r.height - 26).Contains(Event.current.mousePosition))
             {
-                guiReturn = true;
+                isMouseOver = true;
             }
 
             switch (btnState)
             {
                 case BUTTONSTATE.NA:
-                    if (guiReturn)
+                    if (isMouseOver)
                     {
                         btnState = BUTTONSTATE.ONENTER;
                         // The hover sound plays only on the NA to ONENTER step and only while
@@ -643,7 +643,7 @@ public class CompoundControls : MonoBehaviour
                     btnState = BUTTONSTATE.ONHOVER;
                     break;
                 case BUTTONSTATE.ONHOVER:
-                    if (!guiReturn)
+                    if (!isMouseOver)
                     {
                         btnState = BUTTONSTATE.ONEXIT;
                     }
@@ -712,7 +712,7 @@ public class CompoundControls : MonoBehaviour
     static public bool DoButton(Rect r, GUIContent content)
     {
         GUIStyle txtStyle = new GUIStyle(GUI.skin.GetStyle("buttonText"));
-        GUIStyle ObsoleteStyle = new GUIStyle(txtStyle); // backup of the text style
+        GUIStyle txtStyleBackup = new GUIStyle(txtStyle); // backup of the text style
         GUIStyle shadowStyle = new GUIStyle(GUI.skin.GetStyle("buttonTextShadow"));
             
         Rect defaultText    = new Rect(0.0f, 0.0f, r.width, r.height);
@@ -758,7 +758,7 @@ public class CompoundControls : MonoBehaviour
         GUI.EndGroup();
         
         #region Button Text Color Switcher
-        txtStyle.normal.textColor = ObsoleteStyle.normal.textColor;
+        txtStyle.normal.textColor = txtStyleBackup.normal.textColor;
         #endregion
 
         return pressed;
