@@ -459,9 +459,9 @@ public class PauseMenu : MonoBehaviour
     /// <summary>
     /// iTween's onUpdate callback for the slide. The name must match "onUpdate" in Enable.
     /// </summary>
-    void SetScale(float enlarge)
+    void SetScale(float y)
 	{
-        tweenY = enlarge;
+        tweenY = y;
 	}
 
 	void OnDisable()
@@ -646,10 +646,10 @@ public class PauseMenu : MonoBehaviour
 
 
                     //level reset
-                    GameObject canvas = GameObject.Find("HUDManager");
-                    if (canvas)
+                    GameObject hudObject = GameObject.Find("HUDManager");
+                    if (hudObject)
                     {
-                        HUDManager hm = canvas.GetComponent<HUDManager>();
+                        HUDManager hm = hudObject.GetComponent<HUDManager>();
                         if (hm)
                             hm.ResetScrolling();
                     }
@@ -753,7 +753,7 @@ public class PauseMenu : MonoBehaviour
         float deltaY = height;
 
         //The window for the options
-        Rect temp = new Rect(centerX - width * 0.5f,
+        Rect optionsWindow = new Rect(centerX - width * 0.5f,
            centerY - (height * 0.5f + 50),
            width, height);
         // Controls are placed relative to this group, so the label rects below are offsets inside
@@ -765,14 +765,14 @@ public class PauseMenu : MonoBehaviour
             height);
         GUI.BeginGroup(control1);
 
-        float o = 33;
+        float yOffset = 33;
 
         //RESOLUTION
         CompoundControls.DoLabelSimple(
             new Rect(0, 50, 100, 100), "Resolution:", TextAnchor.MiddleLeft);
         style = mySkin.label;
         style.alignment = TextAnchor.LowerRight;
-        CompoundControls.DoLabel( new Rect(150, 35+o, 100, 500), resolution);
+        CompoundControls.DoLabel( new Rect(150, 35+yOffset, 100, 500), resolution);
 
         //FULL SCREEN
         CompoundControls.DoLabelSimple(
@@ -780,7 +780,7 @@ public class PauseMenu : MonoBehaviour
         string fullScreenstr = "Fullscreen Off";
         if (isFullScreen == true) fullScreenstr = "Fullscreen On";
         isFullScreen = CompoundControls.DoToggle( 
-            new Vector2(100,100+o), isFullScreen, fullScreenstr);
+            new Vector2(100,100+yOffset), isFullScreen, fullScreenstr);
 		
         //Audio
         CompoundControls.DoLabelSimple(
@@ -788,11 +788,11 @@ public class PauseMenu : MonoBehaviour
         string audioStr = "Sounds Off";
         if (isAudioOn == true) audioStr = "Sounds On";
         isAudioOn = CompoundControls.DoToggle(
-            new Vector2(100, 150+o), isAudioOn, audioStr);
+            new Vector2(100, 150+yOffset), isAudioOn, audioStr);
 
         //Volume
         volume = CompoundControls.SimpleLabelSlider(
-            new Rect(0, 200+o, 100, 26), "Volume:", TextAnchor.LowerLeft,
+            new Rect(0, 200+yOffset, 100, 26), "Volume:", TextAnchor.LowerLeft,
             100, 200, volume, 1f);
 
         GUI.EndGroup();
@@ -801,7 +801,7 @@ public class PauseMenu : MonoBehaviour
         float HI = 31;
 
         //Draw < > 
-        bool pri = GUI.enabled;
+        bool prevEnabledLeft = GUI.enabled;
 
         // < is greyed at the first entry and > at the last. The index checks inside the handlers
         // still guard against going out of range.
@@ -821,9 +821,9 @@ public class PauseMenu : MonoBehaviour
 				UpdateResolutionString();
 			}
         }
-        GUI.enabled = pri;
+        GUI.enabled = prevEnabledLeft;
 
-        bool pre = GUI.enabled;
+        bool prevEnabledRight = GUI.enabled;
         if (currResolution == resolutionList.Count - 1)
             GUI.enabled = false;
 
@@ -840,7 +840,7 @@ public class PauseMenu : MonoBehaviour
 			}
         }
 
-        GUI.enabled = pre;
+        GUI.enabled = prevEnabledRight;
 
         //APPLY
         float offsetButtonWidth = 100;
@@ -848,7 +848,7 @@ public class PauseMenu : MonoBehaviour
         btns[8].SetPos(
             new Vector2(
                 Screen.width * 0.5f - btns[8].GetWidth(),
-                temp.y + temp.height - 80 - btns[8].GetHeight()* 2));
+                optionsWindow.y + optionsWindow.height - 80 - btns[8].GetHeight()* 2));
 		
         if (btns[8].DoButton())
         {
@@ -868,7 +868,7 @@ public class PauseMenu : MonoBehaviour
         btns[9].SetPos(
             new Vector2(
                 Screen.width * 0.5f,
-                temp.y + temp.height - 80 - btns[9].GetHeight()* 2));
+                optionsWindow.y + optionsWindow.height - 80 - btns[9].GetHeight()* 2));
 
         // Revert reloads the live values. It does not undo a resolution already applied.
         if (btns[9].DoButton())
@@ -887,7 +887,7 @@ public class PauseMenu : MonoBehaviour
         btns[7].SetPos(
             new Vector2(
                 Screen.width * 0.5f - btns[7].GetWidth() * 0.5f,
-                temp.y + temp.height - 80 - btns[7].GetHeight())
+                optionsWindow.y + optionsWindow.height - 80 - btns[7].GetHeight())
                 );
 
         // Close (7) is shared by the options, how-to-play and credits screens. Each one returns to
@@ -980,7 +980,7 @@ public class PauseMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// The controls help screen. The blank lines in str0 keep room for the two columns below.
+    /// The controls help screen. The blank lines in controlsText keep room for the two columns below.
     /// </summary>
     void DrawHowToPlay()
     {
@@ -1010,14 +1010,14 @@ public class PauseMenu : MonoBehaviour
         float labelHei = height;
 
 
-        string str0 = "Controls" +
+        string controlsText = "Controls" +
                      "\n\n\n\n\n\n\n\n\nRemember to pick up boosters to add grenade ammo or \nto make your weapons more powerful!";
 
         float deltaY = 150;
         
-        CompoundControls.DoLabelPlain(new Rect(0, deltaY, width, height), str0, TextAnchor.UpperCenter);
+        CompoundControls.DoLabelPlain(new Rect(0, deltaY, width, height), controlsText, TextAnchor.UpperCenter);
         
-        string str2 = "Movement:" +
+        string actionNames = "Movement:" +
                      "\nInstant Gun:" +
                      "\nRocket Launcher:" +
                       "\nGrenade:" +
@@ -1026,15 +1026,15 @@ public class PauseMenu : MonoBehaviour
         // The first column row starts one line under the "Controls" heading. The right-aligned
         // names and left-aligned keys sit 25 units either side of the centre.
         deltaY += MEASURE_NO - 3;
-        CompoundControls.DoLabelPlain(new Rect(-25, deltaY, width*0.5f, height), str2, TextAnchor.UpperRight);
+        CompoundControls.DoLabelPlain(new Rect(-25, deltaY, width*0.5f, height), actionNames, TextAnchor.UpperRight);
 
-        string str3 = "W, A, S, D" +
+        string actionKeys = "W, A, S, D" +
                      "\nLeft Mouse Button" +
                      "\nRight Mouse Button" +
                       "\nE" +
                       "\nQ" ;
 
-        CompoundControls.DoLabelPlain(new Rect(width*0.5f + 25, deltaY, width, height), str3, TextAnchor.UpperLeft);
+        CompoundControls.DoLabelPlain(new Rect(width*0.5f + 25, deltaY, width, height), actionKeys, TextAnchor.UpperLeft);
 
 
         GUI.EndGroup();
