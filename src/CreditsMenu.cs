@@ -26,7 +26,7 @@ public class CreditsMenu : MonoBehaviour
 		
 		GUIUtility.ScaleAroundPivot(new Vector2((float)Screen.width / 1024.0f, (float)Screen.height / 768.0f), new Vector2(_centerX, _centerY));
 		
-		bool    gui_true			= GUI.enabled;
+		bool    gui_enabled			= GUI.enabled;
 		// The skin and enabled state are saved so they can be put back before OnGUI returns and
 		// other scripts are not affected.
 		GUISkin gui_original_skin	= GUI.skin;
@@ -67,18 +67,18 @@ public class CreditsMenu : MonoBehaviour
                             "Jamie Fox\n\n" +
                             "All content [C] 2013 Northwind Academy, all rights reserved."), labelWrappedStyle);
 
-            GUI.enabled = gui_true;
+            GUI.enabled = gui_enabled;
 		GUI.EndGroup ();
 		
 		float menubutton_width	= 250;
 		float menubutton_height = 50;
 
-        bool triggerTime = false;
+        bool goBack = false;
         // Escape triggers on any event with that keyCode in this OnGUI pass, which can be the
         // key-down or the key-up, so the load may be requested more than once.
-        if (Event.current.keyCode == KeyCode.Escape) triggerTime = true;
+        if (Event.current.keyCode == KeyCode.Escape) goBack = true;
 		
-        if(triggerTime || GUI.Button (new Rect (_centerX - (menubutton_width * 0.5f), (768.0f * 0.8f), menubutton_width, menubutton_height), new GUIContent("BACK", "Go back to Main Menu")))
+        if(goBack || GUI.Button (new Rect (_centerX - (menubutton_width * 0.5f), (768.0f * 0.8f), menubutton_width, menubutton_height), new GUIContent("BACK", "Go back to Main Menu")))
 		{
 			Application.LoadLevel("Menus");           
 		}
