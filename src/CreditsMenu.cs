@@ -18,13 +18,13 @@ public class CreditsMenu : MonoBehaviour
 	{
 		// Layout uses the real screen size, yet ScaleAroundPivot scales again by screen/1024x768
 		// around the centre, so sizes are not pure 1024x768 units.
-		float _dialogWidth   = ((float)Screen.width  ) * 0.5f;
-		float _dialogHeight  = ((float)Screen.height ) * 0.5f;
+		float _dialogWidth   = Screen.width * 0.5f;
+		float _dialogHeight  = Screen.height * 0.5f;
 		
-		float _centerX       = ((float)Screen.width  ) * 0.5f;
-		float _centerY       = ((float)Screen.height ) * 0.5f;
+		float _centerX       = Screen.width * 0.5f;
+		float _centerY       = Screen.height * 0.5f;
 		
-		GUIUtility.ScaleAroundPivot(new Vector2((float)Screen.width / 1024.0f, (float)Screen.height / 768.0f), new Vector2(_centerX, _centerY));
+		GUIUtility.ScaleAroundPivot(new Vector2(Screen.width / 1024.0f, Screen.height / 768.0f), new Vector2(_centerX, _centerY));
 		
 		bool    gui_enabled			= GUI.enabled;
 		// The skin and enabled state are saved so they can be put back before OnGUI returns and
@@ -34,7 +34,7 @@ public class CreditsMenu : MonoBehaviour
 		GUI.skin				    = guiSkin;
 		GUI.enabled				    = true;
 		
-		float window_width			= ((float)Screen.width) * 0.5f;
+		float window_width			= Screen.width * 0.5f;
 		float window_height			= 768.0f * 0.7f;
 		
 		GUI.BeginGroup (new Rect((_centerX - (window_width  * 0.5f)), (_centerY - ((window_height   * 0.5f) + 50)),  window_width, window_height));
