@@ -33,10 +33,10 @@ public class Laser_Damage : MonoBehaviour
 			//Distance formular
 			//dis^2 = (a^2 + b^2)-(a^2cos+b^2cos)
 			dis		= (pos.magnitude * pos.magnitude) - (dis * dis);
-			float facing	= Vector3.Dot(pos.normalized, forward.normalized);
+			float cosAngle	= Vector3.Dot(pos.normalized, forward.normalized);
 			
 			// A player behind the emitter is never hit.
-			if(facing < 0)
+			if(cosAngle < 0)
 				return;
 			// Damage is applied every frame while firing, so total damage grows with frame rate.
 			if(dis < 1.0f && m_isFire == true)
