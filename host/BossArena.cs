@@ -142,7 +142,8 @@ namespace Host
             BossHealth health = core.AddComponent<BossHealth>();
             health.hp = 500;
             health.m_boss = boss;
-            health.m_rSpeed = 45f;
+            // The core swings its lasers to and fro: it turns back after 5 s, then every 3 to 7 s.
+            health.m_rSpeed = 15f;
             Boss_Gun coreGun = core.AddComponent<Boss_Gun>();
             coreGun.m_bullet1 = bullet;
             coreGun.m_bullet2 = heavyBullet;
@@ -166,8 +167,10 @@ namespace Host
                 beam.m_delayTime = 2f;
                 beam.m_dir = corner.normalized * 1.5f;
                 Solid(Child("Pylon " + (i + 1), end, Vector3.zero, "Boss"), new Vector3(1.5f, 2, 1.5f), -1f).AddComponent<BossChildHealth>().hp = 100;
-                // The beam's line runs through the core; it does damage once the core fires.
-                Child("Beam " + (i + 1), Child("Beam Anchor " + (i + 1), core, corner), Vector3.zero).AddComponent<Line_DamageBoss>();
+                // The beam's line leaves from its pylon's top for the core: Line_DamageBoss flattens the
+                // player's offset but not the line's slant, so it reaches as far as the core and no
+                // further. It does damage once the core fires.
+                Child("Beam " + (i + 1), Child("Beam Anchor " + (i + 1), core, corner), Vector3.up).AddComponent<Line_DamageBoss>();
             }
 
             // The orb boss, with the minions it circles and lets go.

@@ -79,10 +79,18 @@ namespace Tests
             BossHealth core = Find("Boss Core").GetComponent<BossHealth>();
             Hit("Boss Core", 300);
             Assert.Equal(200, core.GetHp());
-            int hp = Hp(player);
-            HostRun.Frames(4f);
-            Assert.True(Hp(player) <= hp - 15);
+            HostRun.Frames(2.5f);
             Assert.NotEqual(0f, core.transform.eulerAngles.y);
+            // Once the core fires, the first pylon's beam hurts between its pylon's place and the core, and reaches no further.
+            Transform spin = core.transform;
+            int hp = Hp(player);
+            player.transform.position = spin.position + spin.rotation * new Vector3(10, 0, 10);
+            HostRun.Frames(0.1f);
+            Assert.Equal(hp, Hp(player));
+            player.transform.position = spin.position + spin.rotation * new Vector3(-3, 0, -3);
+            HostRun.Frames(0.1f);
+            Assert.True(Hp(player) <= hp - 15);
+            player.transform.position = new Vector3(10, 1, 40);
 
             Assert.False(Find("Smoke").GetComponent<ParticleSystem>().isPlaying);
             Hit("Generator", 300);
@@ -134,6 +142,39 @@ namespace Tests
             Assert.Equal("Bonus", Application.loadedLevelName);
             Assert.Contains(GUI.LastDrawn, d => d.Text.Contains("Bonus Level."));
             Assert.DoesNotContain(GUI.LastDrawn, d => d.Text == "Level Complete!");
+        }
+
+        /// <summary>The game's own keys, no debug key: walk up, grenades on the pylons, the reflector when ready, the beam on the core while stepping from side to side, then on the boss as it comes.</summary>
+        [Fact]
+        public void APlayerWhoBeamsTheCoreWhileSteppingAsideThenBeamsTheBossWinsTheLevel()
+        {
+            GameObject player = HostRun.StartLevel("SS Barracks-Boss");
+            foreach (string command in new[] { "wait 8", "hold W", "frames 70", "release W", "mouse 512 150",
+                "key E", "wait 1.2", "key E", "wait 1.2", "key E", "wait 1.2", "key Q", "hold Mouse0" })
+                Host.Program.Execute(command);
+            string held = null;
+            for (int step = 0; step < 1500 && Hp(player) > 0 && GameManager.instance.GetGameLevelStatus() != GameManager.GAMELEVELSTATUS.LEVELWON; step++)
+            {
+                GameObject core = Find("Boss Core"), target = core ?? Find("Boss");
+                Vector3 at = player.transform.position, screen = target == null ? Vector3.zero : Camera.main.WorldToScreenPoint(target.transform.position + Vector3.up);
+                if (target != null) Host.Program.Execute($"mouse {Math.Round(Mathf.Clamp(screen.x, 0, 1023))} {Math.Round(Mathf.Clamp(768 - screen.y, 0, 767))}");
+                if (step % 20 == 0) Host.Program.Execute("key Q");
+                Vector3 toBoss = core == null && target != null ? target.transform.position - at : Vector3.zero;
+                string key = toBoss.magnitude > 13 ? (Mathf.Abs(toBoss.z) > Mathf.Abs(toBoss.x) ? (toBoss.z > 0 ? "W" : "S") : (toBoss.x > 0 ? "D" : "A"))
+                    : target != null && core == null && Mathf.Abs(toBoss.x) < 6 ? (toBoss.x >= 0 ? "A" : "D")
+                    : (step / 10) % 2 == 0 ? (at.x < 3 ? "D" : null) : (at.x > -3 ? "A" : null);
+                if (key != held)
+                {
+                    if (held != null) Host.Program.Execute("release " + held);
+                    if (key != null) Host.Program.Execute("hold " + key);
+                    held = key;
+                }
+                Host.Program.Execute("frames 3");
+            }
+            Host.Program.Execute("release Mouse0");
+            if (held != null) Host.Program.Execute("release " + held);
+            Assert.Equal(GameManager.GAMELEVELSTATUS.LEVELWON, GameManager.instance.GetGameLevelStatus());
+            Assert.InRange(Hp(player), 1, 99);
         }
 
         [Fact]
